@@ -1,0 +1,24 @@
+using System.Xml.Serialization;
+
+using FrameworkClasses.Common;
+using FrameworkClasses.ModuleBase;
+using FrameworkClasses.TaskBase;
+using FrameworkClasses.Utils;
+using Microsoft.Win32;
+using XUtils.Common;
+using XUtils.Graphics;
+using XUtils.XMLSetup;
+
+namespace Module.Tasks.TaskOptotips
+{
+	public partial class TaskOptotipsMain
+	{
+		public static TaskEntry[] TaskEntries =
+		{
+			new TaskEntry{
+				// Picture resource path for this task's entry.
+				pictureName = "Tasks/Optotips/01TaskButtonsPics/OptotypesPic"
+			}
+		};
+	}
+}
