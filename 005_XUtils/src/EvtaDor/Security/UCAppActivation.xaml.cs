@@ -1,11 +1,11 @@
 using System;
 using System.Windows.Controls;
 using System.Windows;
-using EvtaDor.Attributes;
-using EvtaDor.Graphics;
-using EvtaDor.Infos;
+using XUtils.Attributes;
+using XUtils.Graphics;
+using XUtils.Infos;
 
-namespace EvtaDor.Security {
+namespace XUtils.Security {
 
 	/// <summary>
 	/// Interaction logic for UCAppActivation.xaml

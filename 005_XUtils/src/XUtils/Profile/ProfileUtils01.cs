@@ -246,7 +246,7 @@ namespace XUtils.Profile
         return;
 
       // Starts a new instance before shutting down so the chosen profile is loaded at its start.
-      System.Diagnostics.Process.Start(Application.ResourceAssembly.Location);
+      System.Diagnostics.Process.Start(Environment.ProcessPath);
       Application.Current.Shutdown();
     }
 
@@ -283,7 +283,7 @@ namespace XUtils.Profile
       if (restart == false)
         return;
 
-      System.Diagnostics.Process.Start(Application.ResourceAssembly.Location);
+      System.Diagnostics.Process.Start(Environment.ProcessPath);
       Application.Current.Shutdown();
     }
 

@@ -14,6 +14,10 @@ namespace XUtils.Security
             /// When set, Check() skips comparing the stored device ident with this device.
             /// </summary>
             NoDevIdent = 0x04,
+            /// <summary>
+            /// The program starts also without a valid activation (user type None).
+            /// </summary>
+            AppLocalOnly = 0x08,
         }
     }
 }

@@ -128,6 +128,11 @@ namespace XUtils.Security
             CheckFile,
             [XUtils.Attributes.Description(Name = "Aplikace aktivována")]
             DoneActive,
+            /// <summary>
+            /// Another name of DoneActive (the XML keeps the name DoneActive)
+            /// </summary>
+            [XUtils.Attributes.Description(Name = "Aplikace aktivována")]
+            Correct = DoneActive,
         }
 
         // ==========================================================================
@@ -148,7 +153,7 @@ namespace XUtils.Security
 
             // * Kontrola uživatelského jména a hesla
             UserIdentAndPsw.CheckUserParams(InfoAppStatic.Info, InfoUserStatic.Info, InfoAppStatic.Info.AppActivation.SignKey, true);
-            if (InfoUserStatic.Info.UserError != InfoUser.EnumUserError.None)
+            if (InfoUserStatic.Info.UserError != UserIdentAndPsw.EnumUserErr.None)
             {
                 ActivationError = EnumActivationError.ErrActUsr;
                 return;
@@ -171,7 +176,7 @@ namespace XUtils.Security
             InfoUserStatic.Info.Psw = InfoUserStatic.Info.Psw.Substring(0, 7) + "---";
             UserIdentAndPsw.SetUserParams(InfoUserStatic.Info, true);
 
-            if (InfoUserStatic.Info.UserType == InfoUser.EnumUserType.None || InfoUserStatic.Info.UserError != InfoUser.EnumUserError.None)
+            if (InfoUserStatic.Info.UserType == UserIdentAndPsw.EnumUserType.None || InfoUserStatic.Info.UserError != UserIdentAndPsw.EnumUserErr.None)
             {
                 ActivationError = EnumActivationError.ErrActUsr;
                 return;
@@ -243,7 +248,7 @@ namespace XUtils.Security
                     {
                         // Server error text "InPsw" becomes ErrSrvInPsw; text with no matching
                         // member makes Enum.Parse throw and falls back to ErrSrvOther.
-                        ActivationError = (EnumActivationError)Enum.Parse(typeof(EnumActivationError), "ErrSrv" + te.ErrStr);
+                        ActivationError = (EnumActivationError)System.Enum.Parse(typeof(EnumActivationError), "ErrSrv" + te.ErrStr);
                         return;
                     }
                     catch
@@ -431,7 +436,7 @@ namespace XUtils.Security
             InfoUserStatic.Info = appActivation.InfoUser;
             // From here the user info comes from the stored file, replacing the reset data.
             UserIdentAndPsw.CheckUserParams(InfoAppStatic.Info, InfoUserStatic.Info, InfoAppStatic.Info.AppActivation.SignKey, false);
-            if (InfoUserStatic.Info.UserError != InfoUser.EnumUserError.None)
+            if (InfoUserStatic.Info.UserError != UserIdentAndPsw.EnumUserErr.None)
             {
                 ActivationError = EnumActivationError.ErrActUsr;
                 return;
@@ -439,7 +444,7 @@ namespace XUtils.Security
 
             UserIdentAndPsw.SetUserParams(InfoUserStatic.Info, true);
 
-            if (InfoUserStatic.Info.UserType == InfoUser.EnumUserType.None || InfoUserStatic.Info.UserError != InfoUser.EnumUserError.None)
+            if (InfoUserStatic.Info.UserType == UserIdentAndPsw.EnumUserType.None || InfoUserStatic.Info.UserError != UserIdentAndPsw.EnumUserErr.None)
             {
                 ActivationError = EnumActivationError.ErrActUsr;
                 return;

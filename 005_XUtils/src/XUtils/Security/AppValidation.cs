@@ -71,7 +71,7 @@ namespace XUtils.Security
                 {
                     // Server error text is mapped by name as "ErrSrv" plus that text; unknown text
                     // gives ErrValOther.
-                    ValidationState = (EnumValidationState)Enum.Parse(typeof(EnumValidationState), "ErrSrv" + te.ErrStr);
+                    ValidationState = (EnumValidationState)System.Enum.Parse(typeof(EnumValidationState), "ErrSrv" + te.ErrStr);
                     return;
                 }
                 catch
@@ -133,6 +133,14 @@ namespace XUtils.Security
             IsNew = 0x02,
             Active = 0x04,
             Check = NoUsed | Active,
+            /// <summary>
+            /// Another name of IsNew: a new version exists
+            /// </summary>
+            NewVersion = IsNew,
+            /// <summary>
+            /// The server has a message (Msg) for the user
+            /// </summary>
+            NewMsgToUser = 0x08,
         }
 
         // ==========================================================================

@@ -137,6 +137,12 @@ namespace XUtils.Security
             None = 0,
 
             /// <summary>
+            /// Another name of None: no valid user
+            /// </summary>
+            [Description(Name = "(Neuvedeno)")]
+            Unknown = None,
+
+            /// <summary>
             /// Gst user
             /// </summary>
             [Description(Name = "Uživatel-Host")]
@@ -167,10 +173,28 @@ namespace XUtils.Security
             RegExpert = 30,
 
             /// <summary>
+            /// Supervisor; never decoded from an ident
+            /// </summary>
+            [Description(Name = "Supervizor")]
+            ASupervisor = 40,
+
+            /// <summary>
             /// Reg admin
             /// </summary>
             [Description(Name = "Admin")]
             RegAdmin = 50,
+
+            /// <summary>
+            /// Developer; never decoded from an ident
+            /// </summary>
+            [Description(Name = "Vývojář")]
+            Developer = 60,
+
+            /// <summary>
+            /// Test manager; never decoded from an ident
+            /// </summary>
+            [Description(Name = "Správce testů")]
+            TestManager = 70,
         }        
 
         /// <summary>
@@ -393,6 +417,14 @@ namespace XUtils.Security
             }
 
             return res.ToString();
+        }
+
+        /// <summary>
+        /// Only the digits of an ident
+        /// </summary>
+        public static string GetOnlyValidItems(string strData)
+        {
+            return GetOnlyValidItems(strData, true, false);
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;
 
-namespace EvtaDor.Graph.VersionV1
+namespace XUtils.Graph.VersionV1
 {
     /// <summary>
     /// DlgShowSet.xaml 的交互逻辑

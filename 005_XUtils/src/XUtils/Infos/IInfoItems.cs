@@ -1,0 +1,9 @@
+namespace XUtils.Infos
+{
+    /// <summary>
+    /// Extra application items (InfoApp.Items)
+    /// </summary>
+    public interface IInfoItems
+    {
+    }
+}
