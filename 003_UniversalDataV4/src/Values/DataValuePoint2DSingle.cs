@@ -7,9 +7,7 @@ using UniversalDataV4.DataStructures;
 using UniversalDataV4.Exceptions;
 using UniversalDataV4.Others;
 using ZalnetorType = System.Single;
-using ZalnetorTable = UniversalDataV4.DataStructures.DataTablePoint2DSingle;
 using ZalnetorValue = UniversalDataV4.Values.DataValuePoint2DSingle;
-using ZalnetorDict = UniversalDataV4.Containers.ContainerModuleValueTags<UniversalDataV4.Values.DataValuePoint2DSingle>;
 
 namespace UniversalDataV4.Values
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using UniversalDataV4.Constants.ConstantTypes;
+using static UniversalDataV4.Constants.ConstantTypes;
 
 namespace UniversalDataV4.ValuesItems
 {

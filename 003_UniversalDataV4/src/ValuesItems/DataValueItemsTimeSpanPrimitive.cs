@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UniversalDataV4.Constants.ConstantTypes;
+using static UniversalDataV4.Constants.ConstantTypes;
 using UniversalDataV4.Values;
 
 namespace UniversalDataV4.ValuesItems

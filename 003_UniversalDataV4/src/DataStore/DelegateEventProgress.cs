@@ -1,0 +1,7 @@
+namespace UniversalDataV4.DataStore
+{
+    /// <summary>
+    /// Progress of a data store operation
+    /// </summary>
+    public delegate void DelegateEventProgress(int item, int items);
+}

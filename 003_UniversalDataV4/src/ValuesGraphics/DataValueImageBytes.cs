@@ -1,0 +1,45 @@
+using System.IO;
+using System.Windows.Media.Imaging;
+using System.Xml.Serialization;
+using UniversalDataV4.Values;
+using static UniversalDataV4.Constants.ConstantTypes;
+
+namespace UniversalDataV4.ValuesGraphics
+{
+    /// <summary>
+    /// Image kept as its file bytes (png, jpg, ...)
+    /// </summary>
+    public class DataValueImageBytes : DataValueExtBase
+    {
+        public DataValueImageBytes() : this(string.Empty, new byte[0]) { }
+
+        public DataValueImageBytes(string name, byte[] value) : base(EnumDataValueType.Img | EnumDataValueType.Byt, name) { Value = value; }
+
+        [XmlElement("V")]
+        public byte[] Value { get; set; }
+
+        [XmlIgnore]
+        public BitmapImage ValueAsBitmapImage
+        {
+            get
+            {
+                BitmapImage bitmap = new BitmapImage();
+                bitmap.BeginInit();
+                bitmap.CacheOption = BitmapCacheOption.OnLoad;
+                bitmap.StreamSource = new MemoryStream(Value);
+                bitmap.EndInit();
+                bitmap.Freeze();
+                return bitmap;
+            }
+        }
+
+        [XmlIgnore]
+        public WriteableBitmap ValueAsWriteableBitmap => new WriteableBitmap(ValueAsBitmapImage);
+
+        public override void CopyTo(DataValueExtBase target)
+        {
+            base.CopyTo(target);
+            ((DataValueImageBytes)target).Value = (byte[])Value.Clone();
+        }
+    }
+}
