@@ -1,4 +1,5 @@
 using System.Xml.Serialization;
+using UniversalDataV4.Convert;
 using static UniversalDataV4.Constants.ConstantTypes;
 
 namespace UniversalDataV4.Values
@@ -24,16 +25,20 @@ namespace UniversalDataV4.Values
         [XmlAttribute("Y")]
         public int SizeY { get => Values.GetLength(1); set => Values = new T[SizeX, value]; }
 
-        [XmlElement("V")]
-        public T[] ValuesXml
+        [XmlElement("V", IsNullable = true)]
+        public string[] ValuesXml
         {
             get
             {
-                T[] all = new T[Values.Length];
-                for (int i = 0; i < all.Length; i++) all[i] = Values[i / SizeY, i % SizeY];
+                string[] all = new string[Values.Length];
+                for (int i = 0; i < all.Length; i++) all[i] = DataConvert.ToString(Values[i / SizeY, i % SizeY], typeof(T), DataConvert.EnumStringFormat.XmlSmall);
                 return all;
             }
-            set { for (int i = 0; i < value.Length; i++) Values[i / SizeY, i % SizeY] = value[i]; }
+            set
+            {
+                for (int i = 0; i < value.Length; i++)
+                    if (value[i] != null) Values[i / SizeY, i % SizeY] = (T)DataConvert.FromString(value[i], typeof(T), DataConvert.EnumStringFormat.XmlSmall);
+            }
         }
 
         public override void CopyTo(DataValueExtBase target)
