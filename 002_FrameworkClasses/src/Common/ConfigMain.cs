@@ -54,6 +54,9 @@ namespace FrameworkClasses.Common {
         [XmlElement("ManualName")]
         public string manualName = string.Empty;
 
+        [XmlElement("FilesServer")]
+        public string filesServer = string.Empty;         // file server address (task data, tech messages)
+
         #region Team
         [XmlElement("App")]
         public XUtils.Infos.InfoApp App = new InfoApp();    //Application info

@@ -1676,7 +1676,7 @@ namespace FrameworkClasses.Common
       {
         if (serverAppAuth == null)
         {
-          serverAppAuth = new FileStorageServer("https://files.example/~user", "Projekty/Strabismus/Authentication", "ServerAuthentV02.00.001.php") { Pswd = "PASSWORD_PLACEHOLDER" };
+          serverAppAuth = new FileStorageServer(ConfigMain.filesServer, "Projekty/Strabismus/Authentication", "ServerAuthentV02.00.001.php") { Pswd = "PASSWORD_PLACEHOLDER" };
         }
         return serverAppAuth;
       }
@@ -1689,7 +1689,7 @@ namespace FrameworkClasses.Common
       {
         if (serverDataTasks == null)
         {
-          serverDataTasks = new FileStorageServer("https://files.example/~user", "Projekty/00Users", "ServerFilesUtilsV5.php") { Pswd = "PASSWORD_PLACEHOLDER" };
+          serverDataTasks = new FileStorageServer(ConfigMain.filesServer, "Projekty/00Users", "ServerFilesUtilsV5.php") { Pswd = "PASSWORD_PLACEHOLDER" };
         }
         return serverDataTasks;
       }
@@ -1700,7 +1700,7 @@ namespace FrameworkClasses.Common
       {
         if (serverTechMsgs == null)
         {
-          serverTechMsgs = new FileStorageServer("https://files.example/~user", "Projekty/00TechMsgs", "ServerFilesUtilsV5.php") { Pswd = "PASSWORD_PLACEHOLDER" };
+          serverTechMsgs = new FileStorageServer(ConfigMain.filesServer, "Projekty/00TechMsgs", "ServerFilesUtilsV5.php") { Pswd = "PASSWORD_PLACEHOLDER" };
         }
         return serverTechMsgs;
       }
