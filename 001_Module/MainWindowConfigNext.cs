@@ -13,16 +13,13 @@ namespace Module
     partial void ConfigNextTabsAdd(FrameworkCommon framework)
     {
       GlassesMain.Init(framework);
-      framework.ConfigNextTabs.Tabs = new TabControlItemInfo[]
+      framework.ConfigNextTabs.Add(new TabControlItemInfo()
       {
-        new TabControlItemInfo()
-        {
-          tabName = "Barevné brýle",
-          tabContent = "/src/FrameworkUtils/ColorGlasses/ColorGlassesConfigUC.xaml",
-          mainControlName = "ColorGlassesTabConfigBase",
-          dataToFromPage = new object[] { GlassesMain.setup }
-        }
-      };
+        tabName = "Barevné brýle",
+        tabContent = "/src/FrameworkUtils/ColorGlasses/ColorGlassesConfigUC.xaml",
+        mainControlName = "ColorGlassesTabConfigBase",
+        dataToFromPage = new object[] { GlassesMain.setup }
+      });
       framework.OnConfigNextChanged = () => GlassesMain.setup.Save();
     }
   }
