@@ -101,9 +101,8 @@ namespace UniversalStorageV4.Main
         public StorageMain() { }
         public void Open()
         {
-            // Both setup files share one folder under PathSetup. Open must run after PathSetup is
-            // set, because Path.Combine throws on null.
-            setupGlobal.FilePath = setupExportImport.FilePath = Path.Combine(PathSetup, "UniversalStorage");
+            // Both setup files share one folder under PathSetup (relative when PathSetup is unset).
+            setupGlobal.FilePath = setupExportImport.FilePath = Path.Combine(PathSetup ?? string.Empty, "UniversalStorage");
             setupGlobal.LoadOrCreate();
             setupExportImport.LoadOrCreate();
 
@@ -141,9 +140,8 @@ namespace UniversalStorageV4.Main
         }
 
         /// <summary>
-        /// ViewerDetails is created lazily and copies the root, levels and device name once.
-        /// DeviceName and MinLevel forward later changes, while a root created after first use does
-        /// not.
+        /// ViewerDetails is created lazily and copies the levels and device name once. DeviceName
+        /// and MinLevel forward later changes; the root is handed on at each use.
         /// </summary>
         public ViewerDetails ViewerDetails
         {
@@ -153,11 +151,11 @@ namespace UniversalStorageV4.Main
                 {
                     viewerDetails = new ViewerDetails();
                     viewerDetails.setupGlobal = setupGlobal;
-                    viewerDetails.DataNodeRoot = DataNodeRoot;
                     viewerDetails.MaxLevel = maxLevel;
                     viewerDetails.MinLevel = minLevel;
                     viewerDetails.DeviceName = deviceName;
                 }
+                viewerDetails.DataNodeRoot = DataNodeRoot;
 
                 return viewerDetails;
             }
@@ -369,15 +367,14 @@ namespace UniversalStorageV4.Main
                 actualPatientDataValue = (DataValueInfoPatient)storageDataValueInfos[0].value.dataValue;
             }
 
-            // The code walks down through the first child at each level until it reaches a Visit
-            // node. It assumes every patient has a first-child chain that ends in a Visit, which
-            // is the layout CreatePatient builds. A chain without a Visit would end in an
-            // exception when a node has no children.
+            // The code walks down through the first child at each level until it reaches the
+            // Measure node, where the viewer lists records; CreatePatient builds that chain and
+            // returns its Measure node.
             DataNodeBase tmp = dataNodePatient;
-            while ((tmp.Value.DataType) != DataValueType.ValueInfoVisit)
+            while (tmp.Type != DataNodeBase.EnumType.Measure)
             { tmp = tmp.GetChildren()[0]; }
 
-            // The device data always goes into a new child of that visit, created with creation
+            // The device data always goes into a new child of that measure, created with creation
             // ticks, so repeated saves add entries next to each other instead of replacing an
             // earlier one.
             DataNodeBase nd = tmp.CreateChild(DataNodeBase.EnumAddChildType.WithCreateTicks);

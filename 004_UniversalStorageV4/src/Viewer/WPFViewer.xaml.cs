@@ -757,7 +757,7 @@ namespace UniversalStorageV4.Viewer
         return;
       }
 
-      itemToShowSelected = (ItemToShow)dgViewDetails.SelectedItem;
+      itemToShowSelected = dgViewDetails.SelectedItem as ItemToShow;
       if (itemToShowSelected == null) return;
 
       // Assumes every row's Tag holds its node, as ShowNode sets it.
@@ -821,7 +821,8 @@ namespace UniversalStorageV4.Viewer
       if (MessageBox.Show("Opravdu chcete vymazat oznacene zaznamy", "Vymazani zaznamu", MessageBoxButton.YesNo) !=
           MessageBoxResult.Yes) return;
 
-      var item = (ItemToShow)dgViewDetails.SelectedItem;
+      var item = dgViewDetails.SelectedItem as ItemToShow;
+      if (item == null) return;
       dataToShow.Remove(item);
       var data = item.data;
       // Removes the row first, then the child node from the current node; the row's Tag holds that
@@ -833,13 +834,13 @@ namespace UniversalStorageV4.Viewer
 
     void bSelectClick(object sender, RoutedEventArgs e)
     {
-      if (dgViewDetails.SelectedItems.Count == 0)
+      if (!dgViewDetails.SelectedItems.OfType<ItemToShow>().Any())
       {
         MessageBox.Show("Pred stiskem OK musi byt vybrana nejaka polozka!", "Chyba vyberu");
         return;
       }
       var selectedList = new List<StorageDataValueInfo>();
-      foreach (ItemToShow item in dgViewDetails.SelectedItems)
+      foreach (ItemToShow item in dgViewDetails.SelectedItems.OfType<ItemToShow>())
       {
         var node = (DataNodeBase)item.data.Tag;
         var info = new StorageDataValueInfo(node.Value, node);

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
+using UniversalDataV4.Node;
+using UniversalDataV4.Values;
+using UniversalDataV4.ValuesInfos;
+using static UniversalDataV4.Constants.ConstantTypes;
+
+namespace UniversalXmlV4.Node
+{
+    /// <summary>
+    /// The store as XML files: one folder per node (named by its creation ticks) holding the
+    /// node's value in Value.xml; child nodes are its subfolders. The root folder is the store.
+    /// </summary>
+    public class DataNodeXml : DataNodeBase
+    {
+        const string valueFile = "Value.xml";
+
+        protected DataNodeXml(DataNodeXml parent, string directory) : base(parent) { Directory = directory; }
+
+        public string Directory { get; }
+        string FilePath => Path.Combine(Directory, valueFile);
+
+        protected override List<DataNodeBase> ReadChildren()
+        {
+            List<DataNodeBase> list = new List<DataNodeBase>();
+            if (!System.IO.Directory.Exists(Directory)) { return list; }
+
+            string[] dirs = System.IO.Directory.GetDirectories(Directory);
+            Array.Sort(dirs, StringComparer.Ordinal);
+            foreach (string dir in dirs)
+            {
+                DataNodeXml node = new DataNodeXml(this, dir);
+                if (File.Exists(node.FilePath))
+                {
+                    node.Load();
+                    list.Add(node);
+                }
+            }
+            return list;
+        }
+
+        protected override DataNodeBase NewChild(EnumAddChildType addChildType)
+        {
+            long ticks = DateTime.Now.Ticks;
+            while (System.IO.Directory.Exists(Path.Combine(Directory, ticks.ToString())) || children.Exists(c => ((DataNodeXml)c).Directory == Path.Combine(Directory, ticks.ToString())))
+            { ticks++; }
+            return new DataNodeXml(this, Path.Combine(Directory, ticks.ToString()));
+        }
+
+        protected override void Delete(DataNodeBase node)
+        {
+            if (System.IO.Directory.Exists(((DataNodeXml)node).Directory)) { System.IO.Directory.Delete(((DataNodeXml)node).Directory, true); }
+        }
+
+        public override void Load()
+        {
+            using (XmlReader reader = XmlReader.Create(FilePath))
+            {
+                reader.MoveToContent();
+                Type type = Type.GetType(reader.GetAttribute("Type"), true);
+                reader.ReadStartElement();
+                reader.MoveToContent();
+                Value = (DataValueExtBase)new XmlSerializer(type).Deserialize(reader);
+            }
+        }
+
+        public override void Update()
+        {
+            System.IO.Directory.CreateDirectory(Directory);
+            if (Value == null) { return; }
+
+            Type type = Value.GetType();
+            using (XmlWriter writer = XmlWriter.Create(FilePath, new XmlWriterSettings() { Indent = true }))
+            {
+                writer.WriteStartElement("Node");
+                writer.WriteAttributeString("Type", type.FullName + ", " + type.Assembly.GetName().Name);
+                new XmlSerializer(type).Serialize(writer, Value);
+                writer.WriteEndElement();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Root of the XML store in the given folder (created when missing). Its value, of type User
+    /// (the viewer creates patients under it), is not stored.
+    /// </summary>
+    public class DataNodeXmlRoot : DataNodeXml
+    {
+        public DataNodeXmlRoot(string xmlDirectory) : base(null, xmlDirectory)
+        {
+            System.IO.Directory.CreateDirectory(xmlDirectory);
+            Value = new DataValueInfoHighBase(EnumDataValueType.User, xmlDirectory);
+        }
+    }
+}
