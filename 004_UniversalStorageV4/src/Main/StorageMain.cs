@@ -15,7 +15,7 @@ using UniversalDataV4.Values;
 using UniversalDataV4.ValuesInfos;
 using UniversalStorageV4.Viewer;
 using XUtils.DialogsSimple;
-using XUtils.DirsAndFiles.SpecialDirs;
+using XUtils.DirsAndFiles;
 using XUtils.Setup;
 using XUtilsUniStore;
 

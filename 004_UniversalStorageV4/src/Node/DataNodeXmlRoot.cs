@@ -60,7 +60,7 @@ namespace UniversalXmlV4.Node
             using (XmlReader reader = XmlReader.Create(FilePath))
             {
                 reader.MoveToContent();
-                Type type = Type.GetType(reader.GetAttribute("Type"), true);
+                Type type = System.Type.GetType(reader.GetAttribute("Type"), true);
                 reader.ReadStartElement();
                 reader.MoveToContent();
                 Value = (DataValueExtBase)new XmlSerializer(type).Deserialize(reader);
