@@ -7,7 +7,6 @@ using System.Windows;
 using UniversalDataV4;
 using UniversalDataV4.Constants;
 using UniversalDataV4.InfGroups;
-using UniversalDataV4.Items;
 using UniversalDataV4.Node;
 using UniversalDataV4.NodeLoadSaveUpdate;
 using UniversalDataV4.NodeMemory;
