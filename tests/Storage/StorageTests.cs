@@ -86,7 +86,7 @@ namespace Tests.Storage
 
             DataNodeBase measureRead = new DataNodeXmlRoot(dir).GetChildren()[0].GetChildren()[0].GetChildren()[0];
             Assert.Equal("Mosaic", measureRead.GetChildren().Single().Value.Name);
-            Assert.Single(Directory.GetDirectories(((DataNodeXml)measure).Directory));
+            Assert.Single(Directory.GetDirectories(((DataNodeXml)measure).DirPath));
         }
 
         [Fact]

@@ -18,17 +18,17 @@ namespace UniversalXmlV4.Node
     {
         const string valueFile = "Value.xml";
 
-        protected DataNodeXml(DataNodeXml parent, string directory) : base(parent) { Directory = directory; }
+        protected DataNodeXml(DataNodeXml parent, string directory) : base(parent) { DirPath = directory; }
 
-        public string Directory { get; }
-        string FilePath => Path.Combine(Directory, valueFile);
+        public string DirPath { get; }
+        string FilePath => Path.Combine(DirPath, valueFile);
 
         protected override List<DataNodeBase> ReadChildren()
         {
             List<DataNodeBase> list = new List<DataNodeBase>();
-            if (!System.IO.Directory.Exists(Directory)) { return list; }
+            if (!Directory.Exists(DirPath)) { return list; }
 
-            string[] dirs = System.IO.Directory.GetDirectories(Directory);
+            string[] dirs = Directory.GetDirectories(DirPath);
             Array.Sort(dirs, StringComparer.Ordinal);
             foreach (string dir in dirs)
             {
@@ -45,14 +45,14 @@ namespace UniversalXmlV4.Node
         protected override DataNodeBase NewChild(EnumAddChildType addChildType)
         {
             long ticks = DateTime.Now.Ticks;
-            while (System.IO.Directory.Exists(Path.Combine(Directory, ticks.ToString())) || children.Exists(c => ((DataNodeXml)c).Directory == Path.Combine(Directory, ticks.ToString())))
+            while (Directory.Exists(Path.Combine(DirPath, ticks.ToString())) || children.Exists(c => ((DataNodeXml)c).DirPath == Path.Combine(DirPath, ticks.ToString())))
             { ticks++; }
-            return new DataNodeXml(this, Path.Combine(Directory, ticks.ToString()));
+            return new DataNodeXml(this, Path.Combine(DirPath, ticks.ToString()));
         }
 
         protected override void Delete(DataNodeBase node)
         {
-            if (System.IO.Directory.Exists(((DataNodeXml)node).Directory)) { System.IO.Directory.Delete(((DataNodeXml)node).Directory, true); }
+            if (Directory.Exists(((DataNodeXml)node).DirPath)) { Directory.Delete(((DataNodeXml)node).DirPath, true); }
         }
 
         public override void Load()
@@ -69,7 +69,7 @@ namespace UniversalXmlV4.Node
 
         public override void Update()
         {
-            System.IO.Directory.CreateDirectory(Directory);
+            Directory.CreateDirectory(DirPath);
             if (Value == null) { return; }
 
             Type type = Value.GetType();
@@ -91,7 +91,7 @@ namespace UniversalXmlV4.Node
     {
         public DataNodeXmlRoot(string xmlDirectory) : base(null, xmlDirectory)
         {
-            System.IO.Directory.CreateDirectory(xmlDirectory);
+            Directory.CreateDirectory(xmlDirectory);
             Value = new DataValueInfoHighBase(EnumDataValueType.User, xmlDirectory);
         }
     }
