@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using XUtils.Infos;
-using XUtils.Security.UserIdentAndPsw;
+using static XUtils.Security.UserIdentAndPsw;
 using static FrameworkClasses.ModuleBase.ModuleItemBlock;
 
 namespace FrameworkClasses.Common

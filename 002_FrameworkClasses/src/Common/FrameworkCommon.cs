@@ -1,6 +1,6 @@
 using FrameworkClasses.ModuleBase;
 using FrameworkClasses.GUI;
-using FrameworkConstants;
+using static FrameworkClasses.Common.FrameworkConstants;
 using FrameworkClasses.TaskBase;
 using System;
 using System.Collections.Generic;
@@ -34,7 +34,7 @@ using XUtils.Profile;
 using XUtils.Resources;
 using XUtils.Security;
 using XUtils.Setup;
-using XUtils.Xml.XmlSerialization;
+using XUtils.Xml;
 using static XUtils.Delegates.DelegatesUniversal;
 using static XUtils.Security.UserIdentAndPsw;
 using Brushes = XUtils.Graphics.Brushes;
@@ -973,9 +973,11 @@ namespace FrameworkClasses.Common
             if (frmTaskConfig.Enable == false && frmTaskConfig.Hide == true)
               continue;
 
-            // First throws when no module item has the configured SubTask, so the task config must
-            // name an existing subtask.
-            TaskEntry oneItem = frmTaskConfig.moduleItems.OfType<TaskEntry>().First(item => item.subTask == frmTaskConfig.SubTask);
+            // An entry bound with the configured SubTask is preferred; an entry without a subtask
+            // serves every config of its class. Items never bound (disabled section) are skipped.
+            TaskEntry oneItem = frmTaskConfig.moduleItems?.FirstOrDefault(item => item.subTask == frmTaskConfig.SubTask) ?? frmTaskConfig.moduleItems?.FirstOrDefault();
+            if (oneItem == null)
+              continue;
             Button btn = new Button() { VerticalAlignment = VerticalAlignment.Center, Width = 200, Height = 100, FontSize = 50, FontWeight = FontWeights.Bold, Tag = oneItem, Padding = new Thickness(2, 2, 5, 5), Style = buttonTaskStyle };
 
             string picture = @"0Images/None";
@@ -985,7 +987,7 @@ namespace FrameworkClasses.Common
             StackPanel spBut = new StackPanel() { Orientation = System.Windows.Controls.Orientation.Vertical, FlowDirection = System.Windows.FlowDirection.LeftToRight, VerticalAlignment = System.Windows.VerticalAlignment.Top, HorizontalAlignment = System.Windows.HorizontalAlignment.Left };
             spBut.Width = btn.Width - 7;
             spBut.Height = btn.Height - 7;
-            spBut.Children.Add(new Image() { Source = ResourceHelper.GetBitmapImage(picture + ".png", ResourceHelper.EnumLocation.AssemblyDir, assembly), Stretch = Stretch.Uniform, Height = 63, VerticalAlignment = System.Windows.VerticalAlignment.Stretch });
+            spBut.Children.Add(new System.Windows.Controls.Image() { Source = ResourceHelper.GetBitmapImage(picture + ".png", ResourceHelper.EnumLocation.AssemblyDir, assembly), Stretch = Stretch.Uniform, Height = 63, VerticalAlignment = System.Windows.VerticalAlignment.Stretch });
             spBut.Children.Add(new TextBlock() { Text = GetText("TitleShort", oneItem.taskName, oneItem.subTask), HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Bottom, FontSize = 20 });
             btn.Content = spBut;
 
@@ -1090,6 +1092,7 @@ namespace FrameworkClasses.Common
           catch(Exception ee)
           {
             System.Windows.MessageBox.Show(ee.ToString());
+            mainGUI.GridRoot.EndInit();
             return false;
           }
         }
@@ -1102,11 +1105,15 @@ namespace FrameworkClasses.Common
           catch (Exception ee)
           {
             System.Windows.MessageBox.Show(ee.ToString());
+            mainGUI.GridRoot.EndInit();
             return false;
           }
         }
         if (Modules.IModulesAndTasks[moduleActual.taskType] == null)
+        {
+          mainGUI.GridRoot.EndInit();
           return false;
+        }
         Modules.IModulesAndTasks[moduleActual.taskType].Framework = this;
         // On first creation StartUpParams runs before Created and then runs again below. Modules
         // should tolerate being given the same entry twice.
@@ -1284,7 +1291,7 @@ namespace FrameworkClasses.Common
         }
         #endregion
 
-        else
+        else if (gui.control != null)
         {
           mainGUI.panelTaskSpaceGrid.Children.Add(gui.control);
           Grid.SetRow(gui.control, actualRow);
@@ -1307,12 +1314,12 @@ namespace FrameworkClasses.Common
       switch (number)
       {
         case EnumNumber.First:
-          // Rows 2 and 3 of PanelTaskControlGrid are the first and second button rows, each 35 px
+          // Rows 1 and 2 of PanelTaskControlGrid are the first and second button rows, each 35 px
           // tall when shown.
-          mainGUI.panelTaskControl.PanelTaskControlGrid.RowDefinitions[2].Height = new GridLength(visible ? 35 : 0);
+          mainGUI.panelTaskControl.PanelTaskControlGrid.RowDefinitions[1].Height = new GridLength(visible ? 35 : 0);
           break;
         case EnumNumber.Second:
-          mainGUI.panelTaskControl.PanelTaskControlGrid.RowDefinitions[3].Height = new GridLength(visible ? 35 : 0);
+          mainGUI.panelTaskControl.PanelTaskControlGrid.RowDefinitions[2].Height = new GridLength(visible ? 35 : 0);
           break;
       }
     }
@@ -1352,21 +1359,21 @@ namespace FrameworkClasses.Common
       mainGUI.panelTaskControl.StackPanelButtons2.BeginInit();
 
       mainGUI.panelTaskControl.StackPanelButtons.Children.Clear();
-      mainGUI.panelTaskControl.PanelTaskControlGrid.RowDefinitions[2].Height = new GridLength(35);
+      mainGUI.panelTaskControl.PanelTaskControlGrid.RowDefinitions[1].Height = new GridLength(35);
       mainGUI.panelTaskControl.StackPanelButtons2.Children.Clear();
-      mainGUI.panelTaskControl.PanelTaskControlGrid.RowDefinitions[3].Height = new GridLength(0);
+      mainGUI.panelTaskControl.PanelTaskControlGrid.RowDefinitions[2].Height = new GridLength(0);
 
       Style style = (Style)mainGUI.panelMain.Resources["ButStlTaskCtrl"];
 
-      // Pass 0 fills StackPanelButtons (grid row 2) and pass 1 fills StackPanelButtons2 (grid row
-      // 3). Row 3 stays at height 0 unless the module returns items for pass 1.
+      // Pass 0 fills StackPanelButtons (grid row 1) and pass 1 fills StackPanelButtons2 (grid row
+      // 2). Row 2 stays at height 0 unless the module returns items for pass 1.
       for (int inout = 0; inout < 2; inout++)
       {
         string[] controlButtonItems = Modules.IModulesAndTasks[moduleActual.taskType].ControlButtonsToGUI(inout);
         if (controlButtonItems != null && controlButtonItems.Length != 0)
         {
           if (inout == 1)
-            mainGUI.panelTaskControl.PanelTaskControlGrid.RowDefinitions[3].Height = new GridLength(35);
+            mainGUI.panelTaskControl.PanelTaskControlGrid.RowDefinitions[2].Height = new GridLength(35);
           taskControlButtonsRowHeight += 35;
           foreach (var item in controlButtonItems)
           {
@@ -1718,7 +1725,7 @@ namespace FrameworkClasses.Common
 
     public void ServerSendTechMsgs(string message)
     {
-      DataToServerInt(ServerTechMsgs, EnumCommunWithServer.TechMsgUser, message: message);
+      DataToServerInt(ServerTechMsgs, EnumCommunWithServer.TechMsgUser, data: message);
     }
 
     /// <summary>
@@ -1913,6 +1920,7 @@ namespace FrameworkClasses.Common
         }
         var process = new Process();
         process.StartInfo.FileName = fileName;
+        process.StartInfo.UseShellExecute = true;
         process.Start();
       }
       catch

@@ -1,5 +1,4 @@
 using System;
-using UniversalStorage.AuxUtilities;
 
 namespace FrameworkClasses.Common {
 

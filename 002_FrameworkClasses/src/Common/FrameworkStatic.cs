@@ -1,4 +1,4 @@
-using XUtils.DirsAndFiles.SpecialDirs;
+using static XUtils.DirsAndFiles.SpecialDirs;
 using XUtils.Setup;
 using UDV4 = UniversalDataV4;
 

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using UniversalStorageV4.AppExt;
 using XUtils.Collections;
 using XUtils.Controls;
-using XUtils.Delegates.DelegatesUniversal;
+using static XUtils.Delegates.DelegatesUniversal;
 using XUtils.Infos;
 using XUtils.Security;
 using static XUtils.Infos.InfoCommon;

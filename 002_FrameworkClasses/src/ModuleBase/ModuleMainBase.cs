@@ -149,12 +149,16 @@ namespace FrameworkClasses.ModuleBase
 
     protected bool IsInEnabledItem(string ident)
     {
+      return IsInEnabledItem(iFrameworkTask.ConfigMain, ident);
+    }
+    public static bool IsInEnabledItem(ConfigMain configMain, string ident)
+    {
       // An item without an ident is always enabled.
       if (string.IsNullOrWhiteSpace(ident))
         return true;
       //ConfigMainEnItem
       ConfigMainEnItem enItem = null;
-      try { enItem = iFrameworkTask.ConfigMain.enItems.First(item => item.UserIdent == ident); } catch { enItem = null; }
+      try { enItem = configMain.enItems.First(item => item.UserIdent == ident); } catch { enItem = null; }
       // An ident absent from the enabled list disables the item.
       if (enItem == null)
         return false;

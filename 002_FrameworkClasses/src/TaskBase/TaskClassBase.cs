@@ -1095,10 +1095,9 @@ namespace FrameworkClasses.TaskBase
 				if (item != null)
 				{
 					// Extra items are inserted from pos onward, keeping their order; with pos 0
-					// they come before the defaults. pos must not exceed the count, or Insert
-					// throws.
+					// they come before the defaults. A pos past the count appends.
 					if (infoItems.Count > 0)
-					{ infoItems.Insert(pos++, item); }
+					{ infoItems.Insert(System.Math.Min(pos++, infoItems.Count), item); }
 					else
 						infoItems.Add(item);
 				}
@@ -1631,7 +1630,7 @@ namespace FrameworkClasses.TaskBase
 
 		protected virtual void MeasureSetAppAndTaskInfo(bool supVisor = false)
 		{
-			measureData.Device.DateTime = DateTime.Now;
+			MeasureData.Device.DateTime = DateTime.Now;
 			measureData.Device.Name = TaskDescItemGet(EnumTaskDescItem.Name).ToString();
 
 			var deviceType = measureData.Device.InfoGroups.GetOrCreate(ConstantItems.Device.InfoGroups.Names.DeviceType);
@@ -1649,8 +1648,7 @@ namespace FrameworkClasses.TaskBase
 			taskType.Items.GetOrCreate<DataValuePrimitiveString>(ConstantItems.Device.InfoGroups.TaskTypeDataNames.NameShort).Value = GetTextLanguage("TitleShort");
 			taskType.Items.GetOrCreate<DataValuePrimitiveString>(ConstantItems.Device.InfoGroups.TaskTypeDataNames.SubTaskType).Value = "...";
 			InfoGroup taskParams = measureData.Device.InfoGroups.GetOrCreate(ConstantItems.Device.InfoGroups.Names.TaskParams);
-			// This goes through the property getter, so a null measureData is created here, but
-			// the earlier lines have already used the field.
+			// The first line went through the property getter, so measureData exists here.
 			taskParams.Items.GetOrCreate<DataValueDateTime>(ConstantItems.Device.InfoGroups.TaskParamsDataNames.DateTime).Value = MeasureData.TimeStart;
 			taskParams.Items.GetOrCreate<DataValueTimeSpan>(ConstantItems.Device.InfoGroups.TaskParamsDataNames.TimeDuration).Value = timeOfTask.TimeTotal;
 

@@ -5,7 +5,7 @@ using FrameworkClasses.Common;
 using FrameworkClasses.ModuleBase;
 using FrameworkClasses.TaskBase;
 using XUtils.Collections;
-using XUtils.Enum;
+using XUtils.Enums;
 using XUtils.Graphics;
 using XUtils.Infos;
 using XUtils.Security;
