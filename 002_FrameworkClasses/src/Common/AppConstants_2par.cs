@@ -101,7 +101,8 @@ namespace FrameworkClasses.Common {
         public enum EnumTaskEnabled {
             Hide,
             No,
-            Yes
+            Yes,
+            YesCannotenabled
         }
     }
 }

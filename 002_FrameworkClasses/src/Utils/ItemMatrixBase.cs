@@ -56,7 +56,7 @@ namespace FrameworkClasses.Utils
         public ItemMatrixBase parent;
         public IOneItem iOneItem;
         public FrameworkElement element;
-        public EnumPieceType PieceType { get; set; } = EnumPieceType.Default;
+        public EnumPieceType PieceType { get; set; } = EnumPieceType.None;
         public GraphicsData GraphicsLocal { get; set; } = new GraphicsData();
         public EnumPieceVzhled ItemVzhledLocal
         {

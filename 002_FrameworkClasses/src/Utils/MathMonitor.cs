@@ -84,8 +84,8 @@ namespace FrameworkClasses.Utils
 
 			// The result is an offset from the point straight ahead of the eye; no screen origin
 			// is added here.
-			pixelsX = CmToPointX(beta1Rad, setupMonitor.monitorParams);
-			pixelsY = CmToPointY(beta2Rad, setupMonitor.monitorParams);
+			pixelsX = CmToPointX(beta1Rad, setupMonitor.MonTypeAParams);
+			pixelsY = CmToPointY(beta2Rad, setupMonitor.MonTypeAParams);
         }
 
         //--------------------------------------------------------
@@ -98,8 +98,8 @@ namespace FrameworkClasses.Utils
             angleY = 0;
 
             // Inverse of ToScreen: pixel offsets become lengths, then a distance and a direction.
-            double rrPosX = PixelsXToCm(pixelsX, setupMonitor.monitorParams);
-            double rrPosY = PixelsYToCm(pixelsY, setupMonitor.monitorParams);
+            double rrPosX = PixelsXToCm(pixelsX, setupMonitor.MonTypeAParams);
+            double rrPosY = PixelsYToCm(pixelsY, setupMonitor.MonTypeAParams);
 
             double velRad = Math.Sqrt(rrPosX*rrPosX + rrPosY*rrPosY);
             // As in ToScreen, Atan drops the sign of X and a 0/0 direction becomes NaN, which is
@@ -175,8 +175,8 @@ namespace FrameworkClasses.Utils
         public static void PointCmToPointPixel(SetupMonitor setupMonitor, double posXIn, double posYIn, ref Point posOut)
         {
             // Same scaling as CmToPointX and CmToPointY, applied to both axes at once.
-            posOut.X = setupMonitor.monitorParams.resWidth/setupMonitor.monitorParams.sizeWidth*posXIn;
-            posOut.Y = setupMonitor.monitorParams.resHeight/setupMonitor.monitorParams.sizeHeight*posYIn;
+            posOut.X = setupMonitor.MonTypeAParams.resWidth/setupMonitor.MonTypeAParams.sizeWidth*posXIn;
+            posOut.Y = setupMonitor.MonTypeAParams.resHeight/setupMonitor.MonTypeAParams.sizeHeight*posYIn;
         }
 
         //--------------------------------------------------------
