@@ -17,7 +17,7 @@ namespace FrameworkUtils.ColorGlasses
         /// </summary>
         public static void Init(IFrameworkTask iFramework)
         {
-            setup.FilePath = iFramework.GetSetupPathFile(FrameworkConstants.EnumSetupPathType.User, 0, null, GlassesConsts.SetupDir);
+            setup.FilePath = iFramework.GetSetupPathFile(FrameworkConstants.EnumSetupPathType.NoneOrBasic, 0, null, GlassesConsts.SetupDir);
             setup.FileName = GlassesConsts.SetupFileName;
             setup.LocationType = SpecialDirs.EnumLocationType.Child;
             setup.LoadOrCreate(false);

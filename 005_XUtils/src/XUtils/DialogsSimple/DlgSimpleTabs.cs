@@ -38,6 +38,8 @@ namespace XUtils.DialogsSimple
     public bool IsTabs { get { return tabs.Count > 0; } }
 
     public TabControlItemInfo[] Tabs { get { return tabs.ToArray(); } }
+
+    public void Add(params TabControlItemInfo[] items) { tabs.AddRange(items); }
   }
 
   /// <summary>

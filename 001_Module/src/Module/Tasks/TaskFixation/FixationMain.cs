@@ -1,17 +1,13 @@
 using System;
 using XUtils.DialogsSimple;
 using UniversalDataV4.Constants;
-using UniversalDataV4.Items;
 using UniversalDataV4.Measure;
-using UniversalDataV4.Snippets;
 using UniversalDataV4.Values;
 using UniversalDataV4.ValuesItems;
 using XUtils.Graphics;
 using FrameworkClasses.Common;
 using FrameworkClasses.ModuleBase;
-using FrameworkClasses.Resequencer;
 using FrameworkClasses.TaskBase;
-using XUtils.OtherExt;
 using System.Windows.Shapes;
 using System.Windows.Media;
 using System.Windows;
@@ -27,16 +23,16 @@ namespace Module.Tasks.TaskFixation
         ///<summary>task constructor, set description items text and default values</summary>
         protected override void TaskOnCreate()
            {
-            TaskDescItemAdd(EnumTaskDescItem.Description, TaskInternalName);
-            TaskDescItemAdd(EnumTaskDescItem.DateCreate, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
-            TaskDescItemAdd(EnumTaskDescItem.VersionNumber, new Version(1, 0, 0, 0));
+            TaskDescItemAdd(EnumTaskDescItem.Name, TaskInternalName);
+            TaskDescItemAdd(EnumTaskDescItem.Created, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
+            TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 0, 0, 0));
             //---
-            ControlButtonsSet(EnumNumber.N1, FrameworkConstants.ControlButtonsDefaultNoStop);
-            InfoItemsDefault = TaskConstants.EnumInfoItemDefault.Level | TaskConstants.EnumInfoItemDefault.Total | TaskConstants.EnumInfoItemDefault.ScoreProgress | TaskConstants.EnumInfoItemDefault.TimeOfSet;
-            InfoItemsAdd(EnumDataSet.N1, pointNumber);
-            taskGUIItems[EnumNumber.N1] = new TaskGUIItem() { number = EnumNumber.N1, guiItem = EnumGUIItem.PanelWithBackColor }; 
-            taskGUIItems[EnumNumber.N2] = new TaskGUIItem() { number = EnumNumber.N2, guiItem = EnumGUIItem.PanelInfoItems, height = 0 };
-            TabConfigItemsAdd(new[] { new TabControlItemInfo() { tabName = Text("APDlgCfgTit"), tabContent = "/Tasks/Fixation/FixationConfig.xaml", mainControlName = "FixationTabConfigBase" } });
+            ControlButtonsSet(EnumNumber.First, FrameworkConstants.ControlButtonsDefaultNoStop);
+            InfoItemsDefault = TaskConstants.EnumInfoItemDefault.Level | TaskConstants.EnumInfoItemDefault.Round | TaskConstants.EnumInfoItemDefault.ScorePercent | TaskConstants.EnumInfoItemDefault.Time;
+            InfoItemsAdd(1, pointNumber);
+            taskGUIItems[EnumNumber.First] = new TaskGUIItem() { number = EnumNumber.First, guiItem = EnumGUIItem.Canvas }; 
+            taskGUIItems[EnumNumber.Second] = new TaskGUIItem() { number = EnumNumber.Second, guiItem = EnumGUIItem.None, height = 0 };
+            TabConfigItemsAdd(new[] { new TabControlItemInfo() { tabName = Text("APDlgCfgTit"), tabContent = "/src/Module/Tasks/TaskFixation/FixationConfig.xaml", mainControlName = "FixationTabConfigBase" } });
             // These list names must match the lists filled in TaskOnStart and TaskOnNext and read
             // back in Show.
             MeasureData.AddListNames(new[] { listNameCrossAngle, "User" });
@@ -51,7 +47,7 @@ namespace Module.Tasks.TaskFixation
             // The task always opens at level 4. Cross length, stroke and dot size in TaskOnNew are
             // all derived from it.
             infoItemLevel.Value = 4;
-            TaskAction(TaskConstants.EnumTaskAction.InitAndPrepare);
+            TaskAction(TaskConstants.EnumTaskAction.IntNew);
         }
         #endregion
 
@@ -60,8 +56,8 @@ namespace Module.Tasks.TaskFixation
         protected override void TaskOnClose()
         {
             // This restores the arrow cursor, which TaskOnNew hides for the run.
-            taskGUIItems[EnumNumber.N1].canvas.Cursor = System.Windows.Input.Cursors.Arrow;
-            taskGUIItems[EnumNumber.N1].canvas.Children.Clear();
+            taskGUIItems[EnumNumber.First].canvas.Cursor = System.Windows.Input.Cursors.Arrow;
+            taskGUIItems[EnumNumber.First].canvas.Children.Clear();
         }
         #endregion
 
@@ -69,9 +65,9 @@ namespace Module.Tasks.TaskFixation
         ///<summary>inside the task</summary>
         protected override void TaskOnSizeChange()
         {
-            taskGUIItems[EnumNumber.N1].canvas.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
-            taskGUIItems[EnumNumber.N1].canvas.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
-            taskGUIItems[EnumNumber.N1].canvas.Background = xUtilsGraphicsBrushes.GetSolidColorBrush(Colors.White);
+            taskGUIItems[EnumNumber.First].canvas.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
+            taskGUIItems[EnumNumber.First].canvas.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
+            taskGUIItems[EnumNumber.First].canvas.Background = xUtilsGraphicsBrushes.GetSolidColorBrush(Colors.White);
         }
         #endregion
 
@@ -80,7 +76,7 @@ namespace Module.Tasks.TaskFixation
         /// <param name="action">type of action level change</param>
         protected override void TaskOnLevelChange(TaskConstants.EnumLevelChange action)
         {
-            TaskAction(TaskConstants.EnumTaskAction.InitAndPrepare);
+            TaskAction(TaskConstants.EnumTaskAction.IntNew);
         }
         #endregion
 
@@ -90,24 +86,24 @@ namespace Module.Tasks.TaskFixation
         {
             switch (mouseAction)
             {
-                case FrameworkConstants.EnumMouseAction.MouseMove:
+                case FrameworkConstants.EnumMouseAction.Move:
                     // The two checks run one after the other on the same move event, so a state
                     // change made by Next is already seen by the Running check below.
-                    if (TaskStateActual == TaskConstants.EnumTaskState.PrepareDone)
+                    if (TaskStateActual == TaskConstants.EnumTaskState.Ready)
                     {
                         // The first mouse move after preparation starts the run, so the test
                         // begins only once the user is on the canvas.
-                        TaskAction(TaskConstants.EnumTaskAction.Next);
+                        TaskAction(TaskConstants.EnumTaskAction.IntStart);
                     }
-                    if (TaskStateActual == TaskConstants.EnumTaskState.Running)
+                    if (TaskStateActual == TaskConstants.EnumTaskState.Run)
                     {
                         // Only the latest position is kept. TaskOnNext turns it into an offset
                         // from the cross centre.
                         userPosition = position;
-                        TaskAction(TaskConstants.EnumTaskAction.DataCollect); //grafically draw user answer 
+                        TaskAction(TaskConstants.EnumTaskAction.IntNext); //grafically draw user answer 
                     }
                     break;
-                case FrameworkConstants.EnumMouseAction.MouseDown:
+                case FrameworkConstants.EnumMouseAction.LeftDown:
                     // A click places the red dot centred on the pointer, but only when the pointer
                     // is lower than half the dot's height from the top edge.
                     if (position.Y > userPoint.ActualHeight / 2)
@@ -124,7 +120,7 @@ namespace Module.Tasks.TaskFixation
         /// <summary>Inside the task the task settings were changed by operator</summary>
         protected override void TaskOnSettingChange()
         {
-            TaskAction(TaskConstants.EnumTaskAction.InitAndPrepare);
+            TaskAction(TaskConstants.EnumTaskAction.IntNew);
         }
         #endregion
 
@@ -133,10 +129,10 @@ namespace Module.Tasks.TaskFixation
         protected override TaskConstants.EnumTaskOnReturn TaskOnNew(TaskConstants.EnumTaskAction action)
         {
             //---
-            taskGUIItems[EnumNumber.N1].canvas.Cursor = System.Windows.Input.Cursors.None;
+            taskGUIItems[EnumNumber.First].canvas.Cursor = System.Windows.Input.Cursors.None;
             // Clearing also removes the cross and the dot. Both are added back below, by the
             // Contains check and by DrawKross.
-            taskGUIItems[EnumNumber.N1].canvas.Children.Clear();
+            taskGUIItems[EnumNumber.First].canvas.Children.Clear();
             //---
             //--- set size and possition of cross
             int crossLen = (10 - infoItemLevel.Value) * 30;
@@ -167,14 +163,14 @@ namespace Module.Tasks.TaskFixation
             // this value.
             pointNumber.ValueMax = TaskSetup.Points;
             //---    
-            if (!taskGUIItems[EnumNumber.N1].canvas.Children.Contains(userPoint))
-                taskGUIItems[EnumNumber.N1].canvas.Children.Add(userPoint);
+            if (!taskGUIItems[EnumNumber.First].canvas.Children.Contains(userPoint))
+                taskGUIItems[EnumNumber.First].canvas.Children.Add(userPoint);
             //---
             HodnoceniReset(); //--- result evaluation
             //---
             DrawKross(true);
             //---
-            return TaskConstants.EnumTaskOnReturn.ActionDoneOk;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
         #endregion
 
@@ -190,7 +186,7 @@ namespace Module.Tasks.TaskFixation
             (MeasureData.Device.InfoGroups.GetOrCreate(ConstantItems.Device.InfoGroups.Names.TaskParams).Items.GetOrCreate<DataValuePrimitiveInt32>(ConstantItems.Device.InfoGroups.TaskParamsDataNames.Points)).Value = TaskSetup.Points;
             MeasureData.AddValueToList(listNameCrossAngle, new DataValueItemsTimeSpanPrimitiveInt32("Angle") { Name = "Angle" });
             MeasureData.AddValueToList("User", new DataValueItemsTimeSpanPoint2DInt32() { Name = "User" });
-            return TaskConstants.EnumTaskOnReturn.ActionDoneOk;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
         #endregion
 
@@ -201,19 +197,20 @@ namespace Module.Tasks.TaskFixation
             //---
             MeasureData.AddItemTimeSpanValue(listNameCrossAngle, 0, new ItemTimeSpanPrimitiveInt32(crossRotateAngle, timeOfTask.TimeLeft));
             //--- calculated user possition to relative cross position - cross in 0,0
-            double userRelativePosX = userPosition.X - (taskGUIItems[EnumNumber.N1].canvas.Width / 2 + crossPosition.X);
+            double userRelativePosX = userPosition.X - (taskGUIItems[EnumNumber.First].canvas.Width / 2 + crossPosition.X);
             // The offset is taken from the cross centre, which sits at canvas centre plus
             // crossPosition. With width 800, crossPosition.X 30 and user X 450, the result is 450
             // - (400 + 30) = 20.
-            double userRelativePosY = userPosition.Y - (taskGUIItems[EnumNumber.N1].canvas.Height / 2 + crossPosition.Y);
+            double userRelativePosY = userPosition.Y - (taskGUIItems[EnumNumber.First].canvas.Height / 2 + crossPosition.Y);
             //---
             MeasureData.AddItemTimeSpanValue("User", 0, new ItemTimeSpanPoint2DInt32((int)userRelativePosX, (int)userRelativePosY, timeOfTask.TimeLeft));
+            HodnoceniUpdate(userRelativePosX, userRelativePosY); //--- result evaluation
             //---
             if (pointNumber.Value == pointNumber.ValueMax)
-                return TaskConstants.EnumTaskOnReturn.ActionDoneChangeToNext;
+                return TaskConstants.EnumTaskOnReturn.None;
             pointNumber.Value++;
             DrawKross(false);
-            return TaskConstants.EnumTaskOnReturn.ActionDoneOk;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
         #endregion
 
@@ -221,7 +218,7 @@ namespace Module.Tasks.TaskFixation
         ///<summary>inside the task, during measurement, when user want to stop the measurement (data are not finished) because r.t. is over</summary>
         protected override TaskConstants.EnumTaskOnReturn TaskOnStop(TaskConstants.EnumTaskAction action)
         {
-            return TaskConstants.EnumTaskOnReturn.ActionDoneChangeToFinish;
+            return TaskConstants.EnumTaskOnReturn.OK | TaskConstants.EnumTaskOnReturn.ToFinish;
         }
         #endregion
 
@@ -229,8 +226,8 @@ namespace Module.Tasks.TaskFixation
         ///<summary>with task after measurement - ok - data were colected (standard event - all data collected)</summary>
         protected override TaskConstants.EnumTaskOnReturn TaskOnFinish(TaskConstants.EnumTaskAction action)
         {
-            taskGUIItems[EnumNumber.N1].canvas.Cursor = System.Windows.Input.Cursors.Arrow;
-            return TaskConstants.EnumTaskOnReturn.ActionDoneOk;
+            taskGUIItems[EnumNumber.First].canvas.Cursor = System.Windows.Input.Cursors.Arrow;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
         #endregion
 
@@ -244,7 +241,7 @@ namespace Module.Tasks.TaskFixation
             MeasureSendData();
             // The result is drawn only after the data have been sent.
             Show(0);
-            return TaskConstants.EnumTaskOnReturn.ActionDoneOk;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
         #endregion
 
@@ -298,13 +295,13 @@ namespace Module.Tasks.TaskFixation
                 }
             }
             //---
-            if (!taskGUIItems[EnumNumber.N1].canvas.Children.Contains(crossPath))
-                taskGUIItems[EnumNumber.N1].canvas.Children.Add(crossPath);
+            if (!taskGUIItems[EnumNumber.First].canvas.Children.Contains(crossPath))
+                taskGUIItems[EnumNumber.First].canvas.Children.Add(crossPath);
             // The translate moves the origin-centred cross to its place. The rotate then turns it
             // about that same point, so the cross spins in place rather than orbiting.
             TransformGroup transformGroup = new TransformGroup();
-            transformGroup.Children.Add(new TranslateTransform() { X = taskGUIItems[EnumNumber.N1].canvas.Width / 2 + crossPosition.X, Y = taskGUIItems[EnumNumber.N1].canvas.Height / 2 + crossPosition.Y });
-            transformGroup.Children.Add(new RotateTransform() { CenterX = taskGUIItems[EnumNumber.N1].canvas.Width / 2 + crossPosition.X, CenterY = taskGUIItems[EnumNumber.N1].canvas.Height / 2 + crossPosition.Y, Angle = crossRotateAngle, });
+            transformGroup.Children.Add(new TranslateTransform() { X = taskGUIItems[EnumNumber.First].canvas.Width / 2 + crossPosition.X, Y = taskGUIItems[EnumNumber.First].canvas.Height / 2 + crossPosition.Y });
+            transformGroup.Children.Add(new RotateTransform() { CenterX = taskGUIItems[EnumNumber.First].canvas.Width / 2 + crossPosition.X, CenterY = taskGUIItems[EnumNumber.First].canvas.Height / 2 + crossPosition.Y, Angle = crossRotateAngle, });
             // A new transform is built for each point, so earlier rotations do not add up.
             crossPath.RenderTransform = transformGroup;
         }
@@ -317,7 +314,7 @@ namespace Module.Tasks.TaskFixation
         private void Show(int dataSet)
         {
             // The result view replaces everything on the canvas, including the dot.
-            taskGUIItems[EnumNumber.N1].canvas.Children.Clear();
+            taskGUIItems[EnumNumber.First].canvas.Children.Clear();
             DrawKross(true);
             var userList = MeasureData.GetList("User");
             // This returns with only the centred cross drawn when nothing was recorded.
@@ -338,8 +335,8 @@ namespace Module.Tasks.TaskFixation
                 ellipse.SetValue(Canvas.TopProperty, (double)(point.valueY - userPoint.ActualHeight / 2));
                 // Offsets are stored relative to the cross. Shifting them by half the canvas draws
                 // them around the centred cross from DrawKross(true).
-                ellipse.RenderTransform = new TranslateTransform() { X = taskGUIItems[EnumNumber.N1].canvas.Width / 2, Y = taskGUIItems[EnumNumber.N1].canvas.Height / 2 };
-                taskGUIItems[EnumNumber.N1].canvas.Children.Add(ellipse);
+                ellipse.RenderTransform = new TranslateTransform() { X = taskGUIItems[EnumNumber.First].canvas.Width / 2, Y = taskGUIItems[EnumNumber.First].canvas.Height / 2 };
+                taskGUIItems[EnumNumber.First].canvas.Children.Add(ellipse);
             }
         }
 

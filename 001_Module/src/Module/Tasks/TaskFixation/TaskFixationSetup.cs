@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using FrameworkClasses.TaskBase;
 using static FrameworkClasses.Common.FrameworkCommon;
 using XUtils.Xml;
-using XUtils.Miscellaneous;
 
 namespace Module.Tasks.TaskFixation
 {

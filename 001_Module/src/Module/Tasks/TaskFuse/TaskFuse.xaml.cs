@@ -130,8 +130,8 @@ namespace Module.Tasks.TaskFuse
 		{
 
 			// task properties
-			TaskDescItemAdd(EnumTaskDescItem.InternalTaskName, TaskInternalName);
-			TaskDescItemAdd(EnumTaskDescItem.ModifiedDate, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
+			TaskDescItemAdd(EnumTaskDescItem.Name, TaskInternalName);
+			TaskDescItemAdd(EnumTaskDescItem.Created, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
 			TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 0, 0, 0));
 
 			// Infopanel items
@@ -143,13 +143,13 @@ namespace Module.Tasks.TaskFuse
 			});
 
 			// buttons
-			ControlButtonsSet(EnumNumber.Number1, FrameworkConstants.ControlButtonsDefaultNoStart);
-			ControlButtonsSet(EnumNumber.Number2, new string[] { buttonManual, buttonAutoFromZero, buttonAutoFromUser, buttonTest, "XXXXX", buttonBackColor });
+			ControlButtonsSet(EnumNumber.First, FrameworkConstants.ControlButtonsDefaultNoStart);
+			ControlButtonsSet(EnumNumber.Second, new string[] { buttonManual, buttonAutoFromZero, buttonAutoFromUser, buttonTest, "XXXXX", buttonBackColor });
 
 			// panel 1 - bitmap
-			taskGUIItems[EnumNumber.Number1] = new TaskGUIItem()
+			taskGUIItems[EnumNumber.First] = new TaskGUIItem()
 			{
-				number = EnumNumber.Number1,
+				number = EnumNumber.First,
 				guiItem = EnumGUIItem.Canvas,
 			};
 
@@ -161,7 +161,7 @@ namespace Module.Tasks.TaskFuse
 				new TabControlItemInfo()
 				{
 					tabName = Text("APDlgCfgTit"),
-					tabContent = "/Tasks/Fuse/FuseConfig.xaml",
+					tabContent = "/src/Module/Tasks/TaskFuse/TaskFuseConfig.xaml",
 					mainControlName = "FuseTabConfigBase"
 				},
 			});
@@ -184,7 +184,7 @@ namespace Module.Tasks.TaskFuse
 		//
 		protected override void TaskOnClose()
 		{
-			taskGUIItems[EnumNumber.Number1].canvas.Children.Clear();
+			taskGUIItems[EnumNumber.First].canvas.Children.Clear();
 		}
 
 		//
@@ -192,9 +192,9 @@ namespace Module.Tasks.TaskFuse
 		//
 		protected override void TaskOnSizeChange()
 		{
-			taskGUIItems[EnumNumber.Number1].canvas.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
-			taskGUIItems[EnumNumber.Number1].canvas.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
-			taskGUIItems[EnumNumber.Number1].canvas.Background = XUtils.Graphics.Brushes.GetSolidColorBrush(GlassesColors.GetColor(GlassesColors.EnumTargetType.Back));
+			taskGUIItems[EnumNumber.First].canvas.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
+			taskGUIItems[EnumNumber.First].canvas.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
+			taskGUIItems[EnumNumber.First].canvas.Background = XUtils.Graphics.Brushes.GetSolidColorBrush(GlassesColors.GetColor(GlassesColors.EnumTargetType.Back));
 		}
 
 		//
@@ -210,7 +210,7 @@ namespace Module.Tasks.TaskFuse
 					backColor = GlassesColors.EnumBackType.Black;
 				else
 					backColor = GlassesColors.EnumBackType.White;
-				TaskAction(TaskConstants.EnumTaskAction.TaskNew);
+				TaskAction(TaskConstants.EnumTaskAction.IntNew);
 				return;
 			}
 
@@ -226,8 +226,8 @@ namespace Module.Tasks.TaskFuse
 			// Only the four mode keys reach this point, so Enum.Parse always finds a matching
 			// name.
 			taskType = (EnumTaskType)Enum.Parse(typeof(EnumTaskType), buttonIdent);
-			iFramework.ControlButtonsState(EnumControlButtonState.UnckeckAllButtons, buttonIdent, buttonManual, buttonAutoFromZero, buttonAutoFromUser, buttonTest);
-			TaskAction(TaskConstants.EnumTaskAction.TaskNew);
+			iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, buttonIdent, buttonManual, buttonAutoFromZero, buttonAutoFromUser, buttonTest);
+			TaskAction(TaskConstants.EnumTaskAction.IntNew);
 		}
 
 		//
@@ -239,9 +239,9 @@ namespace Module.Tasks.TaskFuse
 			{
 				switch (mouseAction)
 				{
-					case FrameworkConstants.EnumMouseAction.ButtonDown:
+					case FrameworkConstants.EnumMouseAction.LeftDown:
 						{
-							var widthCanvas = taskGUIItems[EnumNumber.Number1].canvas.ActualWidth;
+							var widthCanvas = taskGUIItems[EnumNumber.First].canvas.ActualWidth;
 							// The canvas is split into thirds: a press in the left third diverges,
 							// in the right third converges, and in the middle resets the
 							// separation. The middle-third call then adds one step, so the
@@ -263,7 +263,7 @@ namespace Module.Tasks.TaskFuse
 						}
 						break;
 
-					case FrameworkConstants.EnumMouseAction.ButtonUp:
+					case FrameworkConstants.EnumMouseAction.LeftUp:
 						moveDir = EnumMoveDir.None;
 						break;
 				}
@@ -276,11 +276,11 @@ namespace Module.Tasks.TaskFuse
 			{
 				switch (mouseAction)
 				{
-					case FrameworkConstants.EnumMouseAction.ButtonDown:
+					case FrameworkConstants.EnumMouseAction.LeftDown:
 						if (drawing == EnumDrawing.None)
 							drawing = EnumDrawing.Progress;
 						break;
-					case FrameworkConstants.EnumMouseAction.ButtonUp:
+					case FrameworkConstants.EnumMouseAction.LeftUp:
 						if (drawing == EnumDrawing.Progress)
 						{
 							drawing = EnumDrawing.Done;
@@ -289,7 +289,7 @@ namespace Module.Tasks.TaskFuse
 							// The start offset is the horizontal distance from the canvas centre
 							// to the mean point of the patient's drawn stroke. A stroke averaging
 							// x=520 on a 1000-wide canvas gives 20.
-							distanceStart = (int)(cent.X - taskGUIItems[EnumNumber.Number1].canvas.ActualWidth / 2);
+							distanceStart = (int)(cent.X - taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2);
 							if (taskType == EnumTaskType.AutoFromUser)
 							{
 								// podle podle user centrovani
@@ -298,20 +298,20 @@ namespace Module.Tasks.TaskFuse
 							PictureMoveAction(EnumMoveAction.Center);
 							if (taskType == EnumTaskType.AutoFromUser)
 							{
-								taskGUIItems[EnumNumber.Number1].canvas.Cursor = System.Windows.Input.Cursors.Arrow;
+								taskGUIItems[EnumNumber.First].canvas.Cursor = System.Windows.Input.Cursors.Arrow;
 							}
-							if (taskGUIItems[EnumNumber.Number1].canvas.Children.Contains(userPoint))
+							if (taskGUIItems[EnumNumber.First].canvas.Children.Contains(userPoint))
 							{
-								taskGUIItems[EnumNumber.Number1].canvas.Children.Remove(userPoint);
+								taskGUIItems[EnumNumber.First].canvas.Children.Remove(userPoint);
 							}
-							if (taskGUIItems[EnumNumber.Number1].canvas.Children.Contains(penLine))
+							if (taskGUIItems[EnumNumber.First].canvas.Children.Contains(penLine))
 							{
-								taskGUIItems[EnumNumber.Number1].canvas.Children.Remove(penLine);
+								taskGUIItems[EnumNumber.First].canvas.Children.Remove(penLine);
 							}
 						}
 						break;
 
-					case FrameworkConstants.EnumMouseAction.MousMove:
+					case FrameworkConstants.EnumMouseAction.Move:
 						if (taskType == EnumTaskType.AutoFromUser)
 						{
 							// The marker follows the mouse only below half its own height from the
@@ -337,7 +337,7 @@ namespace Module.Tasks.TaskFuse
 		{
 			if (taskType == EnumTaskType.Manual)
 			{
-				if (action == FrameworkConstants.EnumKeyAction.KeyDown)
+				if (action == FrameworkConstants.EnumKeyAction.Down)
 				{
 					switch (key)
 					{
@@ -354,7 +354,7 @@ namespace Module.Tasks.TaskFuse
 							break;
 					}
 				}
-				if (action == FrameworkConstants.EnumKeyAction.KeyUp)
+				if (action == FrameworkConstants.EnumKeyAction.Up)
 				{
 					moveDir = EnumMoveDir.None;
 				}
@@ -428,15 +428,15 @@ namespace Module.Tasks.TaskFuse
 				// In Test mode one copy moves by distance scaled by speed/100 and the other by the
 				// full distance. Which one is scaled follows testSmer, which NumPad5 toggles. At
 				// speed 10 and distance 50, one copy sits 5 pixels from centre and the other 50.
-				int posLeft = (int)(taskGUIItems[EnumNumber.Number1].canvas.ActualWidth / 2 - distance * (testSmer ? speedActual.Value / 100.0 : 1));
-				int posRight = (int)(taskGUIItems[EnumNumber.Number1].canvas.ActualWidth / 2 - distance * (!testSmer ? speedActual.Value / 100.0 : 1));
+				int posLeft = (int)(taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 - distance * (testSmer ? speedActual.Value / 100.0 : 1));
+				int posRight = (int)(taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 - distance * (!testSmer ? speedActual.Value / 100.0 : 1));
 				// For a negative distance the two positions are swapped, so that the stimulus
 				// stays on the left.
 				if (distance < 0)
 				{
 					int tmp = posLeft; posLeft = posRight; posRight = tmp;
 				}
-				int posTop = (int)(taskGUIItems[EnumNumber.Number1].canvas.ActualHeight / 2 - ScreenMath.CmsToPixelsY(TaskSetup.ImageShiftY));
+				int posTop = (int)(taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 - ScreenMath.CmsToPixelsY(TaskSetup.ImageShiftY));
 				Canvas.SetLeft(imageStimulDown, posLeft - bitmalStimul.WriteableBitmap.PixelWidth / 2);
 				Canvas.SetTop(imageStimulDown, posTop - bitmalStimul.WriteableBitmap.PixelHeight / 2);
 				Canvas.SetLeft(imagePatientUp, posRight - bitmalStimul.WriteableBitmap.PixelWidth / 2);
@@ -450,7 +450,7 @@ namespace Module.Tasks.TaskFuse
 		//
 		protected override void TaskOnSettingChange()
 		{
-			TaskAction(TaskConstants.EnumTaskAction.TaskNew);
+			TaskAction(TaskConstants.EnumTaskAction.IntNew);
 		}
 
 		//
@@ -460,7 +460,7 @@ namespace Module.Tasks.TaskFuse
 		{
 			switch (action)
 			{
-				case TaskConstants.EnumLevelChange.LevelUp:
+				case TaskConstants.EnumLevelChange.Up:
 					// Speed is kept in 1..19 by level changes, which keeps the interval in
 					// SetSpeed above its minimum.
 					if (TaskSetup.speed < 19)
@@ -470,7 +470,7 @@ namespace Module.Tasks.TaskFuse
 					}
 					break;
 
-				case TaskConstants.EnumLevelChange.LevelDown:
+				case TaskConstants.EnumLevelChange.Down:
 					if (TaskSetup.speed > 1)
 					{
 						TaskSetup.speed--;
@@ -515,7 +515,7 @@ namespace Module.Tasks.TaskFuse
 			moveDir = EnumMoveDir.None;
 			moveStage = EnumMoveStage.None;
 
-			taskGUIItems[EnumNumber.Number1].canvas.Children.Clear();
+			taskGUIItems[EnumNumber.First].canvas.Children.Clear();
 
 			TaskOnSizeChange();
 			//
@@ -526,17 +526,17 @@ namespace Module.Tasks.TaskFuse
 				var col = GlassesColors.GetColor(GlassesColors.EnumTargetType.Right);
 				userPoint.Width = userPoint.Height = ScreenMath.CmsToPixelsX(TaskSetup.PenSizeCm) * 1.2f;
 				userPoint.Fill = XUtils.Graphics.Brushes.GetSolidColorBrush(col);
-				if (!taskGUIItems[EnumNumber.Number1].canvas.Children.Contains(userPoint))
+				if (!taskGUIItems[EnumNumber.First].canvas.Children.Contains(userPoint))
 				{
-					taskGUIItems[EnumNumber.Number1].canvas.Children.Add(userPoint);
+					taskGUIItems[EnumNumber.First].canvas.Children.Add(userPoint);
 				}
 				penLine.Stroke = XUtils.Graphics.Brushes.GetSolidColorBrush(col);
 				penLine.StrokeThickness = ScreenMath.CmsToPixelsX(TaskSetup.PenSizeCm);
-				if (!taskGUIItems[EnumNumber.Number1].canvas.Children.Contains(penLine))
+				if (!taskGUIItems[EnumNumber.First].canvas.Children.Contains(penLine))
 				{
-					taskGUIItems[EnumNumber.Number1].canvas.Children.Add(penLine);
+					taskGUIItems[EnumNumber.First].canvas.Children.Add(penLine);
 				}
-				taskGUIItems[EnumNumber.Number1].canvas.Cursor = System.Windows.Input.Cursors.None;
+				taskGUIItems[EnumNumber.First].canvas.Cursor = System.Windows.Input.Cursors.None;
 				drawing = EnumDrawing.None;
 			}
 			// The start offset is zeroed on every new task, so AutoFromUser needs the patient to
@@ -549,7 +549,7 @@ namespace Module.Tasks.TaskFuse
 			UpravObrazky();
 
 			PictureMoveAction(EnumMoveAction.Center);
-			return TaskConstants.EnumTaskOnReturn.TaskContinue;
+			return TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		//
@@ -557,7 +557,7 @@ namespace Module.Tasks.TaskFuse
 		//
 		protected override TaskConstants.EnumTaskOnReturn TaskOnStart(TaskConstants.EnumTaskAction action)
 		{
-			return TaskConstants.EnumTaskOnReturn.TaskContinue;
+			return TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		//
@@ -565,7 +565,7 @@ namespace Module.Tasks.TaskFuse
 		//
 		protected override TaskConstants.EnumTaskOnReturn TaskOnStop(TaskConstants.EnumTaskAction action)
 		{
-			return TaskConstants.EnumTaskOnReturn.TaskContinue;
+			return TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		#endregion
@@ -615,9 +615,9 @@ namespace Module.Tasks.TaskFuse
 			// The left copy sits half the separation left of centre and the right copy half to the
 			// right. The division is integer, so an odd distance loses its last pixel, e.g.
 			// distance 7 places the copies at centre-3 and centre+3.
-			int distL = (int)(taskGUIItems[EnumNumber.Number1].canvas.ActualWidth / 2 - distance / 2);
-			int distP = (int)(taskGUIItems[EnumNumber.Number1].canvas.ActualWidth / 2 + distance / 2);
-			int distV = (int)(taskGUIItems[EnumNumber.Number1].canvas.ActualHeight / 2 - ScreenMath.CmsToPixelsY(TaskSetup.ImageShiftY));
+			int distL = (int)(taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 - distance / 2);
+			int distP = (int)(taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 + distance / 2);
+			int distV = (int)(taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 - ScreenMath.CmsToPixelsY(TaskSetup.ImageShiftY));
 			Canvas.SetLeft(imageStimulDown, distL - bitmalStimul.WriteableBitmap.PixelWidth / 2);
 			Canvas.SetTop(imageStimulDown, distV - bitmalStimul.WriteableBitmap.PixelHeight / 2);
 			Canvas.SetLeft(imagePatientUp, distP - bitmalStimul.WriteableBitmap.PixelWidth / 2);
@@ -657,16 +657,16 @@ namespace Module.Tasks.TaskFuse
 			bitmalUser = JedenObrazek(false, korekce, GlassesColors.GetColor(GlassesColors.EnumTargetType.Right));
 
 			imageStimulDown.Source = bitmalStimul.WriteableBitmap;
-			if (!taskGUIItems[EnumNumber.Number1].canvas.Children.Contains(imageStimulDown))
+			if (!taskGUIItems[EnumNumber.First].canvas.Children.Contains(imageStimulDown))
 			{
-				taskGUIItems[EnumNumber.Number1].canvas.Children.Add(imageStimulDown);
+				taskGUIItems[EnumNumber.First].canvas.Children.Add(imageStimulDown);
 			}
 			if (both)
 			{
 				imagePatientUp.Source = bitmalUser.WriteableBitmap;
-				if (!taskGUIItems[EnumNumber.Number1].canvas.Children.Contains(imagePatientUp))
+				if (!taskGUIItems[EnumNumber.First].canvas.Children.Contains(imagePatientUp))
 				{
-					taskGUIItems[EnumNumber.Number1].canvas.Children.Add(imagePatientUp);
+					taskGUIItems[EnumNumber.First].canvas.Children.Add(imagePatientUp);
 				}
 			}
 			PictureMoveAction(EnumMoveAction.Center);

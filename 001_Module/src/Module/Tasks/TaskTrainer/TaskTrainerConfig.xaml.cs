@@ -7,13 +7,11 @@ using System.Windows.Controls;
 using Xceed.Wpf.Toolkit;
 using XUtils.Controls;
 using XUtils.Graphics;
-using XUtils.Programm;
-using XUtils.Delegates.DelegatesUniversal;
+using static XUtils.Delegates.DelegatesUniversal;
 using XUtils.Others;
 using FrameworkClasses.Common;
 using XUtils.GUIControls;
 using XUtils.Collections;
-using XUtils.DialogsControls;
 using XUtils.DialogsSimple;
 
 namespace Module.Tasks.TaskTrainer
@@ -164,7 +162,7 @@ namespace Module.Tasks.TaskTrainer
 
 		private void ButtonDirOpenOnClick(object sender, RoutedEventArgs e)
 		{
-			string dir = System.IO.Path.GetFullPath(iFrameworkTask.ServerAppDataFiles.GetTotalStringPathAndFileName(iFrameworkTask.GetDataPathFile(FrameworkConstants.EnumDataPathType.Writefiles, string.Empty, "Trainer")));
+			string dir = System.IO.Path.GetFullPath(iFrameworkTask.ServerAppDataFiles.GetTotalStringPathAndFileName(iFrameworkTask.GetDataPathFile(FrameworkConstants.EnumDataPathType.ProgDataTask, string.Empty, "Trainer")));
 			// The path is quoted so explorer.exe opens folders whose names contain spaces.
 			Process.Start("explorer.exe", "\"" + dir + "\"");
 		}

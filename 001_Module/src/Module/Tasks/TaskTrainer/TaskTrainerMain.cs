@@ -16,7 +16,6 @@ using XUtils.Collections;
 using XUtils.DialogsSimple;
 using XUtils.Graphics;
 using XUtils.Resources;
-using User = GlobalData.User;
 
 namespace Module.Tasks.TaskTrainer
 {
@@ -153,15 +152,15 @@ namespace Module.Tasks.TaskTrainer
 
         protected override void TaskOnCreate()
         {
-            TaskDescItemAdd(EnumTaskDescItem.TaskName, TaskInternalName);
-            TaskDescItemAdd(EnumTaskDescItem.TaskDateVersion, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
-            TaskDescItemAdd(EnumTaskDescItem.TaskCreateVersion, new Version(1, 0, 0, 0));
+            TaskDescItemAdd(EnumTaskDescItem.Name, TaskInternalName);
+            TaskDescItemAdd(EnumTaskDescItem.Created, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
+            TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 0, 0, 0));
 
             InfoItemsDefault =
-                TaskConstants.EnumInfoItemDefault.BasicPlus;    // jaké jsou defaultní infoitems k přidání k items
+                TaskConstants.EnumInfoItemDefault.State | TaskConstants.EnumInfoItemDefault.TaskName;    // jaké jsou defaultní infoitems k přidání k items
             InfoItemsAdd(1, infoSpeed, infoTime);
 
-            ControlButtonsSet(EnumNumber.GuiObject1, new[]
+            ControlButtonsSet(EnumNumber.First, new[]
             {
                 button2min,
                 button5min,
@@ -194,16 +193,16 @@ namespace Module.Tasks.TaskTrainer
                 "Back"
             });
 
-            taskGUIItems[EnumNumber.GuiObject1] = new TaskGUIItem
+            taskGUIItems[EnumNumber.First] = new TaskGUIItem
             {
-                number = EnumNumber.GuiObject1,
+                number = EnumNumber.First,
                 guiItem = EnumGUIItem.Canvas
             };
 
-            taskGUIItems[EnumNumber.GuiObject2] = new TaskGUIItem
+            taskGUIItems[EnumNumber.Second] = new TaskGUIItem
             {
-                number = EnumNumber.GuiObject2,
-                guiItem = EnumGUIItem.LedsGrids,
+                number = EnumNumber.Second,
+                guiItem = EnumGUIItem.None,
                 height = 0
             };
 
@@ -212,7 +211,7 @@ namespace Module.Tasks.TaskTrainer
                 new TabControlItemInfo
                 {
                     tabName = Text("APDlgCfgTit"),
-                    tabContent = "/Tasks/Trainer/TrainerConfig.xaml",
+                    tabContent = "/src/Module/Tasks/TaskTrainer/TaskTrainerConfig.xaml",
                     mainControlName = "TrainerTabConfigBase"
                 }
             });
@@ -230,7 +229,7 @@ namespace Module.Tasks.TaskTrainer
             stimulPictures.Source = null;
             stimulSeparaceA = null;
             stimulSeparaceB = null;
-            iFramework.ControlButtonsState(EnumControlButtonState.Check1Only, buttonPoint, buttonPoint, buttonMouse, buttonPictures);
+            iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, buttonPoint, buttonPoint, buttonMouse, buttonPictures);
 
             // A point size above 10 cm is reset to 2 cm when the task opens.
             if (TaskSetup.stimulSizePoint > 10f)
@@ -246,7 +245,7 @@ namespace Module.Tasks.TaskTrainer
         {
             storyBoard.Stop();
             animRunning = false;
-            taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Clear();
+            taskGUIItems[EnumNumber.First].canvas.Children.Clear();
         }
 
         #endregion
@@ -255,14 +254,14 @@ namespace Module.Tasks.TaskTrainer
 
         protected override void TaskOnSizeChange()
         {
-            taskGUIItems[EnumNumber.GuiObject1].canvas.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
-            taskGUIItems[EnumNumber.GuiObject1].canvas.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
+            taskGUIItems[EnumNumber.First].canvas.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
+            taskGUIItems[EnumNumber.First].canvas.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
 
             // backgroundLevel 1..9 maps to grey from 255 (white) down to 0 in steps of 255/8.
             // Example: level 5 gives 255-4*255/8 = 128. A level outside that range wraps when it
             // is cast to byte.
             byte c = (byte)(255 - (TaskSetup.backgroundLevel - 1) * 255 / 8);
-            taskGUIItems[EnumNumber.GuiObject1].canvas.Background = XUtils.Graphics.Brushes.GetSolidColorBrush(Color.FromArgb(255, c, c, c));
+            taskGUIItems[EnumNumber.First].canvas.Background = XUtils.Graphics.Brushes.GetSolidColorBrush(Color.FromArgb(255, c, c, c));
 
             if (taskType == EnumTaskType.Line)
             {
@@ -283,9 +282,9 @@ namespace Module.Tasks.TaskTrainer
 
             // A resize while stopped rebuilds the scene with the new defaults. TaskOnNew itself
             // calls this method, and the state check is what keeps that from looping.
-            if(TaskStateActual == TaskConstants.EnumTaskState.OnStop)
+            if(TaskStateActual == TaskConstants.EnumTaskState.Ready)
             {
-                TaskAction(TaskConstants.EnumTaskAction.New);
+                TaskAction(TaskConstants.EnumTaskAction.IntNew);
             }
             
         }
@@ -298,14 +297,14 @@ namespace Module.Tasks.TaskTrainer
             stimulSeparaceB = null;
             stimulLinePath.Stroke = stimulEllipsePath.Stroke = XUtils.Graphics.Brushes.GetSolidColorBrush(TaskSetup.SetPathColor);
 
-            TaskAction(TaskConstants.EnumTaskAction.New);
+            TaskAction(TaskConstants.EnumTaskAction.IntNew);
         }
 
         protected override void TaskOnLevelChange(TaskConstants.EnumLevelChange action)
         {
             switch (action)
             {
-                case TaskConstants.EnumLevelChange.Plus:
+                case TaskConstants.EnumLevelChange.Up:
                     if (taskType == EnumTaskType.Line)
                     {
                         TaskSetup.stimulLineSpeed += 1;
@@ -322,7 +321,7 @@ namespace Module.Tasks.TaskTrainer
 
                     ChangeSpeed();
                     break;
-                case TaskConstants.EnumLevelChange.Minus:
+                case TaskConstants.EnumLevelChange.Down:
                     if (taskType == EnumTaskType.Line && TaskSetup.stimulLineSpeed > 1)
                     {
                         TaskSetup.stimulLineSpeed -= 1;
@@ -349,24 +348,24 @@ namespace Module.Tasks.TaskTrainer
                 // The minutes are read from the button id "TimeNNMin", characters 4 and 5.
                 // Example: "Time05Min" gives 300 s. A new id must keep this layout.
                 timeTotal = TimeSpan.FromSeconds(60 * short.Parse(buttonIdent.Substring(4, 2)));
-                iFramework.ControlButtonsState(EnumControlButtonState.Check1Only, buttonIdent, button2min, button5min, button10min);
-                TaskAction(TaskConstants.EnumTaskAction.Start);
+                iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, buttonIdent, button2min, button5min, button10min);
+                TaskAction(TaskConstants.EnumTaskAction.IntStart);
                 return;
             }
             if (buttonIdent == buttonLine || buttonIdent == buttonEllipse)
             {
                 taskType = (EnumTaskType)Enum.Parse(typeof(EnumTaskType), buttonIdent);
-                iFramework.ControlButtonsState(EnumControlButtonState.Check1Only, buttonIdent, buttonLine, buttonEllipse);
-                iFramework.ControlButtonsState(EnumControlButtonState.Check1Only, string.Empty, button2min, button5min, button10min);
-                TaskAction(TaskConstants.EnumTaskAction.New);
+                iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, buttonIdent, buttonLine, buttonEllipse);
+                iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, string.Empty, button2min, button5min, button10min);
+                TaskAction(TaskConstants.EnumTaskAction.IntNew);
 
                 return;
             }
             if (buttonIdent == buttonPoint || buttonIdent == buttonMouse || buttonIdent == buttonPictures || buttonIdent == buttonSeparaceA || buttonIdent == buttonSeparaceB)
             {
                 stimulType = (EnumStimulType)Enum.Parse(typeof(EnumStimulType), buttonIdent);
-                iFramework.ControlButtonsState(EnumControlButtonState.Check1Only, buttonIdent, buttonPoint, buttonMouse, buttonPictures, buttonSeparaceA, buttonSeparaceB);
-                TaskAction(TaskConstants.EnumTaskAction.New);
+                iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, buttonIdent, buttonPoint, buttonMouse, buttonPictures, buttonSeparaceA, buttonSeparaceB);
+                TaskAction(TaskConstants.EnumTaskAction.IntNew);
                 return;
             }
 
@@ -374,8 +373,8 @@ namespace Module.Tasks.TaskTrainer
             {
                 marksYes = !marksYes;
                 // A null id unchecks the marks button when marks are off.
-                iFramework.ControlButtonsState(EnumControlButtonState.Check1Only, marksYes ? buttonIdent : null, buttonMarks);
-                TaskAction(TaskConstants.EnumTaskAction.New);
+                iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, marksYes ? buttonIdent : null, buttonMarks);
+                TaskAction(TaskConstants.EnumTaskAction.IntNew);
             }
         }
 
@@ -383,13 +382,13 @@ namespace Module.Tasks.TaskTrainer
         {
             switch (mouseAction)
             {
-                case FrameworkConstants.EnumMouseAction.Down:
-                    if (TaskStateActual == TaskConstants.EnumTaskState.OnStop)
+                case FrameworkConstants.EnumMouseAction.LeftDown:
+                    if (TaskStateActual == TaskConstants.EnumTaskState.Ready)
                     {
                         // Mouse positions are stored relative to the canvas centre; every drawing
                         // path adds half the canvas back.
-                        userPositionStart.X = position.X - taskGUIItems[EnumNumber.GuiObject1].canvas.ActualWidth / 2;
-                        userPositionStart.Y = position.Y - taskGUIItems[EnumNumber.GuiObject1].canvas.ActualHeight / 2;
+                        userPositionStart.X = position.X - taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2;
+                        userPositionStart.Y = position.Y - taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2;
                         userPositionEnd = userPositionStart;
                         InitSetStimulPositionAndPath();
                         pohyb = true;
@@ -399,7 +398,7 @@ namespace Module.Tasks.TaskTrainer
 
                     break;
 
-                case FrameworkConstants.EnumMouseAction.Up:
+                case FrameworkConstants.EnumMouseAction.LeftUp:
                     pohyb = false;
 
                     break;
@@ -477,7 +476,7 @@ namespace Module.Tasks.TaskTrainer
 
         protected override void TaskOnTimer()
         {
-            if (TaskStateActual == TaskConstants.EnumTaskState.OnStart)
+            if (TaskStateActual == TaskConstants.EnumTaskState.Run)
             {
                 infoTime.Value = timeTotal - timeOfTask.TimeLeft;
 
@@ -485,7 +484,7 @@ namespace Module.Tasks.TaskTrainer
                 // time passes it.
                 if (timeOfTask.TimeLeft > timeTotal)
                 {
-                    TaskAction(TaskConstants.EnumTaskAction.OnTaskRunFinish);
+                    TaskAction(TaskConstants.EnumTaskAction.IntFinish);
                 }
             }
         }
@@ -499,7 +498,7 @@ namespace Module.Tasks.TaskTrainer
             // New clears the whole canvas, so the stimulus, grid, path and marks are all added
             // again below in z-order. StimulNext comes before TaskOnSizeChange because the default
             // path uses the stimulus size.
-            taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Clear();
+            taskGUIItems[EnumNumber.First].canvas.Children.Clear();
 
             StimulNext(true);
             TaskOnSizeChange();
@@ -514,13 +513,13 @@ namespace Module.Tasks.TaskTrainer
                 var t = new TransformGroup();
                 t.Children.Add(new TranslateTransform { X = TaskGridGlobal.ColumnDefinitions[0].ActualWidth / 2, Y = TaskGridGlobal.RowDefinitions[0].ActualHeight / 2 });
                 stimulLinePath.RenderTransform = t;
-                taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Add(stimulLinePath);
+                taskGUIItems[EnumNumber.First].canvas.Children.Add(stimulLinePath);
                 infoSpeed.Value = TaskSetup.stimulLineSpeed;
             }
 
             if (taskType == EnumTaskType.Ellipse)
             {
-                taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Add(stimulEllipsePath);
+                taskGUIItems[EnumNumber.First].canvas.Children.Add(stimulEllipsePath);
                 infoSpeed.Value = TaskSetup.stimulEllipseSpeed;
             }
 
@@ -529,19 +528,19 @@ namespace Module.Tasks.TaskTrainer
             MarksClear();
             MarksCreate();
 
-            return TaskConstants.EnumTaskOnReturn.BackStop;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
 
         protected override TaskConstants.EnumTaskOnReturn TaskOnStart(TaskConstants.EnumTaskAction action)
         {
-            taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Clear();
+            taskGUIItems[EnumNumber.First].canvas.Children.Clear();
             StimulNext();
             if (TaskSetup.ShowGridInRun)
             {
                 KalibAndInfoGrid();
             }
 
-            if (TaskSetup.trainerMoveType == TaskTrainerSetup.EnumTrainerMoveType.Automatic)
+            if (TaskSetup.trainerMoveType == TaskTrainerSetup.EnumTrainerMoveType.MaximalLimits)
             {
                 direction = false;
                 if (taskType == EnumTaskType.Line)
@@ -586,7 +585,7 @@ namespace Module.Tasks.TaskTrainer
 
             MarksShow();
 
-            return TaskConstants.EnumTaskOnReturn.BackRun;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
 
         protected override TaskConstants.EnumTaskOnReturn TaskOnStop(TaskConstants.EnumTaskAction action)
@@ -599,9 +598,9 @@ namespace Module.Tasks.TaskTrainer
                 animRunning = false;
             }
 
-            iFramework.ControlButtonsState(EnumControlButtonState.Check1Only, string.Empty, button2min, button5min, button10min);
+            iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, string.Empty, button2min, button5min, button10min);
 
-            return TaskConstants.EnumTaskOnReturn.OnStop;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
 
         #endregion
@@ -651,7 +650,7 @@ namespace Module.Tasks.TaskTrainer
         /// </summary>
         private void ChangeSpeed(bool back = false)
         {
-            if (TaskSetup.trainerMoveType != TaskTrainerSetup.EnumTrainerMoveType.Automatic)
+            if (TaskSetup.trainerMoveType != TaskTrainerSetup.EnumTrainerMoveType.MaximalLimits)
             {
                 return;
             }
@@ -676,14 +675,14 @@ namespace Module.Tasks.TaskTrainer
                 var l = 30000.0f * (float)Math.Sqrt((userPositionEnd.X - userPositionStart.X) * (userPositionEnd.X - userPositionStart.X) + (userPositionEnd.Y - userPositionStart.Y) * (userPositionEnd.Y - userPositionStart.Y)) / 2000.0f / (infoSpeed.Value / 2.0f);
                 // Key frame values are canvas Left/Top: the offset from centre, plus half the
                 // canvas, minus half the stimulus so that its centre sits on the path.
-                animDoubleKeyFramesX.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(0), Value = userPositionStart.X + taskGUIItems[EnumNumber.GuiObject1].canvas.ActualWidth / 2 - stimulActual.Width / 2 });
-                animDoubleKeyFramesY.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(0), Value = userPositionStart.Y + taskGUIItems[EnumNumber.GuiObject1].canvas.ActualHeight / 2 - stimulActual.Height / 2 });
+                animDoubleKeyFramesX.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(0), Value = userPositionStart.X + taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 - stimulActual.Width / 2 });
+                animDoubleKeyFramesY.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(0), Value = userPositionStart.Y + taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 - stimulActual.Height / 2 });
 
-                animDoubleKeyFramesX.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(l), Value = userPositionEnd.X + taskGUIItems[EnumNumber.GuiObject1].canvas.ActualWidth / 2 - stimulActual.Width / 2 });
-                animDoubleKeyFramesY.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(l), Value = userPositionEnd.Y + taskGUIItems[EnumNumber.GuiObject1].canvas.ActualHeight / 2 - stimulActual.Height / 2 });
+                animDoubleKeyFramesX.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(l), Value = userPositionEnd.X + taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 - stimulActual.Width / 2 });
+                animDoubleKeyFramesY.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(l), Value = userPositionEnd.Y + taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 - stimulActual.Height / 2 });
 
-                animDoubleKeyFramesX.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(2 * l), Value = userPositionStart.X + taskGUIItems[EnumNumber.GuiObject1].canvas.ActualWidth / 2 - stimulActual.Width / 2 });
-                animDoubleKeyFramesY.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(2 * l), Value = userPositionStart.Y + taskGUIItems[EnumNumber.GuiObject1].canvas.ActualHeight / 2 - stimulActual.Height / 2 });
+                animDoubleKeyFramesX.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(2 * l), Value = userPositionStart.X + taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 - stimulActual.Width / 2 });
+                animDoubleKeyFramesY.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(2 * l), Value = userPositionStart.Y + taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 - stimulActual.Height / 2 });
             }
 
             if (taskType == EnumTaskType.Ellipse)
@@ -711,8 +710,8 @@ namespace Module.Tasks.TaskTrainer
                     var h = (int)(userPositionStart.Y * Math.Cos(ScreenMath.DegToRad(a)));
 
                     p = l / 360.0f * i;
-                    animDoubleKeyFramesX.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(p), Value = w + taskGUIItems[EnumNumber.GuiObject1].canvas.ActualWidth / 2 - stimulActual.Width / 2 });
-                    animDoubleKeyFramesY.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(p), Value = h + taskGUIItems[EnumNumber.GuiObject1].canvas.ActualHeight / 2 - stimulActual.Height / 2 });
+                    animDoubleKeyFramesX.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(p), Value = w + taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 - stimulActual.Width / 2 });
+                    animDoubleKeyFramesY.KeyFrames.Add(new SplineDoubleKeyFrame { KeyTime = TimeSpan.FromMilliseconds(p), Value = h + taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 - stimulActual.Height / 2 });
                 }
             }
 
@@ -731,8 +730,8 @@ namespace Module.Tasks.TaskTrainer
                 stimulLinePath.X2 = userPositionEnd.X;
                 stimulLinePath.Y2 = userPositionEnd.Y;
 
-                stimulActual.SetValue(Canvas.LeftProperty, taskGUIItems[EnumNumber.GuiObject1].canvas.ActualWidth / 2 - stimulActual.Width / 2 + userPositionEnd.X);
-                stimulActual.SetValue(Canvas.TopProperty, taskGUIItems[EnumNumber.GuiObject1].canvas.ActualHeight / 2 - stimulActual.Height / 2 + userPositionEnd.Y);
+                stimulActual.SetValue(Canvas.LeftProperty, taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 - stimulActual.Width / 2 + userPositionEnd.X);
+                stimulActual.SetValue(Canvas.TopProperty, taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 - stimulActual.Height / 2 + userPositionEnd.Y);
             }
 
             if (taskType == EnumTaskType.Ellipse)
@@ -744,13 +743,13 @@ namespace Module.Tasks.TaskTrainer
                 stimulEllipsePath.Width = 2 * userPositionStart.X;
                 stimulEllipsePath.Height = 2 * userPositionStart.Y;
                 var t = new TransformGroup();
-                t.Children.Add(new TranslateTransform { X = taskGUIItems[EnumNumber.GuiObject1].canvas.ActualWidth / 2 - stimulEllipsePath.Width / 2, Y = taskGUIItems[EnumNumber.GuiObject1].canvas.ActualHeight / 2 - stimulEllipsePath.Height / 2 });
+                t.Children.Add(new TranslateTransform { X = taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 - stimulEllipsePath.Width / 2, Y = taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 - stimulEllipsePath.Height / 2 });
                 stimulEllipsePath.RenderTransform = t;
 
-                stimulActual.SetValue(Canvas.LeftProperty, taskGUIItems[EnumNumber.GuiObject1].canvas.ActualWidth / 2 - stimulActual.Width / 2 + userPositionStart.X);
+                stimulActual.SetValue(Canvas.LeftProperty, taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 - stimulActual.Width / 2 + userPositionStart.X);
                 // The resting position is the right end of the horizontal axis, which is where the
                 // animation's 90-degree frame lies.
-                stimulActual.SetValue(Canvas.TopProperty, taskGUIItems[EnumNumber.GuiObject1].canvas.ActualHeight / 2 - stimulActual.Height / 2 + 0);
+                stimulActual.SetValue(Canvas.TopProperty, taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 - stimulActual.Height / 2 + 0);
             }
         }
 
@@ -760,9 +759,9 @@ namespace Module.Tasks.TaskTrainer
             {
                 foreach (var m in marks)
                 {
-                    if (taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Contains(m.ell))
+                    if (taskGUIItems[EnumNumber.First].canvas.Children.Contains(m.ell))
                     {
-                        taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Remove(m.ell);
+                        taskGUIItems[EnumNumber.First].canvas.Children.Remove(m.ell);
                     }
                 }
 
@@ -841,8 +840,8 @@ namespace Module.Tasks.TaskTrainer
                 }
 
                 marks.Add(m);
-                m.pos.X = taskGUIItems[EnumNumber.GuiObject1].canvas.ActualWidth / 2 + startX + i * x / n - m.ell.Width / 2;
-                m.pos.Y = taskGUIItems[EnumNumber.GuiObject1].canvas.ActualHeight / 2 + startY + i * y / n - m.ell.Height / 2;
+                m.pos.X = taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 + startX + i * x / n - m.ell.Width / 2;
+                m.pos.Y = taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 + startY + i * y / n - m.ell.Height / 2;
             }
         }
 
@@ -852,9 +851,9 @@ namespace Module.Tasks.TaskTrainer
             {
                 foreach (var m in marks)
                 {
-                    if (!taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Contains(m.ell))
+                    if (!taskGUIItems[EnumNumber.First].canvas.Children.Contains(m.ell))
                     {
-                        taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Add(m.ell);
+                        taskGUIItems[EnumNumber.First].canvas.Children.Add(m.ell);
                     }
 
                     Canvas.SetLeft(m.ell, m.pos.X);
@@ -912,8 +911,8 @@ namespace Module.Tasks.TaskTrainer
                 stimX = (int)((userPositionEnd.X - userPositionStart.X) / kroku * krok);
                 stimY = (int)((userPositionEnd.Y - userPositionStart.Y) / kroku * krok);
 
-                stimX = (int)(taskGUIItems[EnumNumber.GuiObject1].canvas.ActualWidth / 2 + userPositionStart.X - stimulActual.Width / 2 + stimX);
-                stimY = (int)(taskGUIItems[EnumNumber.GuiObject1].canvas.ActualHeight / 2 + userPositionStart.Y - stimulActual.Height / 2 + stimY);
+                stimX = (int)(taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 + userPositionStart.X - stimulActual.Width / 2 + stimX);
+                stimY = (int)(taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 + userPositionStart.Y - stimulActual.Height / 2 + stimY);
             }
 
             if (taskType == EnumTaskType.Ellipse)
@@ -936,8 +935,8 @@ namespace Module.Tasks.TaskTrainer
                 stimX = (int)(userPositionStart.X * Math.Sin(ScreenMath.DegToRad(angle)));
                 stimY = (int)(userPositionStart.Y * Math.Cos(ScreenMath.DegToRad(angle)));
                 // Uses ActualWidth, unlike the line branch and the animation, which use Width.
-                stimX = (int)(taskGUIItems[EnumNumber.GuiObject1].canvas.ActualWidth / 2 - stimulActual.ActualWidth / 2 + stimX);
-                stimY = (int)(taskGUIItems[EnumNumber.GuiObject1].canvas.ActualHeight / 2 - stimulActual.ActualHeight / 2 + stimY);
+                stimX = (int)(taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 - stimulActual.ActualWidth / 2 + stimX);
+                stimY = (int)(taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 - stimulActual.ActualHeight / 2 + stimY);
             }
 
             stimulActual.SetValue(Canvas.LeftProperty, stimX);
@@ -951,9 +950,9 @@ namespace Module.Tasks.TaskTrainer
         /// </summary>
         private async void StimulNext(bool init = false)
         {
-            if (!taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Contains(stimulActual))
+            if (!taskGUIItems[EnumNumber.First].canvas.Children.Contains(stimulActual))
             {
-                taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Add(stimulActual);
+                taskGUIItems[EnumNumber.First].canvas.Children.Add(stimulActual);
                 Panel.SetZIndex(stimulActual, 1000);
             }
 
@@ -1006,10 +1005,10 @@ namespace Module.Tasks.TaskTrainer
             {
                 if (stimulPictures.Source == null)
                 {
-                    var filenames = await iFramework.ServerAppDataFiles.GetFileNames(GetDataPathFile(FrameworkConstants.EnumDataPathType.DataTrainer), "*.*", false);
+                    var filenames = await iFramework.ServerAppDataFiles.GetFileNames(GetDataPathFile(FrameworkConstants.EnumDataPathType.ProgDataTask), "*.*", false);
                     foreach (var file in filenames)
                     {
-                        var b = await iFramework.ServerAppDataFiles.LoadFileAsBinary(GetDataPathFile(FrameworkConstants.EnumDataPathType.DataTrainer), file);
+                        var b = await iFramework.ServerAppDataFiles.LoadFileAsBinary(GetDataPathFile(FrameworkConstants.EnumDataPathType.ProgDataTask), file);
                         stimulPictures.AddToSourceList(XUtils.Graphics.ImageCommon.BitmapImageFromBytes(b));
                     }
                 }
@@ -1055,7 +1054,7 @@ namespace Module.Tasks.TaskTrainer
         {
             // Canvas Width/Height are NaN until TaskOnSizeChange first sets them; the grid is
             // skipped until then.
-            if (double.IsNaN(taskGUIItems[EnumNumber.GuiObject1].canvas.Width) || double.IsNaN(taskGUIItems[EnumNumber.GuiObject1].canvas.Height))
+            if (double.IsNaN(taskGUIItems[EnumNumber.First].canvas.Width) || double.IsNaN(taskGUIItems[EnumNumber.First].canvas.Height))
             {
                 return;
             }
@@ -1088,20 +1087,20 @@ namespace Module.Tasks.TaskTrainer
                     size = 1;
                 }
 
-                if (Math.Abs(dy) < taskGUIItems[EnumNumber.GuiObject1].canvas.Height / 2)
+                if (Math.Abs(dy) < taskGUIItems[EnumNumber.First].canvas.Height / 2)
                 {
-                    var lh1 = new Line { X1 = 0, Y1 = taskGUIItems[EnumNumber.GuiObject1].canvas.Height / 2 + dy, X2 = taskGUIItems[EnumNumber.GuiObject1].canvas.Width, Y2 = taskGUIItems[EnumNumber.GuiObject1].canvas.Height / 2 + dy, Stroke = br, StrokeThickness = size };
-                    taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Add(lh1);
+                    var lh1 = new Line { X1 = 0, Y1 = taskGUIItems[EnumNumber.First].canvas.Height / 2 + dy, X2 = taskGUIItems[EnumNumber.First].canvas.Width, Y2 = taskGUIItems[EnumNumber.First].canvas.Height / 2 + dy, Stroke = br, StrokeThickness = size };
+                    taskGUIItems[EnumNumber.First].canvas.Children.Add(lh1);
 
-                    var lh2 = new Line { X1 = 0, Y1 = taskGUIItems[EnumNumber.GuiObject1].canvas.Height / 2 - dy, X2 = taskGUIItems[EnumNumber.GuiObject1].canvas.Width, Y2 = taskGUIItems[EnumNumber.GuiObject1].canvas.Height / 2 - dy, Stroke = br, StrokeThickness = size };
-                    taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Add(lh2);
+                    var lh2 = new Line { X1 = 0, Y1 = taskGUIItems[EnumNumber.First].canvas.Height / 2 - dy, X2 = taskGUIItems[EnumNumber.First].canvas.Width, Y2 = taskGUIItems[EnumNumber.First].canvas.Height / 2 - dy, Stroke = br, StrokeThickness = size };
+                    taskGUIItems[EnumNumber.First].canvas.Children.Add(lh2);
                 }
 
-                var lv1 = new Line { X1 = taskGUIItems[EnumNumber.GuiObject1].canvas.Width / 2 + dx, Y1 = 0, X2 = taskGUIItems[EnumNumber.GuiObject1].canvas.Width / 2 + dx, Y2 = taskGUIItems[EnumNumber.GuiObject1].canvas.Height, Stroke = br, StrokeThickness = size };
-                taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Add(lv1);
+                var lv1 = new Line { X1 = taskGUIItems[EnumNumber.First].canvas.Width / 2 + dx, Y1 = 0, X2 = taskGUIItems[EnumNumber.First].canvas.Width / 2 + dx, Y2 = taskGUIItems[EnumNumber.First].canvas.Height, Stroke = br, StrokeThickness = size };
+                taskGUIItems[EnumNumber.First].canvas.Children.Add(lv1);
 
-                var lv2 = new Line { X1 = taskGUIItems[EnumNumber.GuiObject1].canvas.Width / 2 - dx, Y1 = 0, X2 = taskGUIItems[EnumNumber.GuiObject1].canvas.Width / 2 - dx, Y2 = taskGUIItems[EnumNumber.GuiObject1].canvas.Height, Stroke = br, StrokeThickness = size };
-                taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Add(lv2);
+                var lv2 = new Line { X1 = taskGUIItems[EnumNumber.First].canvas.Width / 2 - dx, Y1 = 0, X2 = taskGUIItems[EnumNumber.First].canvas.Width / 2 - dx, Y2 = taskGUIItems[EnumNumber.First].canvas.Height, Stroke = br, StrokeThickness = size };
+                taskGUIItems[EnumNumber.First].canvas.Children.Add(lv2);
 
                 dx += krok;
                 dy += krok;
@@ -1110,7 +1109,7 @@ namespace Module.Tasks.TaskTrainer
             var rec = new Rectangle { Width = 50, Height = 50, Fill = XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.Blue) };
             rec.SetValue(Canvas.LeftProperty, TaskGridGlobal.ColumnDefinitions[0].ActualWidth / 2 - rec.Width / 2);
             rec.SetValue(Canvas.TopProperty, TaskGridGlobal.RowDefinitions[0].ActualHeight / 2 - rec.Height / 2);
-            taskGUIItems[EnumNumber.GuiObject1].canvas.Children.Add(rec);
+            taskGUIItems[EnumNumber.First].canvas.Children.Add(rec);
         }
 
         #endregion
