@@ -63,6 +63,7 @@ namespace FrameworkUtils.ColorGlasses
         }
         public void GetValues()
         {
+            this.glassesSetup.SetByRGB = this.cbSetByRGB.IsChecked == true;
         }
         private void GlassesTypeSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
