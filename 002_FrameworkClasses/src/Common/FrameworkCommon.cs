@@ -17,7 +17,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
 using UniversalDataV4.PersonalInfo;
-using UniversalDataV4.Resources;
 using UniversalStorageV4.AppExt;
 using XUtils.Battery;
 using XUtils.Collections;

@@ -15,7 +15,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using UniversalDataV4.Constants;
-using UniversalDataV4.Items;
 using UniversalDataV4.InfGroups;
 using UniversalDataV4.Measure;
 using UniversalDataV4.Values;

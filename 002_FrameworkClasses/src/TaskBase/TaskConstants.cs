@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using XUtils.Measures;
 using System.Windows;
 using System.Windows.Media;
 

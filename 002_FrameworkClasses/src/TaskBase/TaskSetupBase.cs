@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using System.Windows;
-using XUtils.Measures;
 
 namespace FrameworkClasses.TaskBase
 {

@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Xml.Serialization;
+using FrameworkClasses.Common;
+using FrameworkClasses.ModuleBase;
+using UniversalDataV4.Constants;
+using UniversalDataV4.Measure;
+using UniversalDataV4.Values;
+using UniversalDataV4.ValuesInfos;
+using XUtils.Infos;
+using XUtils.Security;
+using XUtils.Xml;
+using Xunit;
+using static XUtils.Security.UserIdentAndPsw;
+
+namespace Tests.Framework
+{
+    public class FrameworkTests
+    {
+        const string ConfigXml = @"<ConfigMain>
+  <SettingsServer>ServerCommunEnable TaskData</SettingsServer>
+  <FrameworkTexts>CommonText:Framework</FrameworkTexts>
+  <OthersTexts><OtherText Key=""GL"" Value=""CommonText:Glasses"" /></OthersTexts>
+  <ExItems><ExItem PosSct=""First"" PosGrp=""Last"" Section=""SctInfo"" Group=""GrpAbout"" Text=""ProgText:About.xaml"" /></ExItems>
+  <EnItems>
+    <EnItem LocalIdent=""T1"" UserType=""RegUser"" ExtraGroup=""Group1 Group2"" ExpermGroup=""None"" />
+    <EnItem LocalIdent=""T2"" UserType=""None"" ExtraGroup=""None"" ExpermGroup=""None"" />
+  </EnItems>
+  <App><Base><AppNameShort>Vis</AppNameShort><AppIdent>A</AppIdent></Base><AppActivation><Flags>ActivationReq</Flags></AppActivation></App>
+</ConfigMain>";
+
+        static ConfigMain ReadConfig() => (ConfigMain)new XmlSerializer(typeof(ConfigMain)).Deserialize(new StringReader(ConfigXml));
+
+        [Fact]
+        public void MainConfigIsReadFromXml()
+        {
+            ConfigMain config = ReadConfig();
+            Assert.Equal(FrameworkConstants.EnumCommunWithServer.ServerCommunEnable | FrameworkConstants.EnumCommunWithServer.TaskData, config.settingsServer);
+            Assert.Equal("CommonText:Framework", config.frameworkTextsFile);
+            Assert.Equal("GL", config.othersTexts[0].key);
+            Assert.Equal("CommonText:Glasses", config.othersTexts[0].value);
+            Assert.Equal(ConfigMainExItem.EnumPos.First, config.exItems[0].posSection);
+            Assert.Equal("ProgText:About.xaml", config.exItems[0].text);
+            Assert.Equal(EnumUserType.RegUser, config.enItems[0].UserType);
+            Assert.Equal(EnumAddGroups.Group1 | EnumAddGroups.Group2, config.enItems[0].ExtraGroup);
+            Assert.Equal("Vis", config.App.Base.AppNameShort);
+            Assert.Equal(AppActConstants.EnumAppActFlags.ActivationReq, config.App.AppActivation.Flags);
+        }
+
+        [Fact]
+        public void UserTypeAndGroupsDecideWhetherAnItemIsEnabled()
+        {
+            ConfigMain config = ReadConfig();
+            InfoUser user = InfoUserStatic.Info;
+            user.UserType = EnumUserType.RegUser;
+            user.ExtraGroups = EnumAddGroups.Group2;
+            Assert.True(ModuleMainBase.IsInEnabledItem(config, "T1"));
+            Assert.True(ModuleMainBase.IsInEnabledItem(config, ""));
+            Assert.False(ModuleMainBase.IsInEnabledItem(config, "T9"));     // ident not listed
+            user.ExtraGroups = EnumAddGroups.Group3;
+            Assert.False(ModuleMainBase.IsInEnabledItem(config, "T1"));     // no shared group
+            user.ExtraGroups = EnumAddGroups.Group1;
+            user.UserType = EnumUserType.GstUser;
+            Assert.False(ModuleMainBase.IsInEnabledItem(config, "T1"));     // user type too low
+
+            // An install without activation file: the check fails and leaves the reset user.
+            user.UserType = EnumUserType.RegAdmin;
+            AppActivationUtils.SetupDirectory = Path.Combine(Path.GetTempPath(), "NoActivation" + Guid.NewGuid().ToString("N"));
+            AppActivationUtils.Check();
+            Assert.NotEqual(AppActivationUtils.EnumActivationState.DoneActive, AppActivationUtils.ActivationState);
+            Assert.False(ModuleMainBase.IsInEnabledItem(config, "T1"));
+            Assert.True(ModuleMainBase.IsInEnabledItem(config, "T2"));
+        }
+
+        [Fact]
+        public void TaskResultIsSentAsXmlAndReadBack()
+        {
+            // As TaskClassBase.MeasureSetAppAndTaskInfo fills the device and FrameworkCommon.DataToServerClass serialises it.
+            MeasureData measureData = new MeasureData("Validity");
+            measureData.Device.Name = "Validity";
+            var deviceType = measureData.Device.InfoGroups.GetOrCreate(ConstantItems.Device.InfoGroups.Names.DeviceType);
+            deviceType.Items.GetOrCreate<DataValuePrimitiveString>(ConstantItems.Device.InfoGroups.DeviceTypeDataNames.Name).Value = "Validity";
+            var userIdent = measureData.Device.InfoGroups.GetOrCreate(ConstantItems.Device.InfoGroups.Names.UserIdent);
+            userIdent.Items.GetOrCreate<DataValuePrimitiveString>(ConstantItems.Device.InfoGroups.UserIdentDataNames.Ident).Value = "0000000011";
+
+            string xml = XmlSerialization.ClassToXmlString(measureData.Device, XmlSerialization.EnumParams.OmitXmlDescription);
+            Assert.DoesNotContain("<?xml", xml);
+
+            DataValueInfoDevice back = XmlSerialization.XmlStringToClass<DataValueInfoDevice>(xml);
+            Assert.Equal("Validity", back.Name);
+            Assert.Equal("Validity", back.InfoGroups.GetGroupAndItem<DataValuePrimitiveString>(ConstantItems.Device.InfoGroups.Names.DeviceType, ConstantItems.Device.InfoGroups.DeviceTypeDataNames.Name).Value);
+            Assert.Equal("0000000011", back.InfoGroups.GetGroupAndItem<DataValuePrimitiveString>(ConstantItems.Device.InfoGroups.Names.UserIdent, ConstantItems.Device.InfoGroups.UserIdentDataNames.Ident).Value);
+        }
+    }
+}
