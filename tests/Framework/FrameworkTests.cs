@@ -15,6 +15,7 @@ using static XUtils.Security.UserIdentAndPsw;
 
 namespace Tests.Framework
 {
+    [Collection("Licence")]     // shares InfoUserStatic and AppActivationUtils with the licence tests
     public class FrameworkTests
     {
         const string ConfigXml = @"<ConfigMain>
