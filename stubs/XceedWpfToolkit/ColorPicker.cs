@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Shapes;
@@ -31,32 +32,47 @@ namespace Xceed.Wpf.Toolkit
 
     public ColorPicker()
     {
+      // Each item: a swatch of its colour and its name (data items, so the closed box shows the choice too)
+      FrameworkElementFactory panel = new FrameworkElementFactory(typeof(StackPanel));
+      panel.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+      FrameworkElementFactory rect = new FrameworkElementFactory(typeof(Rectangle));
+      rect.SetValue(Rectangle.WidthProperty, 24.0);
+      rect.SetValue(Rectangle.HeightProperty, 12.0);
+      rect.SetValue(Rectangle.MarginProperty, new Thickness(0, 0, 4, 0));
+      rect.SetValue(Rectangle.StrokeProperty, System.Windows.Media.Brushes.Gray);
+      rect.SetBinding(Rectangle.FillProperty, new Binding(nameof(Swatch.Brush)));
+      FrameworkElementFactory text = new FrameworkElementFactory(typeof(TextBlock));
+      text.SetBinding(TextBlock.TextProperty, new Binding(nameof(Swatch.Name)));
+      panel.AppendChild(rect);
+      panel.AppendChild(text);
+      ItemTemplate = new DataTemplate() { VisualTree = panel };
+
       foreach (PropertyInfo p in typeof(Colors).GetProperties(BindingFlags.Public | BindingFlags.Static))
-        Items.Add(Swatch((Color)p.GetValue(null), p.Name));
+        Items.Add(new Swatch((Color)p.GetValue(null), p.Name));
     }
 
     protected override void OnSelectionChanged(SelectionChangedEventArgs e)
     {
       base.OnSelectionChanged(e);
-      if (SelectedItem is FrameworkElement item)
-        SelectedColor = (Color)item.Tag;
+      if (SelectedItem is Swatch item)
+        SelectedColor = item.Color;
     }
 
     private void ShowColor(Color? color)
     {
       if (color == null) { SelectedIndex = -1; return; }
-      FrameworkElement item = Items.OfType<FrameworkElement>().FirstOrDefault(i => (Color)i.Tag == color.Value);
+      Swatch item = Items.OfType<Swatch>().FirstOrDefault(i => i.Color == color.Value);
       if (item == null)
-        Items.Add(item = Swatch(color.Value, color.Value.ToString()));
+        Items.Add(item = new Swatch(color.Value, color.Value.ToString()));
       SelectedItem = item;
     }
 
-    private static FrameworkElement Swatch(Color color, string name)
+    internal class Swatch
     {
-      StackPanel sp = new StackPanel() { Orientation = Orientation.Horizontal, Tag = color };
-      sp.Children.Add(new Rectangle() { Width = 24, Height = 12, Margin = new Thickness(0, 0, 4, 0), Fill = new SolidColorBrush(color), Stroke = System.Windows.Media.Brushes.Gray });
-      sp.Children.Add(new TextBlock() { Text = name });
-      return sp;
+      public Swatch(Color color, string name) { Color = color; Name = name; Brush = new SolidColorBrush(color); }
+      public Color Color { get; }
+      public string Name { get; }
+      public Brush Brush { get; }
     }
   }
 
