@@ -1511,6 +1511,8 @@ namespace FrameworkClasses.TaskBase
 		{
 			taskMediaElement = new MediaElement { LoadedBehavior = MediaState.Manual };
 			taskMediaElement.MediaEnded += TaskMakeSoundOnMediaEnded;
+			// A sound that cannot play (e.g. a missing file) ends like a played one, so no await hangs.
+			taskMediaElement.MediaFailed += TaskMakeSoundOnMediaEnded;
 		}
 
 

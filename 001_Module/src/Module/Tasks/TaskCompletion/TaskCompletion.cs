@@ -78,7 +78,7 @@ namespace Module.Tasks.TaskCompletion
             List<OneGame> gamesLoaded=new List<OneGame>();
 
             var games = await iFramework.ServerAppDataFiles.GetDirNames(
-                GetDataPathFile(EnumDataPathType.AskData),"");
+                GetDataPathFile(EnumDataPathType.ProgDataTask),"");
             // When the server returns no folders the method returns before touching the existing
             // collection, so the previously loaded games remain.
             if (games == null || games.Length == 0) return;
@@ -88,7 +88,7 @@ namespace Module.Tasks.TaskCompletion
                 var name = Path.GetFileNameWithoutExtension(game);
 
                 var files = await iFramework.ServerAppDataFiles.GetFileNames(
-                    GetDataPathFile(EnumDataPathType.AskData,name),"*.xml");
+                    GetDataPathFile(EnumDataPathType.ProgDataTask,name),"*.xml");
                 // A folder without xml files is skipped and does not become a game.
                 if (files == null || files.Length == 0) continue;
 
@@ -96,7 +96,7 @@ namespace Module.Tasks.TaskCompletion
                 foreach (var file in files)
                 {
                     var data =await iFramework.ServerAppDataFiles.LoadFileAsXmlClass<XMLObjectCollection<PointCollection>>(
-                        GetDataPathFile(EnumDataPathType.AskData,game),file);
+                        GetDataPathFile(EnumDataPathType.ProgDataTask,game),file);
                     if (data != null)
                     {
                         var oneObject = new OneObject();
@@ -234,7 +234,7 @@ namespace Module.Tasks.TaskCompletion
 
             TaskGridGlobal.RowDefinitions[0].Height = new GridLength(0);
             TaskGridGlobal.RowDefinitions[2].Height = new GridLength(1, GridUnitType.Star);
-            (taskGUIItems[EnumNumber.Number2].control as Border).Child = editGrid;
+            (taskGUIItems[EnumNumber.Second].control as Border).Child = editGrid;
             // UpdateLayout is needed here so the ActualWidth and ActualHeight below are measured
             // with the editor grid already in place; before that they can be zero.
             editGrid.UpdateLayout();
@@ -258,8 +258,9 @@ namespace Module.Tasks.TaskCompletion
             editGrid.Children.Add(editCanvas);
             Grid.SetRowSpan(editCanvas,editGrid.RowDefinitions.Count);
             Grid.SetColumnSpan(editCanvas,editGrid.ColumnDefinitions.Count);
-            // The handlers are attached every time edit mode is entered and never detached, so
-            // entering it again fires each click and move more than once.
+            // Detached first, so entering edit mode again does not fire each click and move twice.
+            editCanvas.MouseMove -= EditCanvasOnMouseMove;
+            editGrid.MouseLeftButtonDown -= EditCanvasOnMouseLeftButtonDown;
             editCanvas.MouseMove += EditCanvasOnMouseMove;
             editGrid.MouseLeftButtonDown += EditCanvasOnMouseLeftButtonDown;
 
@@ -383,7 +384,7 @@ namespace Module.Tasks.TaskCompletion
         /// </summary>
         void AllRemoveOrInit()
         {
-            taskGUIItems[EnumNumber.Number1].canvas.Children.Clear();
+            taskGUIItems[EnumNumber.First].canvas.Children.Clear();
             editCanvas.Children.Clear();
             zIndex = 100;
             editPolylines.Clear();
@@ -459,7 +460,7 @@ namespace Module.Tasks.TaskCompletion
 
             
             string fn = Path.GetFullPath(iFramework.ServerAppDataFiles.GetTotalStringPathAndFileName(
-                GetDataPathFile(EnumDataPathType.AskData),"Item00.xml"));
+                GetDataPathFile(EnumDataPathType.ProgDataTask),"Item00.xml"));
             
             var saveFileDialog = new SaveFileDialog()
             {
@@ -475,7 +476,7 @@ namespace Module.Tasks.TaskCompletion
             var game = Path.GetFileNameWithoutExtension(Path.GetDirectoryName(saveFileDialog.FileName));
             var data = Path.GetFileNameWithoutExtension(saveFileDialog.FileName);
             iFramework.ServerAppDataFiles.StoreFileAsXmlClass(
-                GetDataPathFile(EnumDataPathType.AskData,game),data+".xml", dataToSave);
+                GetDataPathFile(EnumDataPathType.ProgDataTask,game),data+".xml", dataToSave);
         }
         
         public static bool IsPointInRing(Point point, Point circleCenter, double radius)
@@ -488,15 +489,15 @@ namespace Module.Tasks.TaskCompletion
 
         protected override void TaskOnCreate()
         {
-            TaskDescItemAdd(EnumTaskDescItem.TaskInternalName, TaskInternalName);
-            TaskDescItemAdd(EnumTaskDescItem.TaskCreatedAtDate, DateTime.ParseExact("2015y03m30d", "yyyy'y'MM'm'dd'd'", null));
-            TaskDescItemAdd(EnumTaskDescItem.TaskVersion, new Version(1, 2, 0, 0));
+            TaskDescItemAdd(EnumTaskDescItem.Name, TaskInternalName);
+            TaskDescItemAdd(EnumTaskDescItem.Created, DateTime.ParseExact("2015y03m30d", "yyyy'y'MM'm'dd'd'", null));
+            TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 2, 0, 0));
 
             InfoItemsDefault = EnumInfoItemDefault.Time
                                | EnumInfoItemDefault.TaskName
                                | EnumInfoItemDefault.Level;
 
-            ControlButtonsSet(EnumNumber.Number1,
+            ControlButtonsSet(EnumNumber.First,
                 "Start"
                 ,"XXXXX"
                 ,"LevelMinus"
@@ -512,13 +513,13 @@ namespace Module.Tasks.TaskCompletion
                 ,"Back"
             );
 
-            taskGUIItems[EnumNumber.Number1] = new TaskGUIItem()
+            taskGUIItems[EnumNumber.First] = new TaskGUIItem()
             {
-                number = EnumNumber.Number1, guiItem = EnumGUIItem.CANVAS
+                number = EnumNumber.First, guiItem = EnumGUIItem.Canvas
             };
-            taskGUIItems[EnumNumber.Number2] = new TaskGUIItem()
+            taskGUIItems[EnumNumber.Second] = new TaskGUIItem()
             {
-                number = EnumNumber.Number2, guiItem = EnumGUIItem.CONTROL, control = new Border(),
+                number = EnumNumber.Second, guiItem = EnumGUIItem.ControlUser, control = new Border(),
                 height = 0
             };
 
@@ -532,12 +533,12 @@ namespace Module.Tasks.TaskCompletion
             infoItemLevel.Value = 1;
             infoItemLevel.ValueMax = 5;
 
-            taskGUIItems[EnumNumber.Number1].canvas.Background = XUtils.Graphics.Brushes
+            taskGUIItems[EnumNumber.First].canvas.Background = XUtils.Graphics.Brushes
                 .GetSolidColorBrush(Colors.LightGray);
             
-            (taskGUIItems[EnumNumber.Number2].control as Border).Margin = new Thickness(20);
-            (taskGUIItems[EnumNumber.Number2].control as Border).BorderThickness = new Thickness(2);
-            (taskGUIItems[EnumNumber.Number2].control as Border).BorderBrush = Brushes.Black;
+            (taskGUIItems[EnumNumber.Second].control as Border).Margin = new Thickness(20);
+            (taskGUIItems[EnumNumber.Second].control as Border).BorderThickness = new Thickness(2);
+            (taskGUIItems[EnumNumber.Second].control as Border).BorderBrush = Brushes.Black;
         }
 
         protected override void TaskOnClose()
@@ -570,7 +571,7 @@ namespace Module.Tasks.TaskCompletion
                 case "Help":
                     help = !help;
                     Colored();
-                    iFramework.ControlButtonsState(EnumControlButtonState.country, help ? "Help" : string.Empty, "Help");
+                    iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, help ? "Help" : string.Empty, "Help");
                     break;
                 
                 // Edit mode is entered or left only when Ctrl is held; a plain Edit click matches
@@ -578,7 +579,7 @@ namespace Module.Tasks.TaskCompletion
                 case "Edit" when (Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control:
                     if (taskMode == EnumTaskMode.Run)
                     {
-                        ControlButtonsSet(EnumNumber.Number2,
+                        ControlButtonsSet(EnumNumber.Second,
                             buttonAllClear, "XXXXX", 
                             buttonPointRemove, "XXXXX",
                             buttonClipCreate, buttonClipRemove, "XXXXX",
@@ -588,13 +589,13 @@ namespace Module.Tasks.TaskCompletion
                     }
                     else
                     {
-                        ControlButtonsSet(EnumNumber.Number2);
+                        ControlButtonsSet(EnumNumber.Second);
                         taskMode = EnumTaskMode.Run;
                         FromEditMode();
                         // Games are reloaded on leaving edit mode so a figure saved in the editor
                         // is included.
                         LoadGames();
-                        TaskAction(EnumTaskAction.ButtonLevelClick);
+                        TaskAction(EnumTaskAction.IntNew);
                     }
                     break;
 
@@ -622,46 +623,46 @@ namespace Module.Tasks.TaskCompletion
 
         protected override void TaskOnCanvasMousePosition(EnumMouseAction mouseAction, Point position, EnumNumber number)
         {
-            if (mouseAction == EnumMouseAction.Down && TaskStateActual == EnumTaskState.GameStarted)
+            if (mouseAction == EnumMouseAction.LeftDown && TaskStateActual == EnumTaskState.Run)
             {
-                TaskAction(EnumTaskAction.Checking);
+                TaskAction(EnumTaskAction.IntNext);
             }
         }
 
         protected override void TaskOnLevelChange(EnumLevelChange action)
         {
-            TaskAction(EnumTaskAction.ButtonLevelClick);
+            TaskAction(EnumTaskAction.IntNew);
         }
 
         protected override EnumTaskOnReturn TaskOnNew(EnumTaskAction action)
         {
             Init();
-            return EnumTaskOnReturn.NewSuccess;
+            return EnumTaskOnReturn.OK;
         }
 
         protected override EnumTaskOnReturn TaskOnStart(EnumTaskAction action)
         {
             GenerovatZadani();
-            return EnumTaskOnReturn.StartSuccess;
+            return EnumTaskOnReturn.OK;
         }
 
         private void Init()
         {
             Close();
 
-            taskGUIItems[EnumNumber.Number1].canvas.Children.Add(taskMediaElement);
+            taskGUIItems[EnumNumber.First].canvas.Children.Add(taskMediaElement);
         }
 
         private void Close()
         {
-            taskGUIItems[EnumNumber.Number1].canvas.Children.Clear();
+            taskGUIItems[EnumNumber.First].canvas.Children.Clear();
         }
 
         private OneGame oneZadaniActual;
 
         private void GenerovatZadani()
         {
-            taskGUIItems[EnumNumber.Number1].canvas.UpdateLayout();
+            taskGUIItems[EnumNumber.First].canvas.UpdateLayout();
 
             // With no games loaded the canvas stays empty and the task name is left unchanged.
             if (games.Source == null || games.Source.Count == 0) return;
@@ -679,10 +680,10 @@ namespace Module.Tasks.TaskCompletion
             // Scale factor: half of the canvas's shorter side, divided by the stored 0..100 range
             // and by the level. For example, a 800x600 canvas at level 3 gives 600/2/100/3 = 1.0,
             // so a figure spans at most 100 pixels and higher levels shrink it.
-            var size=Math.Min(taskGUIItems[EnumNumber.Number1].canvas.ActualWidth, 
-                      taskGUIItems[EnumNumber.Number1].canvas.ActualHeight)/2 
+            var size=Math.Min(taskGUIItems[EnumNumber.First].canvas.ActualWidth, 
+                      taskGUIItems[EnumNumber.First].canvas.ActualHeight)/2 
                      /100/ infoItemLevel.Value;
-            oneZadaniActual.CreateObjectAll(taskGUIItems[EnumNumber.Number1].canvas,size);
+            oneZadaniActual.CreateObjectAll(taskGUIItems[EnumNumber.First].canvas,size);
 
             Colored();
             
@@ -690,7 +691,7 @@ namespace Module.Tasks.TaskCompletion
 
         public async Task TaskObjekctComplete()
         {
-            await TaskMakeSoundSync(EnumDataPathType.Content, "AnoSpravne.wma", string.Empty, string.Empty);
+            await TaskMakeSoundSync(EnumDataPathType.CommonSound, "AnoSpravne.wma", string.Empty, string.Empty);
         }
         /// <summary>
         /// The short pause before the final sound keeps it apart from the last object's sound.
@@ -698,8 +699,8 @@ namespace Module.Tasks.TaskCompletion
         public async void TaskDone ()
         {
             await Task.Delay(500);
-            await TaskMakeSoundSync(EnumDataPathType.Content, "UlohaDokoncena.wma", string.Empty, string.Empty);
-            TaskAction(EnumTaskAction.ButtonStopClick);
+            await TaskMakeSoundSync(EnumDataPathType.CommonSound, "UlohaDokoncena.wma", string.Empty, string.Empty);
+            TaskAction(EnumTaskAction.IntStop);
         }
 
         void Colored()

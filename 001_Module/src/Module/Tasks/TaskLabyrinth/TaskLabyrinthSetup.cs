@@ -2,15 +2,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using XUtils.Common.Constants;
-using XUtils.Common.Methods;
 using XUtils.Graphics;
 using XUtils.Controls;
 using XUtils.DialogsSimple;
 using XUtils.Collections;
 
-using ClassesManager;
-using Interfaces;
 using UniversalStorageV4.Structures;
 using UniversalStorageV4.Data;
 

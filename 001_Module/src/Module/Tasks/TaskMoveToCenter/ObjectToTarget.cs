@@ -114,14 +114,14 @@ namespace Module.Tasks.TaskMoveToCenter
             double distance = 0;
             // Retries until the point lies at least 0.35 of the canvas height from the centre.
             // Example: on an 800x600 canvas the limit is 210, so (420, 330), about 32 from the
-            // centre, is rejected. Random.Next throws if the canvas is not larger than 100 plus
-            // the image size in either direction.
+            // centre, is rejected. A canvas not larger than 100 plus the image size (or not yet
+            // laid out) gives 100 in that direction.
             do
             {
                 // The upper bound is exclusive and the image starts at 10x10, so the start point
                 // always lies at least 100 from the left and top edges.
-                startPosition.X = random.Next(100, (int)(canvasSize.X - image.Width));
-                startPosition.Y = random.Next(100, (int)(canvasSize.Y - image.Height));
+                startPosition.X = random.Next(100, Math.Max(100, (int)(canvasSize.X - image.Width)));
+                startPosition.Y = random.Next(100, Math.Max(100, (int)(canvasSize.Y - image.Height)));
                 distance = Math.Sqrt((startPosition.X - canvasSize.X / 2) * (startPosition.X - canvasSize.X / 2) + (startPosition.Y - canvasSize.Y / 2) * (startPosition.Y - canvasSize.Y / 2));
             } while (distance < canvasSize.Y / 2 * 0.7);
 
@@ -349,7 +349,7 @@ namespace Module.Tasks.TaskMoveToCenter
 
                             if (objects.onTargetCount > 0)
                             {
-                                objects.onTargetCount++;
+                                objects.onTargetCount--;
                             }
                         }
                     }

@@ -35,17 +35,17 @@ namespace Module.Tasks.TaskMoveToCenter
 
 		protected override async void TaskOnCreate()
 		{
-			TaskDescItemAdd(FrameworkClasses.TaskBase.EnumTaskDescItem.InternalName, TaskInternalName);
-			TaskDescItemAdd(FrameworkClasses.TaskBase.EnumTaskDescItem.LastUpdateDate, DateTime.ParseExact("2015y03m30d", "yyyy'y'MM'm'dd'd'", null));
+			TaskDescItemAdd(FrameworkClasses.TaskBase.EnumTaskDescItem.Name, TaskInternalName);
+			TaskDescItemAdd(FrameworkClasses.TaskBase.EnumTaskDescItem.Created, DateTime.ParseExact("2015y03m30d", "yyyy'y'MM'm'dd'd'", null));
 			TaskDescItemAdd(FrameworkClasses.TaskBase.EnumTaskDescItem.Version, new Version(1, 2, 0, 0));
 
-			InfoItemsDefault = FrameworkClasses.TaskBase.TaskConstants.EnumInfoItemDefault.Level | FrameworkClasses.TaskBase.TaskConstants.EnumInfoItemDefault.Score |
-				FrameworkClasses.TaskBase.TaskConstants.EnumInfoItemDefault.Error | FrameworkClasses.TaskBase.TaskConstants.EnumInfoItemDefault.Time;
+			InfoItemsDefault = FrameworkClasses.TaskBase.TaskConstants.EnumInfoItemDefault.Level | FrameworkClasses.TaskBase.TaskConstants.EnumInfoItemDefault.ScorePercent |
+				FrameworkClasses.TaskBase.TaskConstants.EnumInfoItemDefault.Errors | FrameworkClasses.TaskBase.TaskConstants.EnumInfoItemDefault.Time;
 			InfoItemsAdd(2, infoItemObjectsTotal);
 
-			ControlButtonsSet(FrameworkClasses.Common.EnumNumber.Number01, "Time05min", "Time10min", "Time15min", "Time20min", "XXXXX", "Stop", "XXXXX", buttonFallingCatch, buttonFallingShot, buttonTarget, "XXXXX", "LevelMinus", "LevelPlus", "XXXXX", "Info", "XXXXX", "Back");
+			ControlButtonsSet(FrameworkClasses.Common.EnumNumber.First, "Time05min", "Time10min", "Time15min", "Time20min", "XXXXX", "Stop", "XXXXX", buttonFallingCatch, buttonFallingShot, buttonTarget, "XXXXX", "LevelMinus", "LevelPlus", "XXXXX", "Info", "XXXXX", "Back");
 
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01] = new FrameworkClasses.Common.TaskGUIItem { number = FrameworkClasses.Common.EnumNumber.Number01, guiItem = FrameworkClasses.Common.EnumGUIItem.Canvas };
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First] = new FrameworkClasses.Common.TaskGUIItem { number = FrameworkClasses.Common.EnumNumber.First, guiItem = FrameworkClasses.Common.EnumGUIItem.Canvas };
 
 
 			timerCreateObject.Tick += delegate (object sender, EventArgs e)
@@ -85,7 +85,7 @@ namespace Module.Tasks.TaskMoveToCenter
 									continue;
 
 								if (((double)fallingObject.image.GetValue(Canvas.LeftProperty) > (double)userImage.GetValue(Canvas.LeftProperty) && (double)fallingObject.image.GetValue(Canvas.LeftProperty) < (double)userImage.GetValue(Canvas.LeftProperty) + userImage.Width) ||
-									((double)fallingObject.image.GetValue(Canvas.LeftProperty) + userImage.Width > (double)userImage.GetValue(Canvas.LeftProperty) && (double)fallingObject.image.GetValue(Canvas.LeftProperty) + userImage.Width < (double)userImage.GetValue(Canvas.LeftProperty) + userImage.Width))
+									((double)fallingObject.image.GetValue(Canvas.LeftProperty) + fallingObject.image.Width > (double)userImage.GetValue(Canvas.LeftProperty) && (double)fallingObject.image.GetValue(Canvas.LeftProperty) + fallingObject.image.Width < (double)userImage.GetValue(Canvas.LeftProperty) + userImage.Width))
 								{
 									objectCatch++;
 									// Score is the percentage of created objects caught so far.
@@ -113,7 +113,7 @@ namespace Module.Tasks.TaskMoveToCenter
 								{
 									infoItemScore.Value = 0;
 
-									TaskAction(FrameworkClasses.TaskBase.TaskConstants.EnumTaskAction.Stop);
+									TaskAction(FrameworkClasses.TaskBase.TaskConstants.EnumTaskAction.IntStop);
 								}
 							}
 						}
@@ -124,7 +124,7 @@ namespace Module.Tasks.TaskMoveToCenter
 
 			// Loads the crosshair picture after the timers are wired, since this awaits file
 			// loading.
-			byte[] image = await iFramework.ServerAppDataFiles.LoadFileAsBinary(GetDataPathFile(FrameworkClasses.Common.FrameworkConstants.EnumDataPathType.TaskIntern), "GunCross.png");
+			byte[] image = await iFramework.ServerAppDataFiles.LoadFileAsBinary(GetDataPathFile(FrameworkClasses.Common.FrameworkConstants.EnumDataPathType.ProgDataTask), "GunCross.png");
 
 			puskaImage.Source = XUtils.Graphics.ImageCommon.BitmapImageFromBytes(image);
 		}
@@ -133,8 +133,8 @@ namespace Module.Tasks.TaskMoveToCenter
 		{
 			infoItemScore.DesDigits = 0;
 
-			dataPossibleFalling.Directory = Path.GetFullPath(iFramework.ServerAppDataFiles.GetDirFilePath(GetDataPathFile(FrameworkClasses.Common.FrameworkConstants.EnumDataPathType.TaskIntern, "Falling")));
-			dataPossibleDefence.Directory = Path.GetFullPath(iFramework.ServerAppDataFiles.GetDirFilePath(GetDataPathFile(FrameworkClasses.Common.FrameworkConstants.EnumDataPathType.TaskIntern, "Defence")));
+			dataPossibleFalling.Directory = Path.GetFullPath(iFramework.ServerAppDataFiles.GetDirFilePath(GetDataPathFile(FrameworkClasses.Common.FrameworkConstants.EnumDataPathType.ProgDataTask, "Falling")));
+			dataPossibleDefence.Directory = Path.GetFullPath(iFramework.ServerAppDataFiles.GetDirFilePath(GetDataPathFile(FrameworkClasses.Common.FrameworkConstants.EnumDataPathType.ProgDataTask, "Defence")));
 
 			// Starts in catch mode, overriding the field's initial DefenceTarget.
 			TaskOnUserButton(buttonFallingCatch);
@@ -145,36 +145,43 @@ namespace Module.Tasks.TaskMoveToCenter
 			timerCreateObject.Stop();
 			timerTargetCheck.Stop();
 
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Children.Clear();
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Children.Clear();
 
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Cursor = Cursors.Arrow;
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Cursor = Cursors.Arrow;
+		}
+
+		protected override void TaskOnTimer()
+		{
+			// The run ends when the time chosen with the Time buttons is used up.
+			if (TaskStateActual == TaskConstants.EnumTaskState.Run && timeOfTask.TimeTotal >= timeTotal)
+				TaskAction(TaskConstants.EnumTaskAction.IntStop);
 		}
 
 		protected override void TaskOnSizeChange()
 		{
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
 
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Background = XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.White);
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Background = XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.White);
 
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.UpdateLayout();
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.UpdateLayout();
 
 			RectangleGeometry clipRectangle = new RectangleGeometry();
 			// Clips children to the canvas so pictures that move outside it are not drawn beyond
 			// it.
-			clipRectangle.Rect = new Rect(0, 0, taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Width, taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Height);
+			clipRectangle.Rect = new Rect(0, 0, taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Width, taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Height);
 
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Clip = clipRectangle;
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Clip = clipRectangle;
 
 			// Resizes the pictures to the new canvas and starts a new round.
-			TaskOnLevelChange(FrameworkClasses.TaskBase.TaskConstants.EnumLevelChange.Equal);
+			TaskOnLevelChange(FrameworkClasses.TaskBase.TaskConstants.EnumLevelChange.None);
 		}
 
 		protected override void TaskOnLevelChange(FrameworkClasses.TaskBase.TaskConstants.EnumLevelChange action)
 		{
 			// Base size unit: the smaller canvas side divided by (5 + level), so higher levels
 			// give smaller pictures; e.g. an 800x600 canvas at level 1 gives 600 / 6 = 100.
-			double k = (int)Math.Min(taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.ActualWidth, taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.ActualHeight) / (5 + infoItemLevel.Value);
+			double k = (int)Math.Min(taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualWidth, taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualHeight) / (5 + infoItemLevel.Value);
 
 			targetImage.Width = targetImage.Height = 0.8f * k;
 
@@ -186,14 +193,14 @@ namespace Module.Tasks.TaskMoveToCenter
 			// gives 2000 ms; integer division, and level 0 would divide by zero.
 			timerCreateObject.Interval = TimeSpan.FromMilliseconds(1000 + 5000 / infoItemLevel.Value);
 
-			TaskAction(FrameworkClasses.TaskBase.TaskConstants.EnumTaskAction.New);
+			TaskAction(FrameworkClasses.TaskBase.TaskConstants.EnumTaskAction.IntNew);
 		}
 
 		protected override void TaskOnCanvasMousePosition(FrameworkClasses.Common.FrameworkConstants.EnumMouseAction mouseAction, Point position, FrameworkClasses.Common.EnumNumber number)
 		{
 			switch (mouseAction)
 			{
-				case FrameworkClasses.Common.FrameworkConstants.EnumMouseAction.Press:
+				case FrameworkClasses.Common.FrameworkConstants.EnumMouseAction.LeftDown:
 					switch (mode)
 					{
 						case EnumMode.FallingToShot:
@@ -271,9 +278,9 @@ namespace Module.Tasks.TaskMoveToCenter
 					// "Time15min" gives 15, which is 900 seconds.
 					timeTotal = TimeSpan.FromSeconds(60 * byte.Parse(buttonIdent.Substring(4, 2)));
 
-					iFramework.ControlButtonsState(FrameworkClasses.Common.EnumControlButtonState.SetState, buttonIdent, "Time05min", "Time10min", "Time15min", "Time20min");
+					iFramework.ControlButtonsState(FrameworkClasses.Common.EnumControlButtonState.SelectFirst, buttonIdent, "Time05min", "Time10min", "Time15min", "Time20min");
 
-					TaskAction(FrameworkClasses.TaskBase.TaskConstants.EnumTaskAction.SpecialA);
+					TaskAction(FrameworkClasses.TaskBase.TaskConstants.EnumTaskAction.IntStart);
 
 					// Returns early so the mode buttons keep their state and no new round starts.
 					return;
@@ -288,9 +295,9 @@ namespace Module.Tasks.TaskMoveToCenter
 					return;
 			}
 
-			iFramework.ControlButtonsState(FrameworkClasses.Common.EnumControlButtonState.SetState, buttonIdent, buttonFallingCatch, buttonFallingShot, buttonTarget);
+			iFramework.ControlButtonsState(FrameworkClasses.Common.EnumControlButtonState.SelectFirst, buttonIdent, buttonFallingCatch, buttonFallingShot, buttonTarget);
 
-			TaskAction(FrameworkClasses.TaskBase.TaskConstants.EnumTaskAction.New);
+			TaskAction(FrameworkClasses.TaskBase.TaskConstants.EnumTaskAction.IntNew);
 		}
 
 		protected override TaskConstants.EnumTaskOnReturn TaskOnNew(TaskConstants.EnumTaskAction action)
@@ -309,7 +316,7 @@ namespace Module.Tasks.TaskMoveToCenter
 			// Resets the catch count and total together so the score percentage starts fresh.
 			objectCatch = infoItemObjectsTotal.Value = 0;
 
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Children.Clear();
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Children.Clear();
 
 			switch (mode)
 			{
@@ -318,10 +325,10 @@ namespace Module.Tasks.TaskMoveToCenter
 
 					userImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(dataPossibleFalling[IdentFileA], UriKind.RelativeOrAbsolute));
 
-					taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Children.Add(userImage);
+					taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Children.Add(userImage);
 					// The figure starts at the right edge until the first mouse move places it.
-					Canvas.SetLeft(userImage, taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.ActualWidth);
-					Canvas.SetTop(userImage, taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.ActualHeight - userImage.Height);
+					Canvas.SetLeft(userImage, taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualWidth);
+					Canvas.SetTop(userImage, taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualHeight - userImage.Height);
 					Panel.SetZIndex(userImage, 1000);
 
 					infoItemScore.Value = 0;
@@ -329,7 +336,7 @@ namespace Module.Tasks.TaskMoveToCenter
 					break;
 
 				case EnumMode.FallingToShot:
-					taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Children.Add(puskaImage);
+					taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Children.Add(puskaImage);
 					Panel.SetZIndex(puskaImage, 2000);
 
 					infoItemScore.Value = 0;
@@ -343,11 +350,11 @@ namespace Module.Tasks.TaskMoveToCenter
 
 					targetImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(dataPossibleDefence[IdentFileB], UriKind.RelativeOrAbsolute));
 
-					taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Children.Add(targetImage);
-					targetImage.SetValue(Canvas.LeftProperty, (double)(taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.ActualWidth / 2 - targetImage.Width / 2));
-					targetImage.SetValue(Canvas.TopProperty, (double)(taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.ActualHeight / 2 - targetImage.Height / 2));
+					taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Children.Add(targetImage);
+					targetImage.SetValue(Canvas.LeftProperty, (double)(taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualWidth / 2 - targetImage.Width / 2));
+					targetImage.SetValue(Canvas.TopProperty, (double)(taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualHeight / 2 - targetImage.Height / 2));
 
-					taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Children.Add(puskaImage);
+					taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Children.Add(puskaImage);
 					Panel.SetZIndex(puskaImage, 2000);
 
 					// Defence mode starts full and loses points, unlike the falling modes that
@@ -357,12 +364,12 @@ namespace Module.Tasks.TaskMoveToCenter
 					break;
 			}
 
-			return FrameworkClasses.TaskBase.TaskConstants.EnumTaskOnReturn.None;
+			return FrameworkClasses.TaskBase.TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		protected override TaskConstants.EnumTaskOnReturn TaskOnStart(TaskConstants.EnumTaskAction action)
 		{
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Cursor = Cursors.None;
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Cursor = Cursors.None;
 
 			switch (mode)
 			{
@@ -395,7 +402,7 @@ namespace Module.Tasks.TaskMoveToCenter
 					break;
 			}
 
-			return TaskConstants.EnumTaskOnReturn.None;
+			return TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		protected override TaskConstants.EnumTaskOnReturn TaskOnStop(TaskConstants.EnumTaskAction action)
@@ -410,9 +417,9 @@ namespace Module.Tasks.TaskMoveToCenter
 			objectsToTarget.Clear();
 
 			// Passing an empty ident clears the state of all four time buttons.
-			iFramework.ControlButtonsState(FrameworkClasses.Common.EnumControlButtonState.SetState, string.Empty, "Time05min", "Time10min", "Time15min", "Time20min");
+			iFramework.ControlButtonsState(FrameworkClasses.Common.EnumControlButtonState.SelectFirst, string.Empty, "Time05min", "Time10min", "Time15min", "Time20min");
 
-			return FrameworkClasses.TaskBase.TaskConstants.EnumTaskOnReturn.None;
+			return FrameworkClasses.TaskBase.TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		private void CreateNewFallingObject()
@@ -425,30 +432,29 @@ namespace Module.Tasks.TaskMoveToCenter
 
 			// Same size unit as in TaskOnLevelChange, but kept as an int so it can bound
 			// random.Next.
-			int k = (int)Math.Min(taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.ActualWidth, taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.ActualHeight) / (5 + infoItemLevel.Value);
+			int k = (int)Math.Min(taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualWidth, taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualHeight) / (5 + infoItemLevel.Value);
 			
 			// Size varies by up to a third either way; e.g. k = 100 gives 67 to 99, since the
 			// upper bound of random.Next is exclusive.
 			fallingObject.image.Width = fallingObject.image.Height = k + random.Next(-(int)(k / 3d), (int)(k / 3d));
 
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Children.Add(fallingObject.image);
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Children.Add(fallingObject.image);
 
-			// Keeps a 10-pixel margin; random.Next throws if the canvas is narrower than the
-			// picture plus 20.
-			double x = random.Next(10, (int)(taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.ActualWidth - fallingObject.image.Width - 10));
+			// Keeps a 10-pixel margin; a canvas narrower than the picture plus 20 (or not yet laid
+			// out) gives the left margin.
+			double x = random.Next(10, Math.Max(10, (int)(taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualWidth - fallingObject.image.Width - 10)));
 			Canvas.SetLeft(fallingObject.image, x - fallingObject.image.Width / 2);
 
 			fallingObject.animation.From = -fallingObject.image.Height;
-			fallingObject.animation.To = taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Height;
+			fallingObject.animation.To = taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Height;
 			fallingObject.animation.Duration = fallingObject.storyboard.Duration = TimeSpan.FromSeconds(5);
 
 			Storyboard.SetTarget(fallingObject.animation, fallingObject.image);
 			Storyboard.SetTargetProperty(fallingObject.animation, new PropertyPath("(Canvas.Top)"));
 			fallingObject.storyboard.Children.Add(fallingObject.animation);
 
-			// The name is the dictionary key; a repeated random name makes Add throw, so at most
-			// 10000 names are possible.
-			fallingObject.storyboard.Name = "A" + random.Next(10000);
+			// The name is the dictionary key: the object's number, unique within the round.
+			fallingObject.storyboard.Name = "A" + infoItemObjectsTotal.Value;
 
 			lock (fallingObjects)
 				fallingObjects.Add(fallingObject.storyboard.Name, fallingObject);
@@ -483,7 +489,7 @@ namespace Module.Tasks.TaskMoveToCenter
 			lock (fallingObjects)
 				fallingObjects.Remove(fallingObject.storyboard.Name);
 
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Children.Remove(fallingObject.image);
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Children.Remove(fallingObject.image);
 		}
 
 		private void CreateNewObjectToTarget()
@@ -494,13 +500,13 @@ namespace Module.Tasks.TaskMoveToCenter
 
 			objectToTarget.image.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(dataPossibleDefence[IdentFileA], UriKind.RelativeOrAbsolute));
 
-			objectToTarget.canvas = taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas;
+			objectToTarget.canvas = taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas;
 
-			taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.Children.Add(objectToTarget.image);
+			taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.Children.Add(objectToTarget.image);
 
 			objectsToTarget.objects.Add(objectToTarget);
 
-			objectToTarget.Start((int)taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.ActualWidth, (int)taskGUIItems[FrameworkClasses.Common.EnumNumber.Number01].canvas.ActualHeight);
+			objectToTarget.Start((int)taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualWidth, (int)taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualHeight);
 		}
 
 
@@ -535,8 +541,8 @@ namespace Module.Tasks.TaskMoveToCenter
 		const string IdentFileA = "A-";
 		const string IdentFileB = "B-";
 
-		Utils.SourceDirsAndFiles dataPossibleFalling = new Utils.SourceDirsAndFiles { Mode = Utils.SourceDirsAndFiles.EnumMode.Idents, Idents = new string[] { IdentFileA, IdentFileB } };
-		Utils.SourceDirsAndFiles dataPossibleDefence = new Utils.SourceDirsAndFiles { Mode = Utils.SourceDirsAndFiles.EnumMode.Idents, Idents = new string[] { IdentFileA, IdentFileB } };
+		Utils.SourceDirsAndFiles dataPossibleFalling = new Utils.SourceDirsAndFiles { Mode = Utils.SourceDirsAndFiles.EnumMode.AutoReload, Idents = new string[] { IdentFileA, IdentFileB } };
+		Utils.SourceDirsAndFiles dataPossibleDefence = new Utils.SourceDirsAndFiles { Mode = Utils.SourceDirsAndFiles.EnumMode.AutoReload, Idents = new string[] { IdentFileA, IdentFileB } };
 	}
 
 

@@ -8,9 +8,7 @@ using FrameworkClasses.ModuleBase;
 using FrameworkClasses.TaskBase;
 using FrameworkClasses.Utils;
 
-using XUtils.Common;
 using XUtils.Graphics;
-using XUtils.XMLSetup;
 
 
 namespace Module.Tasks.TaskPathAnalyser

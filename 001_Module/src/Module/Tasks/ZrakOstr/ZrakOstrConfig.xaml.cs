@@ -2,19 +2,14 @@ using System.Reflection;
 using System.Windows.Controls;
 using System.Collections.Generic;
 using XUtils.DialogsSimple;
-using XUtilsStandardDesktop.Slova;
 using System.Windows;
 using XUtils.Others;
-using XUtils.Delegates.DelegatesUniversal;
+using static XUtils.Delegates.DelegatesUniversal;
 using XUtils.Controls;
 using XUtils;
 using XUtils.Collections;
-using XUtils.Visions;
-using XUtils.Visions.VisionsAndVC;
-using XUtilsStandardDesktop.Logging;
 using FrameworkClasses.Common;
 using System.Runtime.CompilerServices;
-using XUtil;
 
 namespace Module.Tasks.ZrakOstr {
     /// <summary>
