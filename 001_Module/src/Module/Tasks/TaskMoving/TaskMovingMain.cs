@@ -63,18 +63,18 @@ namespace Module.Tasks.TaskMoving
 
 		protected override void TaskOnCreate()
 		{
-			TaskDescItemAdd( EnumTaskDescItem.InternalName, TaskInternalName );
-			TaskDescItemAdd( EnumTaskDescItem.CreatedDate, DateTime.ParseExact( "2011y10m03d", "yyyy'y'MM'm'dd'd'", null ) );
-			TaskDescItemAdd( EnumTaskDescItem.CreatedVersion, new Version( 1, 0, 0, 0 ) );
+			TaskDescItemAdd( EnumTaskDescItem.Name, TaskInternalName );
+			TaskDescItemAdd( EnumTaskDescItem.Created, DateTime.ParseExact( "2011y10m03d", "yyyy'y'MM'm'dd'd'", null ) );
+			TaskDescItemAdd( EnumTaskDescItem.Version, new Version( 1, 0, 0, 0 ) );
 
-			InfoItemsDefault = TaskConstants.EnumInfoItemDefault.Mistakes | TaskConstants.EnumInfoItemDefault.Score | TaskConstants.EnumInfoItemDefault.Time | TaskConstants.EnumInfoItemDefault.Level;
+			InfoItemsDefault = TaskConstants.EnumInfoItemDefault.Errors | TaskConstants.EnumInfoItemDefault.ScoreCount | TaskConstants.EnumInfoItemDefault.Time | TaskConstants.EnumInfoItemDefault.Level;
 			InfoItemsAdd( 2, infoItemMistakes );
 
-			ControlButtonsSet( EnumNumber.One, new[] { "Start", "XXXXX", buttonTypePoint, buttonTypeCircle, "XXXXX",
+			ControlButtonsSet( EnumNumber.First, new[] { "Start", "XXXXX", buttonTypePoint, buttonTypeCircle, "XXXXX",
 				"LevelMinus", "LevelPlus", "Info", "FullScr", "Back" } );
 
-			taskGUIItems[ EnumNumber.One] = new TaskGUIItem{ number= EnumNumber.One, guiItem=EnumGUIItem.Canvas };
-			taskGUIItems[ EnumNumber.Two ] = new TaskGUIItem { number = EnumNumber.Two, guiItem = EnumGUIItem.TextBox, height=0 }; 
+			taskGUIItems[ EnumNumber.First] = new TaskGUIItem{ number= EnumNumber.First, guiItem=EnumGUIItem.Canvas };
+			taskGUIItems[ EnumNumber.Second ] = new TaskGUIItem { number = EnumNumber.Second, guiItem = EnumGUIItem.Grid, height=0 }; 
 
 			// The starting level also sets the grab radius through LoadPictures.
 			infoItemLevel.Value = 4;
@@ -93,18 +93,18 @@ namespace Module.Tasks.TaskMoving
 
 		protected override void TaskOnSizeChange()
 		{
-			taskGUIItems[EnumNumber.One].canvas.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
-			taskGUIItems[EnumNumber.One].canvas.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
+			taskGUIItems[EnumNumber.First].canvas.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
+			taskGUIItems[EnumNumber.First].canvas.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
 
-			taskGUIItems[EnumNumber.One].canvas.Background = XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.White);
+			taskGUIItems[EnumNumber.First].canvas.Background = XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.White);
 
-			TaskAction(TaskConstants.EnumTaskAction.Start);
+			TaskAction(TaskConstants.EnumTaskAction.IntStart);
 		}
 
 		protected override void TaskOnLevelChange( TaskConstants.EnumLevelChange action )
 		{
 			LoadPictures( );
-			TaskAction( TaskConstants.EnumTaskAction.Start );
+			TaskAction( TaskConstants.EnumTaskAction.IntStart );
 		}
 
 		protected override void TaskOnUserButton(String buttonIdent)
@@ -118,7 +118,7 @@ namespace Module.Tasks.TaskMoving
 					taskType = EnumTaskType.MarkPoint;
 					LoadPictures();
 				}
-				TaskAction(TaskConstants.EnumTaskAction.Start );
+				TaskAction(TaskConstants.EnumTaskAction.IntStart );
 			}
 
 			if (buttonIdent == buttonTypeCircle)
@@ -128,7 +128,7 @@ namespace Module.Tasks.TaskMoving
 					taskType = EnumTaskType.MarkCircle;
 					LoadPictures();
 				}
-				TaskAction(TaskConstants.EnumTaskAction.Start );
+				TaskAction(TaskConstants.EnumTaskAction.IntStart );
 			}
 		}
 		#endregion
@@ -139,15 +139,15 @@ namespace Module.Tasks.TaskMoving
 		{
 			infoItemScore.Value = infoItemMistakes.Value = 0;
 
-			taskGUIItems[EnumNumber.One].canvas.Children.Clear();
+			taskGUIItems[EnumNumber.First].canvas.Children.Clear();
 			
 			// Cell size fits one picture count across the width and down the height. For example,
 			// an 800x600 canvas with 5 pictures gives min(160, 120) = 120, so countX = 6 and
 			// countY = 5.
-			var deltaXY = (int)Math.Min(taskGUIItems[EnumNumber.One].canvas.ActualWidth / picturesUser.Count, taskGUIItems[EnumNumber.One].canvas.ActualHeight / picturesUser.Count);
+			var deltaXY = (int)Math.Min(taskGUIItems[EnumNumber.First].canvas.ActualWidth / picturesUser.Count, taskGUIItems[EnumNumber.First].canvas.ActualHeight / picturesUser.Count);
 
-			var countX = (int)(taskGUIItems[EnumNumber.One].canvas.ActualWidth / deltaXY);
-			var countY = (int)(taskGUIItems[EnumNumber.One].canvas.ActualHeight / deltaXY);
+			var countX = (int)(taskGUIItems[EnumNumber.First].canvas.ActualWidth / deltaXY);
+			var countY = (int)(taskGUIItems[EnumNumber.First].canvas.ActualHeight / deltaXY);
 
 			// There are only as many bin rows as trash pictures (5 from LoadPictures), so more
 			// rows would index past picturesTrash.
@@ -158,14 +158,14 @@ namespace Module.Tasks.TaskMoving
 			{
 				var imageBack = new Image() { Source = pictureTrashBack.WriteableBitmap, Stretch = Stretch.UniformToFill };
 				imageBack.Width = imageBack.Height = deltaXY;
-				taskGUIItems[EnumNumber.One].canvas.Children.Add(imageBack);
-				Canvas.SetLeft(imageBack, taskGUIItems[EnumNumber.One].canvas.ActualWidth - deltaXY);
+				taskGUIItems[EnumNumber.First].canvas.Children.Add(imageBack);
+				Canvas.SetLeft(imageBack, taskGUIItems[EnumNumber.First].canvas.ActualWidth - deltaXY);
 				Canvas.SetTop(imageBack, iY * deltaXY);
 
 				var image = new Image() { Source = picturesTrash[iY].WriteableBitmap, Stretch = Stretch.UniformToFill };
 				image.Width = image.Height = deltaXY * 0.7f;
-				taskGUIItems[EnumNumber.One].canvas.Children.Add(image);
-				Canvas.SetLeft(image, taskGUIItems[EnumNumber.One].canvas.ActualWidth - deltaXY / 2 - image.Width / 2);
+				taskGUIItems[EnumNumber.First].canvas.Children.Add(image);
+				Canvas.SetLeft(image, taskGUIItems[EnumNumber.First].canvas.ActualWidth - deltaXY / 2 - image.Width / 2);
 				Canvas.SetTop(image, iY * deltaXY + (deltaXY - image.Height) / 2.0 + deltaXY * 0.1f);
 			}
 
@@ -188,7 +188,7 @@ namespace Module.Tasks.TaskMoving
 					// picturesTrash[iY] and both lists are loaded in the same order.
 					p.kos = new Rect()
 					{
-						X = taskGUIItems[EnumNumber.One].canvas.ActualWidth - deltaXY,
+						X = taskGUIItems[EnumNumber.First].canvas.ActualWidth - deltaXY,
 						Y = pic * deltaXY,
 						Width = deltaXY,
 						Height = deltaXY
@@ -203,7 +203,7 @@ namespace Module.Tasks.TaskMoving
 					// sizeReal keeps the displayed size so the grab test can find the image centre
 					// without reading the Image.
 					image.Width = image.Height = p.sizeReal.Y = p.sizeReal.X = deltaXY * 0.8f;
-					taskGUIItems[EnumNumber.One].canvas.Children.Add(image);
+					taskGUIItems[EnumNumber.First].canvas.Children.Add(image);
 					// Random offset inside the cell. It is clamped at 0 because random.Next(0)
 					// returns 0, while a negative bound would throw.
 					var findablesPositon = deltaXY - picturesUser[pic].Width;
@@ -222,8 +222,8 @@ namespace Module.Tasks.TaskMoving
 
 						// Click position is taken relative to the image's top-left corner on the
 						// canvas.
-						var X = (int)(e.GetPosition(taskGUIItems[EnumNumber.One].canvas).X - Canvas.GetLeft(im));
-						var Y = (int)(e.GetPosition(taskGUIItems[EnumNumber.One].canvas).Y - Canvas.GetTop(im));
+						var X = (int)(e.GetPosition(taskGUIItems[EnumNumber.First].canvas).X - Canvas.GetLeft(im));
+						var Y = (int)(e.GetPosition(taskGUIItems[EnumNumber.First].canvas).Y - Canvas.GetTop(im));
 
 						var po = (Pohyb)(im.Tag);
 						var xDis = (int)po.sizeReal.X / 2 - X;
@@ -263,19 +263,19 @@ namespace Module.Tasks.TaskMoving
 							o.move = false;
 							im.ReleaseMouseCapture();
 
-							var px = (int)e.GetPosition(taskGUIItems[EnumNumber.One].canvas).X;
-							var py = (int)e.GetPosition(taskGUIItems[EnumNumber.One].canvas).Y;
+							var px = (int)e.GetPosition(taskGUIItems[EnumNumber.First].canvas).X;
+							var py = (int)e.GetPosition(taskGUIItems[EnumNumber.First].canvas).Y;
 
 							// Only the release point is tested, not the image's overlap with the
 							// bin.
 							if (o.kos.Contains(px, py))
 							{
-								taskGUIItems[EnumNumber.One].canvas.Children.Remove(im);
+								taskGUIItems[EnumNumber.First].canvas.Children.Remove(im);
 								infoItemScore.Value++;
 								o.ok = true;
-								// Next calls TaskOnNext, which restarts the round only once every
+								// Next calls TaskOnNext, which ends the round only once every
 								// picture is placed.
-								TaskAction(TaskConstants.EnumTaskAction.Next);
+								TaskAction(TaskConstants.EnumTaskAction.IntNext);
 							}
 							else
 							{
@@ -294,8 +294,8 @@ namespace Module.Tasks.TaskMoving
 						var o = (Pohyb)im.Tag;
 						if (o.move)
 						{
-							var px = (int)e.GetPosition(taskGUIItems[EnumNumber.One].canvas).X;
-							var py = (int)e.GetPosition(taskGUIItems[EnumNumber.One].canvas).Y;
+							var px = (int)e.GetPosition(taskGUIItems[EnumNumber.First].canvas).X;
+							var py = (int)e.GetPosition(taskGUIItems[EnumNumber.First].canvas).Y;
 
 							// The picture stays centred on the cursor while dragged, wherever it
 							// was grabbed.
@@ -307,7 +307,7 @@ namespace Module.Tasks.TaskMoving
 			}
 
 			// The images list is rebuilt here, and TaskOnNext reads its ok flags.
-			return TaskConstants.EnumTaskOnReturn.RepeatTaskGettingMaxPictSizeFirstReCall;
+			return TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		protected override TaskConstants.EnumTaskOnReturn TaskOnNext(TaskConstants.EnumTaskAction action)
@@ -316,9 +316,9 @@ namespace Module.Tasks.TaskMoving
 			// check covers the whole round.
 			foreach (Image image in images)
 				if (((Pohyb)image.Tag).ok == false)
-					return TaskConstants.EnumTaskOnReturn.RepeatTask;
+					return TaskConstants.EnumTaskOnReturn.OK;
 
-			return TaskConstants.EnumTaskOnReturn.NoAction;
+			return TaskConstants.EnumTaskOnReturn.None;
 		}
 
 		#endregion

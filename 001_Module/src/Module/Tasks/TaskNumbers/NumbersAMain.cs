@@ -71,24 +71,23 @@ namespace Module.Tasks.TaskNumbers
 		/// <summary>Control/buttons not change</summary>
 		protected override void TaskOnCreate()
 		{
-			TaskDescItemAdd(EnumTaskDescItem.InternalName, TaskInternalName);
-			TaskDescItemAdd(EnumTaskDescItem.ChangeLast, DateTime.ParseExact("2015y03m30d", "yyyy'y'MM'm'dd'd'", null));
+			TaskDescItemAdd(EnumTaskDescItem.Name, TaskInternalName);
+			TaskDescItemAdd(EnumTaskDescItem.Created, DateTime.ParseExact("2015y03m30d", "yyyy'y'MM'm'dd'd'", null));
 			TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 2, 0, 0));
 
-			InfoItemsDefault = EnumInfoItemDefault.Info0Level
-							 | EnumInfoItemDefault.Info1OK_H_Medium
-							 | EnumInfoItemDefault.Info2Err_H_Medium
-							 | EnumInfoItemDefault.Info4Time_H_Medium
-							 | EnumInfoItemDefault.Info7Name_H_Medium
-							 | EnumInfoItemDefault.Info8TotalTest_H_Big;
+			InfoItemsDefault = EnumInfoItemDefault.Level
+							 | EnumInfoItemDefault.ScorePercent
+							 | EnumInfoItemDefault.Errors
+							 | EnumInfoItemDefault.Time
+							 | EnumInfoItemDefault.TaskName;
 
 			InfoItemsAdd(1, infoNumsTotal, infoItemErrors);
 
-			ControlButtonsSet(EnumNumber.Number1, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
-			ControlButtonsSet(EnumNumber.Number2, buttonNext, buttonPexeso, "XXXXX", buttonLevel1, buttonLevel2, buttonLevel3, buttonLevel4, "XXXXX", buttonBold, buttonDown);
+			ControlButtonsSet(EnumNumber.First, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
+			ControlButtonsSet(EnumNumber.Second, buttonNext, buttonPexeso, "XXXXX", buttonLevel1, buttonLevel2, buttonLevel3, buttonLevel4, "XXXXX", buttonBold, buttonDown);
 
-			taskGUIItems[EnumNumber.Number1]
-				= new TaskGUIItem { number = EnumNumber.Number1, guiItem = EnumGUIItem.Grid };
+			taskGUIItems[EnumNumber.First]
+				= new TaskGUIItem { number = EnumNumber.First, guiItem = EnumGUIItem.Grid };
 		}
 
 		/// <summary>Control/buttons not change</summary>
@@ -99,31 +98,31 @@ namespace Module.Tasks.TaskNumbers
 			bold = false;
 			down = false;
 
-			iFramework.ControlButtonsState(EnumControlButtonState.IsSelected,
+			iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst,
 				buttonNext, buttonNext, buttonPexeso);
-			iFramework.ControlButtonsState(EnumControlButtonState.IsSelected,
+			iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst,
 				buttonLevel1, buttonLevel1, buttonLevel2, buttonLevel3, buttonLevel4);
 
-			TaskAction(EnumTaskAction.TaskOnNew);
+			TaskAction(EnumTaskAction.IntNew);
 		}
 
 		protected override void TaskOnClose()
 		{
 			// Task Close - Unsubscribe/Close/Stop/etc..
-			taskGUIItems[EnumNumber.Number1].grid.Children.Clear();
+			taskGUIItems[EnumNumber.First].grid.Children.Clear();
 		}
 
 		protected override void TaskOnSizeChange()
 		{
 			// The task grid is sized to the first cell of the global grid before the board is
 			// rebuilt to match.
-			taskGUIItems[EnumNumber.Number1].grid.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
-			taskGUIItems[EnumNumber.Number1].grid.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
+			taskGUIItems[EnumNumber.First].grid.Width = TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
+			taskGUIItems[EnumNumber.First].grid.Height = TaskGridGlobal.RowDefinitions[0].ActualHeight;
 
-			TaskAction(EnumTaskAction.TaskOnNew);
+			TaskAction(EnumTaskAction.IntNew);
 		}
 
-		protected override void TaskOnLevelChange(EnumLevelChange action) => TaskAction(EnumTaskAction.TaskOnNew);
+		protected override void TaskOnLevelChange(EnumLevelChange action) => TaskAction(EnumTaskAction.IntNew);
 
 		protected override void TaskOnUserButton(string buttonIdent)
 		{
@@ -147,7 +146,7 @@ namespace Module.Tasks.TaskNumbers
 				if (typeActual == EnumType.Pexeso)
 					nextInt = (int)borderPexesoActual.Tag;
 
-				foreach (Border border in taskGUIItems[EnumNumber.Number1].grid.Children)
+				foreach (Border border in taskGUIItems[EnumNumber.First].grid.Children)
 				{
 					if (typeActual == EnumType.Pexeso && borderPexesoActual == border)
 						continue;
@@ -166,10 +165,10 @@ namespace Module.Tasks.TaskNumbers
 			if ((buttonIdent == buttonNext) || (buttonIdent == buttonPexeso))
 			{
 				typeActual = (EnumType)Enum.Parse(typeof(EnumType), buttonIdent);
-				iFramework.ControlButtonsState(EnumControlButtonState.IsSelected,
+				iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst,
 					buttonIdent, buttonNext, buttonPexeso);
 				infoNumsTotal.Name = (typeActual == EnumType.Next) ? "Hledej" : "Zbývá";
-				TaskAction(EnumTaskAction.TaskOnNew);
+				TaskAction(EnumTaskAction.IntNew);
 			}
 
 			if ((buttonIdent == buttonLevel1) || (buttonIdent == buttonLevel2)
@@ -177,25 +176,25 @@ namespace Module.Tasks.TaskNumbers
 											  || (buttonIdent == buttonLevel4))
 			{
 				levelActual = (EnumLevel)Enum.Parse(typeof(EnumLevel), buttonIdent);
-				iFramework.ControlButtonsState(EnumControlButtonState.IsSelected,
+				iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst,
 					buttonIdent, buttonLevel1, buttonLevel2, buttonLevel3, buttonLevel4);
-				TaskAction(EnumTaskAction.TaskOnNew);
+				TaskAction(EnumTaskAction.IntNew);
 			}
 
 			if (buttonIdent == buttonBold)
 			{
 				bold = !bold;
-				iFramework.ControlButtonsState(EnumControlButtonState.IsSelected,
+				iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst,
 					bold ? buttonBold : string.Empty, buttonBold);
-				TaskAction(EnumTaskAction.TaskOnNew);
+				TaskAction(EnumTaskAction.IntNew);
 			}
 
 			if (buttonIdent == buttonDown)
 			{
 				down = !down;
-				iFramework.ControlButtonsState(EnumControlButtonState.IsSelected,
+				iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst,
 					down ? buttonDown : string.Empty, buttonDown);
-				TaskAction(EnumTaskAction.TaskOnNew);
+				TaskAction(EnumTaskAction.IntNew);
 			}
 			#endregion
 		}
@@ -207,7 +206,7 @@ namespace Module.Tasks.TaskNumbers
 			borderPexesoActual = null;
 			borderHelp = null;
 
-			var grid = taskGUIItems[EnumNumber.Number1].grid;
+			var grid = taskGUIItems[EnumNumber.First].grid;
 			grid.Children.Clear();
 			grid.RowDefinitions.Clear();
 			grid.ColumnDefinitions.Clear();
@@ -308,7 +307,7 @@ namespace Module.Tasks.TaskNumbers
 					{
 						ok = true;
 						UpdateTask(borderActual);
-						TaskAction(EnumTaskAction.ValueNext);
+						TaskAction(EnumTaskAction.IntNext);
 					}
 					if (typeActual == EnumType.Pexeso)
 					{
@@ -335,7 +334,7 @@ namespace Module.Tasks.TaskNumbers
 									// The selection is cleared before ValueNext so the next click
 									// starts a fresh pair.
 									borderPexesoActual = null;
-									TaskAction(EnumTaskAction.ValueNext);
+									TaskAction(EnumTaskAction.IntNext);
 								}
 							}
 						}
@@ -378,7 +377,7 @@ namespace Module.Tasks.TaskNumbers
 
 			numbersOK = 0;
 			infoItemErrors.Value = 0;
-			return EnumTaskOnReturn.Number1 | EnumTaskOnReturn.ValueNew;
+			return EnumTaskOnReturn.OK;
 		}
 
 		/// <summary>Next Single inf/explain item [= single subTask]</summary>
@@ -398,7 +397,7 @@ namespace Module.Tasks.TaskNumbers
 				// At ValueMax the last number was found and the task finishes instead of
 				// advancing.
 				if (infoNumsTotal.Value == infoNumsTotal.ValueMax)
-					return EnumTaskOnReturn.NoTask;
+					return EnumTaskOnReturn.None;
 				infoNumsTotal.Value++;
 			}
 			else
@@ -407,10 +406,10 @@ namespace Module.Tasks.TaskNumbers
 				// zero the task ends.
 				infoNumsTotal.Value = infoNumsTotal.ValueMax - numbersOK;
 				if (infoNumsTotal.Value == 0)
-					return EnumTaskOnReturn.NoTask;
+					return EnumTaskOnReturn.None;
 			}
 
-			return EnumTaskOnReturn.ValueNext;
+			return EnumTaskOnReturn.OK;
 		}
 
 		#endregion
@@ -437,7 +436,7 @@ namespace Module.Tasks.TaskNumbers
 				int colNew = Grid.GetColumn(borderIn);
 				int rowNew = Grid.GetRow(borderIn);
 				List<Border> moveAbove = new List<Border>();
-				foreach (Border borderTemp in taskGUIItems[EnumNumber.Number1].grid.Children)
+				foreach (Border borderTemp in taskGUIItems[EnumNumber.First].grid.Children)
 				{
 					if (Grid.GetColumn(borderTemp) == colNew && Grid.GetRow(borderTemp) < rowNew)
 					{
@@ -467,7 +466,7 @@ namespace Module.Tasks.TaskNumbers
 				}
 			}
 
-			taskGUIItems[EnumNumber.Number1].grid.Children.Remove(borderIn);
+			taskGUIItems[EnumNumber.First].grid.Children.Remove(borderIn);
 		}
 
 		private async void NextPictureFromFile()
@@ -478,7 +477,7 @@ namespace Module.Tasks.TaskNumbers
 			{
 				obrazkyPouzitelne.Source = new List<string>();
 				var dirNames = await iFramework.ServerAppDataFiles.GetDirNames(
-					GetDataPathFile(FrameworkConstants.EnumDataPathType.Number3, "PicturesAny01"),
+					GetDataPathFile(FrameworkConstants.EnumDataPathType.CommonPictures, "PicturesAny01"),
 					"*.*");
 				string[] fileNames;
 				string strPathFile = null;
@@ -486,7 +485,7 @@ namespace Module.Tasks.TaskNumbers
 				foreach (string dir in dirNames)
 				{
 					fileNames = await iFramework.ServerAppDataFiles.GetFileNames(
-							GetDataPathFile(FrameworkConstants.EnumDataPathType.Number3,
+							GetDataPathFile(FrameworkConstants.EnumDataPathType.CommonPictures,
 								"PicturesAny01", dir),
 							"*.*");
 
@@ -496,7 +495,7 @@ namespace Module.Tasks.TaskNumbers
 					foreach (string files in fileNames)
 					{
 						strPathFile = iFramework.ServerAppDataFiles.GetTotalStringPathAndFileName(
-							Path.Combine(GetDataPathFile(FrameworkConstants.EnumDataPathType.Number3),
+							Path.Combine(GetDataPathFile(FrameworkConstants.EnumDataPathType.CommonPictures),
 							"PicturesAny01", dir), files);
 						obrazkyPouzitelne.Source.Add(strPathFile);
 					}
@@ -524,7 +523,7 @@ namespace Module.Tasks.TaskNumbers
 				Stretch = Stretch.Uniform,
 				ImageSource = imageSource
 			};
-			taskGUIItems[EnumNumber.Number1].grid.Background = imageBrush;
+			taskGUIItems[EnumNumber.First].grid.Background = imageBrush;
 		}
 
 		#endregion

@@ -65,22 +65,22 @@ namespace Module.Tasks.TaskNumbers
 
       protected override void TaskOnCreate()
       {
-         base.TaskDescItemAdd(EnumTaskDescItem.Caption, TaskInternalName);
-         base.TaskDescItemAdd(EnumTaskDescItem.DateCreation, System.DateTime.ParseExact("2015y03m30d",
+         base.TaskDescItemAdd(EnumTaskDescItem.Name, TaskInternalName);
+         base.TaskDescItemAdd(EnumTaskDescItem.Created, System.DateTime.ParseExact("2015y03m30d",
                "yyyy'y'MM'm'dd'd'", null));
          base.TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 2, 0, 0));
 
          //Default  settings values
-         base.InfoItemsDefault = TaskConstants.EnumInfoItemDefault.TimeOut
+         base.InfoItemsDefault = TaskConstants.EnumInfoItemDefault.Time
              | TaskConstants.EnumInfoItemDefault.Level
-             | TaskConstants.EnumInfoItemDefault.TentativesCount
-             | TaskConstants.EnumInfoItemDefault.Success
-             | TaskConstants.EnumInfoItemDefault.Failed;
+             | TaskConstants.EnumInfoItemDefault.Round
+             | TaskConstants.EnumInfoItemDefault.ScoreCount
+             | TaskConstants.EnumInfoItemDefault.Errors;
 
-         base.ControlButtonsSet(EnumNumber.One, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
-         base.ControlButtonsSet(EnumNumber.Two, new string[] { buttonAnswer, buttonCompare, buttonSort });
+         base.ControlButtonsSet(EnumNumber.First, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
+         base.ControlButtonsSet(EnumNumber.Second, new string[] { buttonAnswer, buttonCompare, buttonSort });
 
-         taskGUIItems[EnumNumber.One] = new FrameworkClasses.Common.TaskGUIItem() { number = EnumNumber.One, guiItem = EnumGUIItem.Grid };
+         taskGUIItems[EnumNumber.First] = new FrameworkClasses.Common.TaskGUIItem() { number = EnumNumber.First, guiItem = EnumGUIItem.Grid };
 
          //Header of task
          this.gridHeader.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(70, GridUnitType.Star) });
@@ -88,7 +88,7 @@ namespace Module.Tasks.TaskNumbers
          // Clicking Next starts a new round in the current mode without waiting for an answer.
          this.borderNext.MouseDown += (s, e) =>
          {
-            TaskAction(TaskConstants.EnumTaskAction.New);
+            TaskAction(TaskConstants.EnumTaskAction.IntNew);
          };
       }
 
@@ -99,30 +99,30 @@ namespace Module.Tasks.TaskNumbers
          // level.
          this.infoItemLevel.ValueMax = 4;
          this.typeActual = EnumType.Answer;
-         iFramework.ControlButtonsState(EnumControlButtonState.Disable, buttonAnswer, buttonAnswer, buttonCompare,
+         iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, buttonAnswer, buttonAnswer, buttonCompare,
                buttonSort);
-         TaskAction(TaskConstants.EnumTaskAction.New);
+         TaskAction(TaskConstants.EnumTaskAction.IntNew);
       }
 
       protected override void TaskOnClose()
       {
-         this.taskGUIItems[EnumNumber.One].grid.Children.Clear();
+         this.taskGUIItems[EnumNumber.First].grid.Children.Clear();
       }
 
       protected override void TaskOnSizeChange()
       {
          // The task grid is set to the actual size of the first cell of the global grid. TaskOnNew
          // reads that same size when it sizes the tiles.
-         this.taskGUIItems[EnumNumber.One].grid.Width = base.TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
-         this.taskGUIItems[EnumNumber.One].grid.Height = base.TaskGridGlobal.RowDefinitions[0].ActualHeight;
+         this.taskGUIItems[EnumNumber.First].grid.Width = base.TaskGridGlobal.ColumnDefinitions[0].ActualWidth;
+         this.taskGUIItems[EnumNumber.First].grid.Height = base.TaskGridGlobal.RowDefinitions[0].ActualHeight;
          // A resize starts a new round, so all sizes computed in TaskOnNew are taken from the new
          // layout.
-         TaskAction(TaskConstants.EnumTaskAction.New);
+         TaskAction(TaskConstants.EnumTaskAction.IntNew);
       }
 
       protected override void TaskOnLevelChange(TaskConstants.EnumLevelChange action)
       {
-         TaskAction(TaskConstants.EnumTaskAction.New);
+         TaskAction(TaskConstants.EnumTaskAction.IntNew);
       }
 
       /// <summary>
@@ -162,9 +162,9 @@ namespace Module.Tasks.TaskNumbers
             // Parsing works only because the button identifiers are the enum names themselves (see
             // the fields above). Renaming either side breaks this.
             this.typeActual = (EnumType)Enum.Parse(typeof(EnumType), buttonIdent);
-            this.iFramework.ControlButtonsState(EnumControlButtonState.Disable, buttonIdent, buttonAnswer, buttonCompare,
+            this.iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, buttonIdent, buttonAnswer, buttonCompare,
                   buttonSort);
-            TaskAction(TaskConstants.EnumTaskAction.New);
+            TaskAction(TaskConstants.EnumTaskAction.IntNew);
          }
       }
 
@@ -174,7 +174,7 @@ namespace Module.Tasks.TaskNumbers
          // have only one parent, so the old children are cleared before they are added again
          // below.
          this.bordersToSelect.Clear();
-         var gridActual = this.taskGUIItems[EnumNumber.One].grid;
+         var gridActual = this.taskGUIItems[EnumNumber.First].grid;
          gridActual.Children.Clear();
          gridActual.RowDefinitions.Clear();
          gridActual.ColumnDefinitions.Clear();
@@ -259,7 +259,7 @@ namespace Module.Tasks.TaskNumbers
                      Vysledek(this.borders[0], (int)this.borders[0].Tag);
                      // Emptying this list is how TaskOnNext learns that the round has been solved.
                      this.bordersToSelect.Clear();
-                     TaskAction(TaskConstants.EnumTaskAction.NextMinigame);
+                     TaskAction(TaskConstants.EnumTaskAction.IntNext);
                   };
                }
                break;
@@ -398,7 +398,7 @@ namespace Module.Tasks.TaskNumbers
                               borderActual.Background = Brushes.LightGreen;
                               this.bordersSort.Remove(borderActual);
                               Vysledek(borderActual, (int)borderActual.Tag);
-                              TaskAction(TaskConstants.EnumTaskAction.NextMinigame);
+                              TaskAction(TaskConstants.EnumTaskAction.IntNext);
                               return;
                            }
 
@@ -448,21 +448,21 @@ namespace Module.Tasks.TaskNumbers
       protected override TaskConstants.EnumTaskOnReturn TaskOnNext(TaskConstants.EnumTaskAction action)
       {
          // A round counts as finished only after its selection list has been emptied by a correct
-         // answer. Until then Next returns NOK.
+         // answer. Until then Next returns OK too (keep running).
          if (this.typeActual == EnumType.Answer || this.typeActual == EnumType.Compare)
          {
             if (this.bordersToSelect.Count > 0)
-               return TaskConstants.EnumTaskOnReturn.NOK;
+               return TaskConstants.EnumTaskOnReturn.OK;
             return TaskConstants.EnumTaskOnReturn.OK;
          }
          if (this.typeActual == EnumType.Sort)
          {
             if (this.bordersSort.Count > 0)
-               return TaskConstants.EnumTaskOnReturn.NOK;
+               return TaskConstants.EnumTaskOnReturn.OK;
             return TaskConstants.EnumTaskOnReturn.OK;
          }
 
-         return TaskConstants.EnumTaskOnReturn.NOK;
+         return TaskConstants.EnumTaskOnReturn.OK;
       }
 
       private int GetWidthAndHeight(double widthIn, double heightIn)
@@ -610,7 +610,7 @@ namespace Module.Tasks.TaskNumbers
          this.borders[0].Background = (int)this.borders[0].Tag > (int)this.borders[1].Tag ? Brushes.LightGreen : Brushes.LightGray;
          this.borders[1].Background = (int)this.borders[0].Tag < (int)this.borders[1].Tag ? Brushes.LightGreen : Brushes.LightGray;
          this.bordersToSelect.Clear();
-         TaskAction(TaskConstants.EnumTaskAction.NextMinigame);
+         TaskAction(TaskConstants.EnumTaskAction.IntNext);
       }
    }
 }

@@ -87,11 +87,11 @@ namespace Module.Tasks.TaskPuzzle
 
     private void ButtonDirOpenOnClick(object sender, RoutedEventArgs e)
     {
-      // The button Tag (Set01 to Set03 in the XAML) picks the picture subfolder under
+      // The button Tag (Easy, Medium, Hard in the XAML) picks the picture subfolder under
       // PicturesAny01.
       string tag = (string)((Button)sender).Tag;
       string fname = iFrameworkTask.ServerAppDataFiles.GetTotalStringPathAndFileName(
-        iFrameworkTask.GetDataPathFile(FrameworkConstants.EnumDataPathType.presetsAppUser, string.Empty,
+        iFrameworkTask.GetDataPathFile(FrameworkConstants.EnumDataPathType.CommonPictures, string.Empty,
           "PicturesAny01", tag));
       // Normalized to an absolute path before being passed to explorer.exe.
       fname = Path.GetFullPath(fname);

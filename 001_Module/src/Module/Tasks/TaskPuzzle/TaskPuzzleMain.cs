@@ -64,17 +64,17 @@ namespace Module.Tasks.TaskPuzzle
 
 		protected override void TaskOnCreate()
 		{
-			TaskDescItemAdd(EnumTaskDescItem.InternalIdentName, TaskInternalName);
-			TaskDescItemAdd(EnumTaskDescItem.TaskDateOfCreation, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", System.Globalization.CultureInfo.InvariantCulture));
-			TaskDescItemAdd(EnumTaskDescItem.TaskVersion, new Version(1, 0, 0, 0));
+			TaskDescItemAdd(EnumTaskDescItem.Name, TaskInternalName);
+			TaskDescItemAdd(EnumTaskDescItem.Created, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", System.Globalization.CultureInfo.InvariantCulture));
+			TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 0, 0, 0));
 
-			InfoItemsDefault = TaskConstants.EnumInfoItemDefault.PlayPauseFullScreenConstrolbar 
-								| TaskConstants.EnumInfoItemDefault.LevelItem;
+			InfoItemsDefault = TaskConstants.EnumInfoItemDefault.State 
+								| TaskConstants.EnumInfoItemDefault.Level;
 
 			InfoItemsAdd(1, infoItemImageActual);
 
-			ControlButtonsSet(EnumNumber.Item01, "Start", "Stop", "XXXXX", "LevelMinus", "LevelPlus", "XXXXX", buttonPicEasy, buttonPicMedium, buttonPicHard, "XXXXX", "Settings", "Info", "XXXXX", "FullScr", "Back");
-			TabConfigItemsAdd(new TabControlItemInfo() { tabName = Text("APDlgCfgTit"), tabContent = "/Tasks/Puzzle/PuzzleConfig.xaml", mainControlName = "PuzzleTabConfigBase" });
+			ControlButtonsSet(EnumNumber.First, "Start", "Stop", "XXXXX", "LevelMinus", "LevelPlus", "XXXXX", buttonPicEasy, buttonPicMedium, buttonPicHard, "XXXXX", "Settings", "Info", "XXXXX", "FullScr", "Back");
+			TabConfigItemsAdd(new TabControlItemInfo() { tabName = Text("APDlgCfgTit"), tabContent = "/src/Module/Tasks/TaskPuzzle/TaskPuzzleConfig.xaml", mainControlName = "PuzzleTabConfigBase" });
 
 			// Manual mode lets this code decide when the media plays and stops.
 			mediaElement.LoadedBehavior = System.Windows.Controls.MediaState.Manual;
@@ -97,7 +97,7 @@ namespace Module.Tasks.TaskPuzzle
 		{
 			infoItemLevel.Value = 3;
 
-			TaskAction(TaskConstants.EnumTaskAction.Empty);
+			TaskAction(TaskConstants.EnumTaskAction.IntNew);
 		}
 
 		protected override void TaskOnClose()
@@ -106,7 +106,7 @@ namespace Module.Tasks.TaskPuzzle
 
 		protected override void TaskOnSizeChange()
 		{
-			TaskAction(TaskConstants.EnumTaskAction.Empty);
+			TaskAction(TaskConstants.EnumTaskAction.IntNew);
 		}
 
 		protected override void TaskOnUserButton(string buttonIdent)
@@ -116,18 +116,18 @@ namespace Module.Tasks.TaskPuzzle
 				// The button identifiers are the enum names, so Enum.Parse maps them back
 				// directly.
 				taskPictureType = (EnumTaskPictureType)Enum.Parse(typeof(EnumTaskPictureType), buttonIdent);
-				iFramework.ControlButtonsState(EnumControlButtonState.EnableOnlyOneFromGroup, buttonIdent, buttonPicEasy, buttonPicMedium, buttonPicHard);
+				iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, buttonIdent, buttonPicEasy, buttonPicMedium, buttonPicHard);
 
 				// Emptying the pool forces the next picture to be drawn from the newly chosen
 				// category folder.
 				obrazkyPouzitelne.Clear();
-				TaskAction(TaskConstants.EnumTaskAction.Empty);
+				TaskAction(TaskConstants.EnumTaskAction.IntNew);
 			}
 		}
 
 		protected override void TaskOnTimer()
 		{
-			if (TaskSetup.effect != TaskPuzzleSetup.EnumGameFinalEffect_Sekunda0_4.Nic)
+			if (TaskSetup.effect != TaskPuzzleSetup.EnumEffect.None)
 			{
 				if (stateAndAction == EnumStateAndAction.Mychani || stateAndAction == EnumStateAndAction.Slozeni)
 				{
@@ -144,7 +144,7 @@ namespace Module.Tasks.TaskPuzzle
 					// of (0,0) means the piece sits in its home cell. The animation scales the
 					// stored shuffle offset by angleRotateTemp/360. For example, at 90 degrees a
 					// piece with zamychanoX = 200 is placed at 50.
-					taskGUIItems[EnumNumber.Item01].canvas.Children.Cast<UIElement>().Where(element => element.GetType() == typeof(Rectangle)).ToList().ForEach(element =>
+					taskGUIItems[EnumNumber.First].canvas.Children.Cast<UIElement>().Where(element => element.GetType() == typeof(Rectangle)).ToList().ForEach(element =>
 					{
 						Rectangle rec = (Rectangle)element;
 						Canvas.SetLeft((Rectangle)element, ((PolozkaInfo)rec.Tag).zamychanoX / 360f * angleRotateTemp);
@@ -176,12 +176,12 @@ namespace Module.Tasks.TaskPuzzle
 			// This keeps the current picture, so only the grid is rebuilt for the new level.
 			noNewImage = true;
 
-			TaskAction(TaskConstants.EnumTaskAction.Empty);
+			TaskAction(TaskConstants.EnumTaskAction.IntNew);
 		}
 
 		protected override TaskConstants.EnumTaskOnReturn TaskOnNew(TaskConstants.EnumTaskAction action)
 		{
-			taskGUIItems[EnumNumber.Item01].canvas.Cursor = Cursors.Hand;
+			taskGUIItems[EnumNumber.First].canvas.Cursor = Cursors.Hand;
 
 			if (noNewImage == false)
 			{
@@ -191,29 +191,29 @@ namespace Module.Tasks.TaskPuzzle
 			noNewImage = false;
 			GenerujPuzzle(false);
 
-			return TaskConstants.EnumTaskOnReturn.Accepted;
+			return TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		protected override TaskConstants.EnumTaskOnReturn TaskOnStart(TaskConstants.EnumTaskAction action)
 		{
 			GenerujPuzzle(true);
 
-			return TaskConstants.EnumTaskOnReturn.Accepted;
+			return TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		protected override TaskConstants.EnumTaskOnReturn TaskOnNext(TaskConstants.EnumTaskAction action)
 		{
-			return TaskConstants.EnumTaskOnReturn.Accepted;
+			return TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		protected override TaskConstants.EnumTaskOnReturn TaskOnStop(TaskConstants.EnumTaskAction action)
 		{
 			// Pieces are gathered back only when a task is actually in progress.
-			if (TaskStateActual == TaskConstants.EnumTaskState.Action)
+			if (TaskStateActual == TaskConstants.EnumTaskState.Run)
 			{
 				SrovnejPuzzle();
 			}
-			return TaskConstants.EnumTaskOnReturn.Accepted;
+			return TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		protected override void TaskOnDropFile(System.IO.FileInfo[] droppedFiles)
@@ -277,7 +277,7 @@ namespace Module.Tasks.TaskPuzzle
 
 			if (fileName != null)
 			{
-				var bytesData = await iFramework.ServerAppDataFiles.LoadFileAsBinary(GetDataPathFile(FrameworkConstants.EnumDataPathType.PicturesAny, "PicturesAny01", taskPictureType.ToString()), fileName);
+				var bytesData = await iFramework.ServerAppDataFiles.LoadFileAsBinary(GetDataPathFile(FrameworkConstants.EnumDataPathType.CommonPictures, "PicturesAny01", taskPictureType.ToString()), fileName);
 				var dataValue = new DataValueImageBytes("Image", bytesData);
 
 				imageBrush = new ImageBrush() { Stretch = Stretch.Uniform, ImageSource = dataValue.ValueAsBitmapImage };
@@ -291,7 +291,7 @@ namespace Module.Tasks.TaskPuzzle
 			// The pool is refilled from the server only when it is not ready.
 			if (!obrazkyPouzitelne.IsReady)
 			{
-				var files = await iFramework.ServerAppDataFiles.GetFileNames(GetDataPathFile(FrameworkConstants.EnumDataPathType.PicturesAny, "PicturesAny01", taskPictureType.ToString()), "*.*", false);
+				var files = await iFramework.ServerAppDataFiles.GetFileNames(GetDataPathFile(FrameworkConstants.EnumDataPathType.CommonPictures, "PicturesAny01", taskPictureType.ToString()), "*.*", false);
 
 				if (files != null && files.Length > 0)
 				{
@@ -329,10 +329,10 @@ namespace Module.Tasks.TaskPuzzle
 			// The rows come from the level. The columns, the piece size and the canvas size are
 			// all derived from the picture's aspect ratio and the first grid cell.
 			VypocetRozmeru((int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight, infoItemLevel.Value, kostickaCtverec, brushSizeX, brushSizeY, ref kosticekX, ref kosticekY, ref kostickaSizeX, ref kostickaSizeY, ref plochaSizeX, ref plochaSizeY);
-			taskGUIItems[EnumNumber.Item01].canvas.Width = plochaSizeX;
-			taskGUIItems[EnumNumber.Item01].canvas.Height = plochaSizeY;
+			taskGUIItems[EnumNumber.First].canvas.Width = plochaSizeX;
+			taskGUIItems[EnumNumber.First].canvas.Height = plochaSizeY;
 
-			taskGUIItems[EnumNumber.Item01].canvas.Children.Clear();
+			taskGUIItems[EnumNumber.First].canvas.Children.Clear();
 			Random randomize = new Random();
 			List<int> seznamNahodny = Enumerable.Range(0, kosticekX * kosticekY).ToList();
 			double posunX = 0;
@@ -347,8 +347,8 @@ namespace Module.Tasks.TaskPuzzle
 
 					Rectangle rect = new Rectangle
 					{
-						Width = taskGUIItems[EnumNumber.Item01].canvas.Width,
-						Height = taskGUIItems[EnumNumber.Item01].canvas.Height,
+						Width = taskGUIItems[EnumNumber.First].canvas.Width,
+						Height = taskGUIItems[EnumNumber.First].canvas.Height,
 						Fill = brush,
 						Clip = rectGeometry,
 						Tag = new PolozkaInfo()
@@ -371,7 +371,7 @@ namespace Module.Tasks.TaskPuzzle
 					rect.MouseMove += PuzzleKostickaMouseMove;
 					rect.MouseLeftButtonUp += PuzzleKostickaMouseLeftButtonUp;
 
-					taskGUIItems[EnumNumber.Item01].canvas.Children.Add(rect);
+					taskGUIItems[EnumNumber.First].canvas.Children.Add(rect);
 					Canvas.SetLeft(rect, 0);
 					Canvas.SetTop(rect, 0);
 
@@ -393,31 +393,31 @@ namespace Module.Tasks.TaskPuzzle
 				posunY += kostickaSizeY;
 			}
 
-			taskGUIItems[EnumNumber.Item01].canvas.Children.Add(ellipseOK);
+			taskGUIItems[EnumNumber.First].canvas.Children.Add(ellipseOK);
 			Panel.SetZIndex(ellipseOK, 123456);
 			ellipseOK.Visibility = Visibility.Hidden;
 
-			taskGUIItems[EnumNumber.Item01].canvas.Children.Add(lineOK);
+			taskGUIItems[EnumNumber.First].canvas.Children.Add(lineOK);
 			Panel.SetZIndex(lineOK, 123457);
 			lineOK.Visibility = Visibility.Hidden;
 
 
 			if (zamychat)
 			{
-				if (TaskSetup.effect != TaskPuzzleSetup.EnumGameFinalEffect_Sekunda0_4.Nic)
+				if (TaskSetup.effect != TaskPuzzleSetup.EnumEffect.None)
 				{
 					stateAndAction = EnumStateAndAction.Mychani;
 				}
 				else
 				{
 					//zamychani a obraceni dat kam maji jit
-					taskGUIItems[EnumNumber.Item01].canvas.Children.Cast<UIElement>().Where(element => element.GetType() == typeof(Rectangle)).ToList().ForEach(element =>
+					taskGUIItems[EnumNumber.First].canvas.Children.Cast<UIElement>().Where(element => element.GetType() == typeof(Rectangle)).ToList().ForEach(element =>
 					{
 						Rectangle rec = (Rectangle)element;
 						Canvas.SetLeft((Rectangle)element, ((PolozkaInfo)rec.Tag).zamychanoX);
 						Canvas.SetTop((Rectangle)element, ((PolozkaInfo)rec.Tag).zamychanoY);
 					});
-					stateAndAction = EnumStateAndAction.Neco;
+					stateAndAction = EnumStateAndAction.Hra;
 				}
 			}
 		}
@@ -462,7 +462,7 @@ namespace Module.Tasks.TaskPuzzle
 
 		private void SrovnejPuzzle()
 		{
-			taskGUIItems[EnumNumber.Item01].canvas.Children.Cast<UIElement>().Where(element => element.GetType() == typeof(Rectangle)).ToList().ForEach(element =>
+			taskGUIItems[EnumNumber.First].canvas.Children.Cast<UIElement>().Where(element => element.GetType() == typeof(Rectangle)).ToList().ForEach(element =>
 			{
 				Rectangle rec = (Rectangle)element;
 				PolozkaInfo polozka = (PolozkaInfo)rec.Tag;
@@ -474,13 +474,13 @@ namespace Module.Tasks.TaskPuzzle
 
 			timeOfTask.TimeStop();
 
-			if (TaskSetup.effect != TaskPuzzleSetup.EnumGameFinalEffect_Sekunda0_4.Nic)
+			if (TaskSetup.effect != TaskPuzzleSetup.EnumEffect.None)
 			{
 				stateAndAction = EnumStateAndAction.Slozeni;
 			}
 			else
 			{
-				taskGUIItems[EnumNumber.Item01].canvas.Children.Cast<UIElement>().Where(element => element.GetType() == typeof(Rectangle)).ToList().ForEach(element =>
+				taskGUIItems[EnumNumber.First].canvas.Children.Cast<UIElement>().Where(element => element.GetType() == typeof(Rectangle)).ToList().ForEach(element =>
 				{
 					Rectangle rect = (Rectangle)element;
 					Canvas.SetLeft((Rectangle)element, 0);
@@ -499,8 +499,8 @@ namespace Module.Tasks.TaskPuzzle
 			PolozkaInfo polozka = (PolozkaInfo)rect.Tag;
 			// This stores where the piece was grabbed, relative to its visible cell, so the piece
 			// does not jump under the cursor while it is dragged.
-			polozka.movetStartPoint.X = e.GetPosition(taskGUIItems[EnumNumber.Item01].canvas).X - Canvas.GetLeft(rect) - rectangleGeometry.Rect.Left;
-			polozka.movetStartPoint.Y = e.GetPosition(taskGUIItems[EnumNumber.Item01].canvas).Y - Canvas.GetTop(rect) - rectangleGeometry.Rect.Top;
+			polozka.movetStartPoint.X = e.GetPosition(taskGUIItems[EnumNumber.First].canvas).X - Canvas.GetLeft(rect) - rectangleGeometry.Rect.Left;
+			polozka.movetStartPoint.Y = e.GetPosition(taskGUIItems[EnumNumber.First].canvas).Y - Canvas.GetTop(rect) - rectangleGeometry.Rect.Top;
 			polozka.pohyb = true;
 
 			// Each grab raises the piece above all the others. The counter starts at 100 and stays
@@ -526,8 +526,8 @@ namespace Module.Tasks.TaskPuzzle
 				int odchylkaVelikosti2 = (kostickaSizeY / (int)TaskSetup.dropToler);
 
 				RectangleGeometry rectangleGeometry = (RectangleGeometry)rect.Clip;
-				int posX = (int)(e.GetPosition(taskGUIItems[EnumNumber.Item01].canvas).X - rectangleGeometry.Rect.Left - polozka.movetStartPoint.X);
-				int posY = (int)(e.GetPosition(taskGUIItems[EnumNumber.Item01].canvas).Y - rectangleGeometry.Rect.Top - polozka.movetStartPoint.Y);
+				int posX = (int)(e.GetPosition(taskGUIItems[EnumNumber.First].canvas).X - rectangleGeometry.Rect.Left - polozka.movetStartPoint.X);
+				int posY = (int)(e.GetPosition(taskGUIItems[EnumNumber.First].canvas).Y - rectangleGeometry.Rect.Top - polozka.movetStartPoint.Y);
 
 				// A position is snapped to the grid line below when it is within the tolerance of
 				// it. For example, 118 becomes 100.
@@ -618,7 +618,7 @@ namespace Module.Tasks.TaskPuzzle
 			Rectangle rectTemp = null;
 			try
 			{
-				rectTemp = (Rectangle)taskGUIItems[EnumNumber.Item01].canvas.Children.Cast<UIElement>().First(item =>
+				rectTemp = (Rectangle)taskGUIItems[EnumNumber.First].canvas.Children.Cast<UIElement>().First(item =>
 				{
 					if (((Rectangle)rect).Equals(item))
 						return false;
@@ -646,9 +646,9 @@ namespace Module.Tasks.TaskPuzzle
 			{
 				// The puzzle counts as done only during play, and only when every piece is back at
 				// offset (0,0).
-				if (taskGUIItems[EnumNumber.Item01].canvas.Children.Cast<UIElement>().Where(element => element.GetType() == typeof(Rectangle)).All(element => Canvas.GetLeft((Rectangle)element) == 0 && Canvas.GetTop((Rectangle)element) == 0))
+				if (taskGUIItems[EnumNumber.First].canvas.Children.Cast<UIElement>().Where(element => element.GetType() == typeof(Rectangle)).All(element => Canvas.GetLeft((Rectangle)element) == 0 && Canvas.GetTop((Rectangle)element) == 0))
 				{
-					TaskAction(TaskConstants.EnumTaskAction.TaskDone);
+					TaskAction(TaskConstants.EnumTaskAction.IntFinish);
 				}
 			}
 

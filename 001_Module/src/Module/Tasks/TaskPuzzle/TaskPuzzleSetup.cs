@@ -1,4 +1,3 @@
-using FrameworkClasses.MainDesktop;
 using FrameworkClasses.TaskBase;
 using System.Xml.Serialization;
 
