@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using XUtils.Controls;
 using XUtils.Collections;
-using XUtils.DialogsControls;
 using XUtils.DialogsSimple;
 using XUtils.Others;
 
@@ -55,7 +54,7 @@ namespace CommonTasksA.Tasks.CrossWords
 		{
 			// Opens Texts.txt in the CrossWords write-files folder through the shell, so the
 			// program registered for .txt files shows it.
-			Process.Start(System.IO.Path.GetFullPath(iFrameworkTask.ServerAppDataFiles.GetTotalStringPathAndFileName(iFrameworkTask.GetDataPathFile(FrameworkConstants.EnumDataPathType.Writefiles, String.Empty, "CrossWords"), "Texts.txt")));
+			Process.Start(new ProcessStartInfo(System.IO.Path.GetFullPath(iFrameworkTask.ServerAppDataFiles.GetTotalStringPathAndFileName(iFrameworkTask.GetDataPathFile(FrameworkConstants.EnumDataPathType.ProgDataTask, String.Empty, "CrossWords"), "Texts.txt"))) { UseShellExecute = true });
 		}
 	}
 }

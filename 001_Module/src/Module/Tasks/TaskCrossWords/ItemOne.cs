@@ -1,6 +1,5 @@
 using System.Windows;
 
-using XUtils.Math;
 using XUtils.Graphics;
 
 using FrameworkClasses.Utils;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 
-using XUtils.Common;
 using XUtils.DialogsSimple;
 using XUtils.Graphics;
 using XUtils.Collections;
@@ -130,15 +129,15 @@ namespace Module.Tasks.TaskCrossWords
       infoItemMistakes.Name = FrameworkCommon.GetText("Mistakes", TaskInternalName);
 
       // Matrix User
-      itemMatrixUser = new ItemMatrix<ItemOne>(EnumPieceType.Square, EnuItemStatePossible.Selected)
+      itemMatrixUser = new ItemMatrix<ItemOne>(EnumPieceType.Text, EnuItemStatePossible.Action)
         {
-          itemVzhledGlobal = EnumPieceVzhled.Active2
+          itemVzhledGlobal = EnumPieceVzhled.Border
         };
 
       // Matrix Task
-      itemMatrixTask = new ItemMatrix<ItemOne>(EnumPieceType.Square, EnuItemStatePossible.None)
+      itemMatrixTask = new ItemMatrix<ItemOne>(EnumPieceType.Text, EnuItemStatePossible.None)
         {
-          itemVzhledGlobal = EnumPieceVzhled.Active2
+          itemVzhledGlobal = EnumPieceVzhled.Border
         };
 
       // Random
@@ -159,30 +158,30 @@ namespace Module.Tasks.TaskCrossWords
     // ==================
     protected override void TaskOnCreate()
     {
-      TaskDescItemAdd(EnumTaskDescItem.InternalName, TaskInternalName);
-      TaskDescItemAdd(EnumTaskDescItem.VersionDate, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
-      TaskDescItemAdd(EnumTaskDescItem.VersionNumber, new Version(1, 0, 0, 0));
+      TaskDescItemAdd(EnumTaskDescItem.Name, TaskInternalName);
+      TaskDescItemAdd(EnumTaskDescItem.Created, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
+      TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 0, 0, 0));
 
-      InfoItemsDefault = TC.EnumInfoItemDefault.Name | TC.EnumInfoItemDefault.Hint |
-        TC.EnumInfoItemDefault.Level | TC.EnumInfoItemDefault.Mistakes | TC.EnumInfoItemDefault.Next;
+      InfoItemsDefault = TC.EnumInfoItemDefault.TaskName |
+        TC.EnumInfoItemDefault.Level | TC.EnumInfoItemDefault.Errors;
 
       InfoItemsAdd((int)ControlPanelShared.IGItemDefaultIndex.IMistakes, infoItemMistakes);
 
-      ControlButtonsSet(EnumNumber.N1, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
-      ControlButtonsSet(EnumNumber.N2, new string[] {
-        buttonToLeft, buttonToRight, buttonToDown, buttonToUp, String.Empty /* Mezera */,
-        buttonSizeMinus, buttonSizePlus, String.Empty, buttonColored, buttonRotated
+      ControlButtonsSet(EnumNumber.First, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
+      ControlButtonsSet(EnumNumber.Second, new string[] {
+        buttonToLeft, buttonToRight, buttonToDown, buttonToUp, "XXXXX" /* Mezera */,
+        buttonSizeMinus, buttonSizePlus, "XXXXX", buttonColored, buttonRotated
       });
 
-      taskGUIItems[EnumNumber.N1] = new TaskGUIItem() { number = EnumNumber.N1, guiItem = EnumGUIItem.Grid, param = EnumGUIItemsParams.Pressed };
-      taskGUIItems[EnumNumber.N2] = new TaskGUIItem() { number = EnumNumber.N2, guiItem = EnumGUIItem.Grid, height = 150 };
+      taskGUIItems[EnumNumber.First] = new TaskGUIItem() { number = EnumNumber.First, guiItem = EnumGUIItem.Grid, param = EnumGUIItemsParams.None };
+      taskGUIItems[EnumNumber.Second] = new TaskGUIItem() { number = EnumNumber.Second, guiItem = EnumGUIItem.Grid, height = 150 };
 
       TabConfigItemsAdd(new TabControlItemInfo[]
       {
         new TabControlItemInfo()
         {
           tabName = Text("APDlgCfgTit"),
-          tabContent = "/Tasks/CrossWords/CrossWordsConfig.xaml",
+          tabContent = "/src/CommonTasksA/Tasks/CrossWords/CrossWordsConfig.xaml",
           mainControlName = "CrossWordsTabConfigBase"
         }
       });
@@ -190,7 +189,7 @@ namespace Module.Tasks.TaskCrossWords
       // Create Pieces -----------------------
 
       // - ItemMatrixTask
-      itemMatrixTask.SetColorForBrush(EnumColors.SolidText1, Brushes.GetSolidColorBrush(Colors.Red));
+      itemMatrixTask.GraphicsGlobal.ForegroundBrush = Brushes.GetSolidColorBrush(Colors.Red);
 
       // - ItemMatrixUser
       itemMatrixUser.onAction += OnActionUser;
@@ -208,10 +207,10 @@ namespace Module.Tasks.TaskCrossWords
 
     protected override void TaskOnSizeChange()
     {
-      itemMatrixUser.SizeChanged(taskGUIItems[EnumNumber.N1].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
-      itemMatrixTask.SizeChanged(taskGUIItems[EnumNumber.N2].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
+      itemMatrixUser.SizeChanged(taskGUIItems[EnumNumber.First].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
+      itemMatrixTask.SizeChanged(taskGUIItems[EnumNumber.Second].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
 
-      taskGUIItems[EnumNumber.N1].grid.Background = taskGUIItems[EnumNumber.N2].grid.Background =
+      taskGUIItems[EnumNumber.First].grid.Background = taskGUIItems[EnumNumber.Second].grid.Background =
         Brushes.GetSolidColorBrush(Colors.White);
     }
 
@@ -225,10 +224,10 @@ namespace Module.Tasks.TaskCrossWords
             // Subtraction clears the flag only because the check above proves it is set.
             taskType -= EnumTaskType.Colored;
         }
-        iFramework.ControlButtonsState(EnumControlButtonState.CheckedSet,
+        iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst,
           new string[] { (taskType & EnumTaskType.Colored) == 0 ? String.Empty : buttonIdent, buttonColored });
 
-        TaskAction(TC.EnumTaskAction.New);
+        TaskAction(TC.EnumTaskAction.IntNew);
 
       } else if (buttonIdent == buttonRotated) {
         if ((taskType & EnumTaskType.Rotated) == 0) {
@@ -236,16 +235,16 @@ namespace Module.Tasks.TaskCrossWords
         } else {
             taskType -= EnumTaskType.Rotated;
         }
-        iFramework.ControlButtonsState(EnumControlButtonState.CheckedSet,
+        iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst,
           new string[] { (taskType & EnumTaskType.Rotated) == 0 ? String.Empty : buttonIdent, buttonRotated });
 
-        TaskAction(TC.EnumTaskAction.New);
+        TaskAction(TC.EnumTaskAction.IntNew);
 
       } else if (buttonIdent == buttonSizeMinus) {
         // Larger padding leaves less room for each letter, so SizeMinus adds padding and SizePlus
         // removes it.
         itemMatrixUser.GraphicsGlobal.padding += 1;
-        TaskAction(TC.EnumTaskAction.New);
+        TaskAction(TC.EnumTaskAction.IntNew);
       } 
       else if (buttonIdent == buttonSizePlus) {
         // Padding stops at zero.
@@ -253,8 +252,8 @@ namespace Module.Tasks.TaskCrossWords
         {
           itemMatrixUser.GraphicsGlobal.padding -= 1;
         }
-        TaskAction(TC.EnumTaskAction.New);
-      } else if (buttonIdent == "Help") {
+        TaskAction(TC.EnumTaskAction.IntNew);
+      } else if (buttonIdent == "Help" && wordsUsed.Count > 0) {
 
         // Throw pieces
         itemMatrixUser.items.OfType<ItemOne>().ToList().All(item =>
@@ -265,7 +264,7 @@ namespace Module.Tasks.TaskCrossWords
           {
             item.Data.BackgroundBrushFront =
                   Brushes.GetSolidColorBrush(Color.FromArgb(255, 150, 255, 150));
-            item.Data.ItemVzhledLocal = EnumPieceVzhled.Solved;
+            item.Data.ItemVzhledLocal = EnumPieceVzhled.Background;
           }
           return true;
         });
@@ -279,36 +278,34 @@ namespace Module.Tasks.TaskCrossWords
             // Keeps the display options and replaces the direction with the single parsed flag.
             taskType = (taskType & EnumTaskType.MaskTaskParams) | taskTypeNew;
 
-            iFramework.ControlButtonsState(EnumControlButtonState.CheckedSet,
+            iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst,
               new string[] { buttonIdent, buttonToLeft, buttonToRight, buttonToDown, buttonToUp });
 
-            // The word list loads asynchronously, so the grid built by TaskAction below can still
-            // use the previous list.
             ReadTextFile();
           }
 
           // Incremented before TaskAction(New), which resets mistakes to zero in TaskOnNew.
           infoItemMistakes.Value += 1;
-          TaskAction(TC.EnumTaskAction.New);
+          TaskAction(TC.EnumTaskAction.IntNew);
         }
       }
     }
 
     protected override void TaskOnLevelChange(TC.EnumLevelChange action)
     {
-      TaskAction(TC.EnumTaskAction.New);
+      TaskAction(TC.EnumTaskAction.IntNew);
     }
 
     // -------------------------------------
     
     private EnumActionNext OnActionUser(ItemOne itemOne)
     {
-      // A click on a paused task resumes it before being checked.
-      if (TaskStateActual == TC.EnumTaskState.Paused)
+      // A click on a new grid starts it before being checked.
+      if (TaskStateActual == TC.EnumTaskState.Ready)
       {
-        TaskAction(TC.EnumTaskAction.Start);
+        TaskAction(TC.EnumTaskAction.IntStart);
       }
-      if (TaskStateActual != TC.EnumTaskState.Started) { return EnumActionNext.Ignore; }
+      if (TaskStateActual != TC.EnumTaskState.Run) { return EnumActionNext.Abort; }
 
       // Check
       if (itemOne.Word == wordsUsed[wordsUsed.Count - 1])
@@ -320,13 +317,15 @@ namespace Module.Tasks.TaskCrossWords
           {
             item.Data.ForegroundBrush =
                   Brushes.GetSolidColorBrush(Color.FromArgb(255, 0xC8, 0xC8, 0xC8));
-            item.Data.ItemVzhledLocal = EnumPieceVzhled.Spot;
+            item.Data.ItemVzhledLocal = EnumPieceVzhled.Default;
           }
           return true;
         });
+        // The found word leaves the list; Next asks the one before it.
+        wordsUsed.RemoveAt(wordsUsed.Count - 1);
 
         // Test
-        TaskAction(TC.EnumTaskAction.Next);
+        TaskAction(TC.EnumTaskAction.IntNext);
 
       } else {
         infoItemMistakes.Value += 1;
@@ -370,7 +369,7 @@ namespace Module.Tasks.TaskCrossWords
       // User Matrix
       itemMatrixUser.CreateMatrixWith(itemsX, itemsY, null);
 
-      itemMatrixUser.ToGrig(taskGUIItems[EnumNumber.N1].grid, 
+      itemMatrixUser.ToGrig(taskGUIItems[EnumNumber.First].grid, 
         (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
 
       itemMatrixUser.AllItemsReset();
@@ -421,7 +420,6 @@ namespace Module.Tasks.TaskCrossWords
 
       // Generate text
       wordsUsed.Clear();
-      // Called without await, so this grid uses whatever wordsTotal already holds.
       ReadTextFile();
 
       // Fills the grid with 3 to 9 random letters, then a word, until a word no longer fits.
@@ -453,24 +451,18 @@ namespace Module.Tasks.TaskCrossWords
       }
 
       return
-        TC.EnumTaskOnReturn.Started | TC.EnumTaskOnReturn.StartedWatch;
+        TC.EnumTaskOnReturn.OK;
     }
 
     protected override TC.EnumTaskOnReturn TaskOnStart(TC.EnumTaskAction action)
     {
-      return TC.EnumTaskOnReturn.StartedWatch |
-        TC.EnumTaskOnReturn.StartedAction;
+      // Next shows the first word to find.
+      return TC.EnumTaskOnReturn.OK |
+        TC.EnumTaskOnReturn.ToNext;
     }
 
     protected override TC.EnumTaskOnReturn TaskOnNext(TC.EnumTaskAction action)
     {
-      // Drops the word just found; on the first call after a new grid this removes one word that
-      // is then never asked.
-      if (wordsUsed.Count > 0)
-      {
-        wordsUsed.RemoveAt(wordsUsed.Count - 1);
-      }
-
       if (wordsUsed.Count > 0)
       {
         // New word
@@ -480,7 +472,7 @@ namespace Module.Tasks.TaskCrossWords
         itemMatrixTask.CreateMatrixWith(slovoActual.Length, 1, null);
 
         // To grid
-        itemMatrixTask.ToGrig(taskGUIItems[EnumNumber.N2].grid,
+        itemMatrixTask.ToGrig(taskGUIItems[EnumNumber.Second].grid,
           (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth,
           (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
 
@@ -489,14 +481,14 @@ namespace Module.Tasks.TaskCrossWords
         { item.Data.Text = slovoActual[x].ToString(); });
 
         return
-          TC.EnumTaskOnReturn.Started | TC.EnumTaskOnReturn.ActionOk;
+          TC.EnumTaskOnReturn.OK;
       }
 
       // No words left: the task row is cleared and the task finishes.
       itemMatrixTask.AllItemsReset();
 
       return
-        TC.EnumTaskOnReturn.Finished | TC.EnumTaskOnReturn.ActionOk;
+        TC.EnumTaskOnReturn.None;
     }
 
     // ===============================
@@ -562,10 +554,11 @@ namespace Module.Tasks.TaskCrossWords
       }
     }
 
-    private async void ReadTextFile()
+    private void ReadTextFile()
     {
-      string texts = await iFramework.ServerAppDataFiles.LoadFileAsText(
-        GetDataPathFile(FrameworkConstants.EnumDataPathType.Modules), "Texts.txt");
+      // Read to the end before the grid is filled (off the UI thread, which waits).
+      string texts = Task.Run(() => iFramework.ServerAppDataFiles.LoadFileAsText(
+        GetDataPathFile(FrameworkConstants.EnumDataPathType.ProgDataTask), "Texts.txt")).Result;
       // Split on '\n' only; a trailing '\r' from Windows line ends is trimmed when the word is
       // used.
       wordsTotal.Source = new List<string>(texts.Split(new char[] { '\n' }));

@@ -71,36 +71,36 @@ namespace Module.Tasks.TaskLittlePictures
             {
                 Name = FrameworkCommon.GetText("Mistakes", TaskInternalName, null, null)
             };
-            itemMatrixUser = new ItemMatrix<ItemOne>(EnumPieceType.Bitmap, EnuItemStatePossible.Click);
-            itemMatrixTask = new ItemMatrix<ItemOne>(EnumPieceType.Bitmap, EnuItemStatePossible.Select);
+            itemMatrixUser = new ItemMatrix<ItemOne>(EnumPieceType.Image, EnuItemStatePossible.Action);
+            itemMatrixTask = new ItemMatrix<ItemOne>(EnumPieceType.Image, EnuItemStatePossible.Select);
         }
 
         protected override void TaskOnCreate()
         {
             TaskDescItemAdd(EnumTaskDescItem.Name, TaskInternalName);
-            TaskDescItemAdd(EnumTaskDescItem.Date, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
+            TaskDescItemAdd(EnumTaskDescItem.Created, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
             TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 0, 0, 0));
             InfoItemsDefault = TaskConstants.EnumInfoItemDefault.Level
-                | TaskConstants.EnumInfoItemDefault.TimeOfTask
-                | TaskConstants.EnumInfoItemDefault.Points
-                | TaskConstants.EnumInfoItemDefault.Repeats;
+                | TaskConstants.EnumInfoItemDefault.Time
+                | TaskConstants.EnumInfoItemDefault.ScoreCount
+                | TaskConstants.EnumInfoItemDefault.Round;
             // The mistakes counter appears next to the default info items and is reset on every
             // new round.
             InfoItemsAdd(2, new InfoItemBase[] { infoItemMistakes });
-            ControlButtonsSet(EnumNumber.One, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
-            ControlButtonsSet(EnumNumber.Two, new string[]
+            ControlButtonsSet(EnumNumber.First, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
+            ControlButtonsSet(EnumNumber.Second, new string[]
             {
                 buttonColors, buttonShapes, buttonNumbers, buttonCharacters, "XXXXX", buttonHelpLevelMinus, buttonHelpLevelPlus
             });
-            taskGUIItems[EnumNumber.One] = new TaskGUIItem
+            taskGUIItems[EnumNumber.First] = new TaskGUIItem
             {
-                number = EnumNumber.One,
+                number = EnumNumber.First,
                 guiItem = EnumGUIItem.Grid,
-                param = EnumGUIItemsParams.Main
+                param = EnumGUIItemsParams.None
             };
-            taskGUIItems[EnumNumber.Two] = new TaskGUIItem
+            taskGUIItems[EnumNumber.Second] = new TaskGUIItem
             {
-                number = EnumNumber.Two,
+                number = EnumNumber.Second,
                 guiItem = EnumGUIItem.Grid,
                 height = 150
             };
@@ -127,10 +127,10 @@ namespace Module.Tasks.TaskLittlePictures
 
         protected override void TaskOnSizeChange()
         {
-            itemMatrixUser.SizeChanged(taskGUIItems[EnumNumber.One].grid,
+            itemMatrixUser.SizeChanged(taskGUIItems[EnumNumber.First].grid,
                 (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth,
                 (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
-            itemMatrixTask.SizeChanged(taskGUIItems[EnumNumber.Two].grid,
+            itemMatrixTask.SizeChanged(taskGUIItems[EnumNumber.Second].grid,
                 (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth,
                 (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
         }
@@ -147,7 +147,7 @@ namespace Module.Tasks.TaskLittlePictures
                     if (item.Data.Ok != true)
                         SetHelpLook(item);
                 });
-                iFramework.ControlButtonsState(EnumControlButtonState.Checked,
+                iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst,
                     new string[] { helpActive ? "Help" : "", "Help" });
                 return;
             }
@@ -188,20 +188,20 @@ namespace Module.Tasks.TaskLittlePictures
                     taskType = newType;
                     LoadPictures();
                 }
-                iFramework.ControlButtonsState(EnumControlButtonState.Checked,
+                iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst,
                     new string[] { buttonIdent, buttonColors, buttonShapes, buttonNumbers, buttonCharacters });
-                TaskAction(TaskConstants.EnumTaskAction.New);
+                TaskAction(TaskConstants.EnumTaskAction.IntNew);
             }
         }
 
         protected override void TaskOnSettingChange()
         {
-            TaskAction(TaskConstants.EnumTaskAction.New);
+            TaskAction(TaskConstants.EnumTaskAction.IntNew);
         }
 
         protected override void TaskOnLevelChange(TaskConstants.EnumLevelChange action)
         {
-            TaskAction(TaskConstants.EnumTaskAction.New);
+            TaskAction(TaskConstants.EnumTaskAction.IntNew);
         }
 
         private Brush CreateHelpBrush()
@@ -213,7 +213,7 @@ namespace Module.Tasks.TaskLittlePictures
 
         private void SetHelpLook(ItemOne item)
         {
-            item.Data.ItemVzhledLocal = helpActive ? EnumPieceVzhled.Help : EnumPieceVzhled.Normal;
+            item.Data.ItemVzhledLocal = helpActive ? EnumPieceVzhled.Background : EnumPieceVzhled.Default;
             item.Data.BackgroundBrushFront = helpActive ? brushHelp : null;
         }
 
@@ -221,10 +221,10 @@ namespace Module.Tasks.TaskLittlePictures
         {
             // The first click on a sample starts the timed attempt, so the time before it is not
             // counted.
-            if (TaskStateActual == TaskConstants.EnumTaskState.Prepared)
-                TaskAction(TaskConstants.EnumTaskAction.Start);
-            if (TaskStateActual != TaskConstants.EnumTaskState.Running)
-                return EnumActionNext.Cancel;
+            if (TaskStateActual == TaskConstants.EnumTaskState.Ready)
+                TaskAction(TaskConstants.EnumTaskAction.IntStart);
+            if (TaskStateActual != TaskConstants.EnumTaskState.Run)
+                return EnumActionNext.Abort;
 
             // Each sample pick is logged with its grid position and the time left.
             MeasureData.AddItemTimeSpanValue("Stimul", 0,
@@ -236,11 +236,11 @@ namespace Module.Tasks.TaskLittlePictures
         {
             // Grid clicks are ignored until a sample picture is selected.
             if (itemMatrixTask.SelectedItem == null)
-                return EnumActionNext.Cancel;
-            if (TaskStateActual == TaskConstants.EnumTaskState.Prepared)
-                TaskAction(TaskConstants.EnumTaskAction.Start);
-            if (TaskStateActual != TaskConstants.EnumTaskState.Running)
-                return EnumActionNext.Cancel;
+                return EnumActionNext.Abort;
+            if (TaskStateActual == TaskConstants.EnumTaskState.Ready)
+                TaskAction(TaskConstants.EnumTaskAction.IntStart);
+            if (TaskStateActual != TaskConstants.EnumTaskState.Run)
+                return EnumActionNext.Abort;
 
             MeasureData.AddItemTimeSpanValue("User", 0,
                 new ItemTimeSpanPoint2DInt32(itemMatrixUser.SelectedX, itemMatrixUser.SelectedY, timeOfTask.TimeLeft));
@@ -251,16 +251,16 @@ namespace Module.Tasks.TaskLittlePictures
             {
                 // The flip swaps in the sample bitmap halfway through and marks the cell done only
                 // at the end, so TestEnd sees it solved after the animation.
-                itemMatrixTask.Rotate(EnumOrientation.Vertical, itemOne, ItemMatrixBase.TimeStartZero,
+                itemMatrixTask.Rotate(EnumOrientation.Back, itemOne, ItemMatrixBase.TimeStartZero,
                     item90 =>
                     {
                         itemOne.Data.Bitmap = itemMatrixTask.SelectedItem.Data.Bitmap;
-                        itemOne.Data.ItemVzhledLocal = EnumPieceVzhled.Normal;
+                        itemOne.Data.ItemVzhledLocal = EnumPieceVzhled.Default;
                     },
                     item180 =>
                     {
                         itemOne.Data.Ok = true;
-                        TaskAction(TaskConstants.EnumTaskAction.Next);
+                        TaskAction(TaskConstants.EnumTaskAction.IntNext);
                     });
             }
             else
@@ -268,7 +268,7 @@ namespace Module.Tasks.TaskLittlePictures
                 // A wrong pick only adds a mistake; the cell stays unsolved.
                 infoItemMistakes.Value++;
             }
-            TaskAction(TaskConstants.EnumTaskAction.Next);
+            TaskAction(TaskConstants.EnumTaskAction.IntNext);
             return EnumActionNext.Continue;
         }
 
@@ -292,7 +292,7 @@ namespace Module.Tasks.TaskLittlePictures
             if (kostickaSize < 10)
             {
                 kostickaSize = 10;
-                Xceed.Wpf.Toolkit.MessageBox.Show("Menší to již bohužel nejde.", "!!!");
+                System.Windows.MessageBox.Show("Menší to již bohužel nejde.", "!!!");
                 infoItemLevel.Value--;
             }
             // Columns follow from whatever width is left at the square cell size, so a wider
@@ -300,12 +300,12 @@ namespace Module.Tasks.TaskLittlePictures
             int columns = (int)((TaskGridGlobal.ColumnDefinitions[0].ActualWidth - 2f * itemMatrixUser.Okraj) / kostickaSize);
 
             itemMatrixUser.CreateMatrixWith(columns, rows, null);
-            itemMatrixUser.ToGrig(taskGUIItems[EnumNumber.One].grid,
+            itemMatrixUser.ToGrig(taskGUIItems[EnumNumber.First].grid,
                 (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth,
                 (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
             // The sample row has one cell per loaded picture, in load order.
             itemMatrixTask.CreateMatrixWith(picturesTask.Count, 1, null);
-            itemMatrixTask.ToGrig(taskGUIItems[EnumNumber.Two].grid,
+            itemMatrixTask.ToGrig(taskGUIItems[EnumNumber.Second].grid,
                 (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth,
                 (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
             itemMatrixUser.AllItemsReset();
@@ -353,19 +353,19 @@ namespace Module.Tasks.TaskLittlePictures
                     item.Data.Bitmap = picturesUser[ident].WriteableBitmap;
                     item.imageName = picturesUser[ident].Ident;
                     item.Data.Ok = false;
-                    item.Data.ItemVzhledLocal = EnumPieceVzhled.Active;
+                    item.Data.ItemVzhledLocal = EnumPieceVzhled.Default;
                     item.Data.GraphicsLocal.BackgroundBrushFront = null;
                     SetHelpLook(item);
                 }
             }
-            itemMatrixUser.ShowOrUpdateAll(EnumToChange.All & ~EnumToChange.Position);
-            return TaskConstants.EnumTaskOnReturn.Continue | TaskConstants.EnumTaskOnReturn.WaitStart;
+            itemMatrixUser.ShowOrUpdateAll(EnumToChange.All);
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
 
         protected override TaskConstants.EnumTaskOnReturn TaskOnStart(TaskConstants.EnumTaskAction action)
         {
-            if (TaskStateActual == TaskConstants.EnumTaskState.Running)
-                return TaskConstants.EnumTaskOnReturn.Continue;
+            if (TaskStateActual == TaskConstants.EnumTaskState.Run)
+                return TaskConstants.EnumTaskOnReturn.OK;
 
             // Each attempt records one set holding the layouts of both grids, followed by the
             // timed click lists.
@@ -391,14 +391,14 @@ namespace Module.Tasks.TaskLittlePictures
 
             MeasureData.AddValueToList("Stimul", new DataValueItemsTimeSpanPoint2DInt32("Stimul"));
             MeasureData.AddValueToList("User", new DataValueItemsTimeSpanPoint2DInt32("User"));
-            return TaskConstants.EnumTaskOnReturn.Continue;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
 
         protected override TaskConstants.EnumTaskOnReturn TaskOnNext(TaskConstants.EnumTaskAction action)
         {
             if (itemMatrixUser.TestEnd(null))
-                return TaskConstants.EnumTaskOnReturn.End;
-            return TaskConstants.EnumTaskOnReturn.Continue;
+                return TaskConstants.EnumTaskOnReturn.None;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
 
         private void LoadPictures()
@@ -445,6 +445,7 @@ namespace Module.Tasks.TaskLittlePictures
         {
             spatne = 0;
             imageName = string.Empty;
+            base.Reset();
         }
     }
 

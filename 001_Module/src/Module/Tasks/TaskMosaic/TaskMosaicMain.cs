@@ -44,9 +44,9 @@ namespace Module.Tasks.TaskMosaic
         private InfoItemGener<int> mistakes = new InfoItemGener<int> { Name = FrameworkCommon.GetText("Mistakes", TaskInternalName, null, null) };    // кол-во неправильных ответов
 
         // Матрица элементов в задании верхнего поля
-        private ItemMatrix<ItemOne> itemMatrixTask = new ItemMatrix<ItemOne>(EnumPieceType.Square, EnuItemStatePossible.None) { itemVzhledGlobal = EnumPieceVzhled.Flat };
+        private ItemMatrix<ItemOne> itemMatrixTask = new ItemMatrix<ItemOne>(EnumPieceType.Rectangle, EnuItemStatePossible.None) { itemVzhledGlobal = EnumPieceVzhled.Border };
         // Матрица элементов в ответе нижнего поля
-        private ItemMatrix<ItemOne> itemMatrixUser = new ItemMatrix<ItemOne>(EnumPieceType.Square, EnuItemStatePossible.Clickable) { itemVzhledGlobal = EnumPieceVzhled.Flat };
+        private ItemMatrix<ItemOne> itemMatrixUser = new ItemMatrix<ItemOne>(EnumPieceType.Rectangle, EnuItemStatePossible.Action) { itemVzhledGlobal = EnumPieceVzhled.Border };
         //----------------------------------
         private bool activeHelp;
         //-------------------------------------------------------------
@@ -59,19 +59,21 @@ namespace Module.Tasks.TaskMosaic
         protected override void TaskOnCreate()
         {
             // Наименование, дата создания и версия
-            TaskDescItemAdd(EnumTaskDescItem.NameInternal, TaskInternalName);
-            TaskDescItemAdd(EnumTaskDescItem.DateCreate, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
+            TaskDescItemAdd(EnumTaskDescItem.Name, TaskInternalName);
+            TaskDescItemAdd(EnumTaskDescItem.Created, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
             TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 0, 0, 0));
 
             // Поля и свойства задания
-            InfoItemsDefault = TaskConstants.EnumInfoItemDefault.All;
+            InfoItemsDefault = TaskConstants.EnumInfoItemDefault.State | TaskConstants.EnumInfoItemDefault.TaskName | TaskConstants.EnumInfoItemDefault.Pacient
+                | TaskConstants.EnumInfoItemDefault.Level | TaskConstants.EnumInfoItemDefault.Round | TaskConstants.EnumInfoItemDefault.Errors
+                | TaskConstants.EnumInfoItemDefault.ScoreCount | TaskConstants.EnumInfoItemDefault.ScorePercent | TaskConstants.EnumInfoItemDefault.Time;
             InfoItemsAdd(1, mistakes); // добавка поля
 
-            ControlButtonsSet(EnumNumber.one, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
-            ControlButtonsSet(EnumNumber.two, buttonNormal, buttonMirrorX, buttonMirrorY, buttonMirrorXY, buttonInverse);
+            ControlButtonsSet(EnumNumber.First, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
+            ControlButtonsSet(EnumNumber.Second, buttonNormal, buttonMirrorX, buttonMirrorY, buttonMirrorXY, buttonInverse);
 
-            taskGUIItems[EnumNumber.one] = new TaskGUIItem { number = EnumNumber.one, guiItem = EnumGUIItem.ItemMatrixControl };
-            taskGUIItems[EnumNumber.two] = new TaskGUIItem { number = EnumNumber.two, guiItem = EnumGUIItem.ItemMatrixControl, param = EnumGUIItemsParams.OnlyUser };
+            taskGUIItems[EnumNumber.First] = new TaskGUIItem { number = EnumNumber.First, guiItem = EnumGUIItem.Grid };
+            taskGUIItems[EnumNumber.Second] = new TaskGUIItem { number = EnumNumber.Second, guiItem = EnumGUIItem.Grid, param = EnumGUIItemsParams.None };
 
             // These list names must match those used in OnActionUser and TaskOnStart.
             MeasureData.AddListNames(new[] { "Task", "User" });
@@ -90,17 +92,17 @@ namespace Module.Tasks.TaskMosaic
             // массив верхнего поля - цвет по умолчанию
             itemMatrixTask.GraphicsGlobal.BorderBrush = XUtils.Graphics.Brushes.GetSolidColorBrush(Color.FromArgb((byte)0xFF, (byte)80, (byte)80, (byte)80));
             itemMatrixTask.GraphicsGlobal.BorderThickness = new System.Windows.Thickness(3);
-            itemMatrixTask.SetColorForBrush(EnumColors.End, XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.Black));
-            itemMatrixTask.SetColorForBrush(EnumColors.Up, XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.LightGray));
+            itemMatrixTask.SetColorForBrush(EnumColors.BacgroundActive, XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.Black));
+            itemMatrixTask.SetColorForBrush(EnumColors.BackgroundNormal, XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.LightGray));
 
 
             // массив нижнего поля - цвет по умолчанию
             itemMatrixUser.GraphicsGlobal.BorderBrush = XUtils.Graphics.Brushes.GetSolidColorBrush(Color.FromArgb((byte)0xFF, (byte)80, (byte)80, (byte)80));
             itemMatrixUser.GraphicsGlobal.BorderThickness = new System.Windows.Thickness(3);
-            itemMatrixUser.SetColorForBrush(EnumColors.End, XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.Black));
-            itemMatrixUser.SetColorForBrush(EnumColors.Up, XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.LightGray));
-            itemMatrixUser.SetColorForBrush(EnumColors.Down, XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.DarkGray));
-            itemMatrixUser.SetColorForBrush(EnumColors.Default, XUtils.Graphics.Brushes.GetSolidColorBrush(Color.FromArgb((byte)0xFF, (byte)30, (byte)30, (byte)30)));
+            itemMatrixUser.SetColorForBrush(EnumColors.BacgroundActive, XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.Black));
+            itemMatrixUser.SetColorForBrush(EnumColors.BackgroundNormal, XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.LightGray));
+            itemMatrixUser.SetColorForBrush(EnumColors.BackgroundNormalSelect, XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.DarkGray));
+            itemMatrixUser.SetColorForBrush(EnumColors.BackgroundActiveSelect, XUtils.Graphics.Brushes.GetSolidColorBrush(Color.FromArgb((byte)0xFF, (byte)30, (byte)30, (byte)30)));
             // Starts in Normal mode, which also creates the first pattern.
             TaskOnUserButton(buttonNormal);
         }
@@ -108,9 +110,9 @@ namespace Module.Tasks.TaskMosaic
 
         protected override void TaskOnSizeChange()
         {
-            itemMatrixTask.SizeChanged(taskGUIItems[EnumNumber.one].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
+            itemMatrixTask.SizeChanged(taskGUIItems[EnumNumber.First].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
             // The answer grid sits in row 2 of the task grid and the pattern grid in row 0.
-            itemMatrixUser.SizeChanged(taskGUIItems[EnumNumber.two].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
+            itemMatrixUser.SizeChanged(taskGUIItems[EnumNumber.Second].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
         }
 
         //---------------------------------------------------------------------
@@ -128,11 +130,11 @@ namespace Module.Tasks.TaskMosaic
                     if (activeHelp && !TestShody(x, y))
                     {
                         item.Data.BackgroundBrushFront = XUtils.Graphics.Brushes.GetSolidColorBrush(Colors.Red);
-                        item.Data.ItemVzhledLocal = EnumPieceVzhled.Pink;
+                        item.Data.ItemVzhledLocal = EnumPieceVzhled.Background;
                     }
                     else
                     {
-                        item.Data.ItemVzhledLocal = EnumPieceVzhled.Nothing;
+                        item.Data.ItemVzhledLocal = EnumPieceVzhled.None;
                     }
                 });
                 return;
@@ -141,9 +143,9 @@ namespace Module.Tasks.TaskMosaic
             if (Enum.TryParse(buttonIdent, out EnumTaskType et))  // button "Normal", ...
             {
                 taskType = et;
-                iFramework.ControlButtonsState(EnumControlButtonState.CheckedAndDisabled, buttonIdent, buttonNormal, buttonMirrorX, buttonMirrorY, buttonMirrorXY, buttonInverse);
+                iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, buttonIdent, buttonNormal, buttonMirrorX, buttonMirrorY, buttonMirrorXY, buttonInverse);
                 // начать новое задание с теми же параметрами)
-                TaskAction(TaskConstants.EnumTaskAction.New);
+                TaskAction(TaskConstants.EnumTaskAction.IntNew);
                 return;
             }
         }
@@ -154,7 +156,7 @@ namespace Module.Tasks.TaskMosaic
         protected override void TaskOnLevelChange(TaskConstants.EnumLevelChange action)
         {
             // начать новое задание с теми же параметрами)
-            TaskAction(TaskConstants.EnumTaskAction.New);
+            TaskAction(TaskConstants.EnumTaskAction.IntNew);
         }
         //-------------------------------------------------------------
         /// <summary>
@@ -164,35 +166,35 @@ namespace Module.Tasks.TaskMosaic
         {
             // A click during the display phase cuts the display short. The state is then checked
             // again, because only the Wait state accepts answers.
-            if (TaskStateActual == TaskConstants.EnumTaskState.Show)   // показывается всё (3,2,1 секунд..) и после - все сразу выключить...
+            if (TaskStateActual == TaskConstants.EnumTaskState.None)   // показывается всё (3,2,1 секунд..) и после - все сразу выключить...
             {
-                TaskAction(TaskConstants.EnumTaskAction.Interrupt);
+                TaskAction(TaskConstants.EnumTaskAction.None);
             }
 
-            if (TaskStateActual != TaskConstants.EnumTaskState.Wait)
-                return EnumActionNext.AllIsSet;
+            if (TaskStateActual != TaskConstants.EnumTaskState.Run)
+                return EnumActionNext.Abort;
 
             // измерение данных
             MeasureData.AddItemTimeSpanValue("User", 0, new ItemTimeSpanPoint2DInt32(itemMatrixUser.SelectedX, itemMatrixUser.SelectedY, timeOfTask.TimeLeft));
 
             // A click only ever lights a cell. Clicking an already lit cell clears it and counts a
             // mistake on the cell and in the total.
-            if ((itemOne.Data.StateActual & EnuItemStateActual.Value1) == 0)  // это белые!
+            if ((itemOne.Data.StateActual & EnuItemStateActual.Activated) == 0)  // это белые!
             {
-                itemOne.Data.SetStatePart(EnuItemStateActual.Value1);   // item back Up        = White
+                itemOne.Data.SetStatePart(EnuItemStateActual.Activated);   // item back Up        = White
                 itemOne.Data.Ok = true;
             }
             else
             {
-                itemOne.Data.ResetStatePart(EnuItemStateActual.Value1);
+                itemOne.Data.ResetStatePart(EnuItemStateActual.Activated);
                 itemOne.Data.Ok = false;
                 itemOne.mistakes++;
                 mistakes.Value++;
             }
             waiwForLayoutUpdated = true;
             // закончить задание 
-            TaskAction(TaskConstants.EnumTaskAction.Stop);
-            return EnumActionNext.AllIsSet;            // этот элемент обработан и больше менять не надо!
+            TaskAction(TaskConstants.EnumTaskAction.IntNext);
+            return EnumActionNext.Abort;            // этот элемент обработан и больше менять не надо!
         }
         //---------------------------------------------------------------------
         protected override TaskConstants.EnumTaskOnReturn TaskOnNew(TaskConstants.EnumTaskAction action)
@@ -210,8 +212,8 @@ namespace Module.Tasks.TaskMosaic
             itemMatrixUser.CreateMatrixWith(X, Y);
 
             // сохраняем матрицы на плоскости UniformGrid
-            itemMatrixTask.ToGrig(taskGUIItems[EnumNumber.one].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
-            itemMatrixUser.ToGrig(taskGUIItems[EnumNumber.two].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
+            itemMatrixTask.ToGrig(taskGUIItems[EnumNumber.First].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
+            itemMatrixUser.ToGrig(taskGUIItems[EnumNumber.Second].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
 
             // убрать кнопки - все в начальное состояние... 
             itemMatrixTask.AllItemsReset();
@@ -230,7 +232,7 @@ namespace Module.Tasks.TaskMosaic
             while (--max > 0)
             {
                 ItemOne i = l[r.Next(l.Count)];
-                i.Data.SetStatePart(EnuItemStateActual.Value1);  // item 
+                i.Data.SetStatePart(EnuItemStateActual.Activated);  // item 
                 i.Data.Ok = true;
                 // Each picked cell is removed from the list so it cannot be picked twice and the
                 // count stays exact.
@@ -240,16 +242,16 @@ namespace Module.Tasks.TaskMosaic
             l.All(item => { item.Data.Ok = false; return true; });
 
             activeHelp = false;
-            return TaskConstants.EnumTaskOnReturn.AllToTheEnd | TaskConstants.EnumTaskOnReturn.StartIfPossible;
+            return TaskConstants.EnumTaskOnReturn.OK | TaskConstants.EnumTaskOnReturn.ToStart;
         }
 
         protected override TaskConstants.EnumTaskOnReturn TaskOnStart(TaskConstants.EnumTaskAction action)
         {
             // A repeated start while already waiting returns without opening a new measurement
             // set, so one pattern gets a single Task/User record.
-            if (TaskStateActual == TaskConstants.EnumTaskState.Wait)
+            if (TaskStateActual == TaskConstants.EnumTaskState.Run)
             {
-                return TaskConstants.EnumTaskOnReturn.StartFirstTime;
+                return TaskConstants.EnumTaskOnReturn.OK;
             }
 
             MeasureData.Count = 1;
@@ -262,7 +264,7 @@ namespace Module.Tasks.TaskMosaic
             itemMatrixTask.All((item, x, y) => task.Values[x, y] = item.Data.Ok.Value);
             MeasureData.AddValueToList("Task", task);
             MeasureData.AddValueToList("User", new DataValueItemsTimeSpanPoint2DInt32 { Name = "User" });
-            return TaskConstants.EnumTaskOnReturn.StartFirstTime;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
         //-------------------------------------------------------------
         protected override TaskConstants.EnumTaskOnReturn TaskOnNext(TaskConstants.EnumTaskAction action)
@@ -270,8 +272,8 @@ namespace Module.Tasks.TaskMosaic
             // Only the upper matrix is walked. Every task cell must match its mapped answer cell
             // before the task moves on.
             if (itemMatrixTask.TestEnd((item, x, y) => TestShody(x, y)))
-                return TaskConstants.EnumTaskOnReturn.Next;
-            return TaskConstants.EnumTaskOnReturn.StartFirstTime;
+                return TaskConstants.EnumTaskOnReturn.None;
+            return TaskConstants.EnumTaskOnReturn.OK;
         }
         /// <summary>
         /// True when the answer cell that corresponds to task cell (x, y) matches it. Mirroring

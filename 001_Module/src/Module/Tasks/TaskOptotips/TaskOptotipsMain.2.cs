@@ -5,9 +5,7 @@ using FrameworkClasses.ModuleBase;
 using FrameworkClasses.TaskBase;
 using FrameworkClasses.Utils;
 using Microsoft.Win32;
-using XUtils.Common;
 using XUtils.Graphics;
-using XUtils.XMLSetup;
 
 namespace Module.Tasks.TaskOptotips
 {

@@ -9,10 +9,8 @@ using FrameworkClasses.ModuleBase;
 using FrameworkClasses.TaskBase;
 using FrameworkClasses.Utils;
 using Microsoft.Win32;
-using XUtils.Common;
 using XUtils.Graphics;
 using XUtils.Resources;
-using XUtils.XMLSetup;
 
 namespace Module.Tasks.TaskOptotips
 {
@@ -20,22 +18,23 @@ namespace Module.Tasks.TaskOptotips
 	{
 		protected override void TaskOnCreate()
 		{
-			TaskDescItemAdd( EnumTaskDescItem.TaskName, TaskInternalName );
+			TaskDescItemAdd( EnumTaskDescItem.Name, TaskInternalName );
 			// The date string and its format must stay in step; ParseExact throws if they differ.
-			TaskDescItemAdd( EnumTaskDescItem.TaskDate, DateTime.ParseExact( "2011y10m03d", "yyyy'y'MM'm'dd'd'", null ) );
-			TaskDescItemAdd( EnumTaskDescItem.TaskVersion, new Version( 1, 0, 0, 0 ) );
+			TaskDescItemAdd( EnumTaskDescItem.Created, DateTime.ParseExact( "2011y10m03d", "yyyy'y'MM'm'dd'd'", null ) );
+			TaskDescItemAdd( EnumTaskDescItem.Version, new Version( 1, 0, 0, 0 ) );
 
-			InfoItemsDefault = TaskConstants.EnumInfoItemDefault.AllExceptStarsTime;
+			InfoItemsDefault = TaskConstants.EnumInfoItemDefault.State | TaskConstants.EnumInfoItemDefault.TaskName | TaskConstants.EnumInfoItemDefault.Pacient
+				| TaskConstants.EnumInfoItemDefault.Level | TaskConstants.EnumInfoItemDefault.Round | TaskConstants.EnumInfoItemDefault.Errors;
 			InfoItemsAdd( 2, infoItemMistakes );
 			
-			ControlButtonsSet( EnumNumber.Number1, FrameworkConstants.ControlButtonsDefaultNoStop );
+			ControlButtonsSet( EnumNumber.First, FrameworkConstants.ControlButtonsDefaultNoStop );
 			// The "XXXXX" entries sit between the button groups in the second button row.
-			ControlButtonsSet( EnumNumber.Number2, buttonOptotipsE, buttonOptotipsC, buttonOptotipsCExt, "XXXXX", buttonSizeMinus, buttonSizePlus, "XXXXX", buttonColored );
+			ControlButtonsSet( EnumNumber.Second, buttonOptotipsE, buttonOptotipsC, buttonOptotipsCExt, "XXXXX", buttonSizeMinus, buttonSizePlus, "XXXXX", buttonColored );
 			
-			taskGUIItems[ EnumNumber.Number1 ] = new TaskGUIItem() { number = EnumNumber.Number1, guiItem = EnumGUIItem.Grid, param = EnumGUIItemsParams.BackgroundSet };
-			taskGUIItems[ EnumNumber.Number2 ] = new TaskGUIItem() { number = EnumNumber.Number2, guiItem = EnumGUIItem.Grid, height = 150 };
+			taskGUIItems[ EnumNumber.First ] = new TaskGUIItem() { number = EnumNumber.First, guiItem = EnumGUIItem.Grid, param = EnumGUIItemsParams.None };
+			taskGUIItems[ EnumNumber.Second ] = new TaskGUIItem() { number = EnumNumber.Second, guiItem = EnumGUIItem.Grid, height = 150 };
 
-			itemMatrixTask.SetColorForBrush( EnumColors.Selected, XUtils.Graphics.Brushes.GetSolidColorBrush( Colors.Red ) );
+			itemMatrixTask.SetColorForBrush( EnumColors.BackgroundNormalSelect, XUtils.Graphics.Brushes.GetSolidColorBrush( Colors.Red ) );
 
 			itemMatrixUser.onAction += OnActionUser;
 		}
@@ -50,8 +49,8 @@ namespace Module.Tasks.TaskOptotips
 
 		protected override void TaskOnSizeChange()
 		{
-			itemMatrixUser.SizeChanged( taskGUIItems[ EnumNumber.Number1 ].grid, (int)TaskGridGlobal.ColumnDefinitions[ 0 ].ActualWidth, (int)TaskGridGlobal.RowDefinitions[ 0 ].ActualHeight );
-			itemMatrixTask.SizeChanged( taskGUIItems[ EnumNumber.Number2 ].grid, (int)TaskGridGlobal.ColumnDefinitions[ 0 ].ActualWidth, (int)TaskGridGlobal.RowDefinitions[ 2 ].ActualHeight );
+			itemMatrixUser.SizeChanged( taskGUIItems[ EnumNumber.First ].grid, (int)TaskGridGlobal.ColumnDefinitions[ 0 ].ActualWidth, (int)TaskGridGlobal.RowDefinitions[ 0 ].ActualHeight );
+			itemMatrixTask.SizeChanged( taskGUIItems[ EnumNumber.Second ].grid, (int)TaskGridGlobal.ColumnDefinitions[ 0 ].ActualWidth, (int)TaskGridGlobal.RowDefinitions[ 2 ].ActualHeight );
 		}
 
 		protected override void TaskOnUserButton( string buttonIdent )
@@ -61,22 +60,22 @@ namespace Module.Tasks.TaskOptotips
 				if( ( taskTypeParams & EnumTaskTypeParams.Colored ) == EnumTaskTypeParams.None )
 					taskTypeParams |= EnumTaskTypeParams.Colored; else
 					taskTypeParams -= EnumTaskTypeParams.Colored;
-				iFramework.ControlButtonsState( EnumControlButtonState.SelectedSet, ( taskTypeParams & EnumTaskTypeParams.Colored ) == EnumTaskTypeParams.None ? string.Empty : buttonIdent, buttonColored );
-				TaskAction( TaskConstants.EnumTaskAction.ReloadLevel );
+				iFramework.ControlButtonsState( EnumControlButtonState.SelectFirst, ( taskTypeParams & EnumTaskTypeParams.Colored ) == EnumTaskTypeParams.None ? string.Empty : buttonIdent, buttonColored );
+				TaskAction( TaskConstants.EnumTaskAction.IntNew );
 			}
 			else if( buttonIdent == buttonSizeMinus )
 			{
 				// Padding grows the gap around each symbol, so a larger value draws smaller
 				// symbols.
 				itemMatrixUser.GraphicsGlobal.padding += 1;
-				TaskAction( TaskConstants.EnumTaskAction.ReloadLevel );
+				TaskAction( TaskConstants.EnumTaskAction.IntNew );
 			}
 			else if( buttonIdent == buttonSizePlus )
 			{
 				// Guard keeps padding at zero or above.
 				if( itemMatrixUser.GraphicsGlobal.padding > 0 )
 					itemMatrixUser.GraphicsGlobal.padding -= 1;
-				TaskAction( TaskConstants.EnumTaskAction.ReloadLevel );
+				TaskAction( TaskConstants.EnumTaskAction.IntNew );
 			}
 			else
 			{
@@ -89,26 +88,26 @@ namespace Module.Tasks.TaskOptotips
 					{
 						taskType = taskTypeNew & EnumTaskType.TaskTypeMaskExt;
 						ReadImages();
-						iFramework.ControlButtonsState( EnumControlButtonState.SelectedSet, buttonIdent, buttonOptotipsE, buttonOptotipsC, buttonOptotipsCExt );
+						iFramework.ControlButtonsState( EnumControlButtonState.SelectFirst, buttonIdent, buttonOptotipsE, buttonOptotipsC, buttonOptotipsCExt );
 					}
-					TaskAction( TaskConstants.EnumTaskAction.ReloadLevel );
+					TaskAction( TaskConstants.EnumTaskAction.IntNew );
 				}
 			}
 		}
 
 		protected override void TaskOnLevelChange( TaskConstants.EnumLevelChange action )
 		{
-			TaskAction( TaskConstants.EnumTaskAction.ReloadLevel );
+			TaskAction( TaskConstants.EnumTaskAction.IntNew );
 		}
 
 		private EnumActionNext OnActionUser( ItemOne itemOne )
 		{
 			// Any click while the result is shown moves on to the next level, and that click is
 			// never scored.
-			if( TaskStateActual == TaskConstants.EnumTaskState.ShowResult )
-				TaskAction( TaskConstants.EnumTaskAction.NextLevel );
+			if( TaskStateActual == TaskConstants.EnumTaskState.Finish )
+				TaskAction( TaskConstants.EnumTaskAction.IntNew );
 
-			if( TaskStateActual == TaskConstants.EnumTaskState.UserActivity )
+			if( TaskStateActual == TaskConstants.EnumTaskState.Run )
 			{
 				// A match clears the cell; Ident 0 then marks it as empty for TaskOnNext.
 				if( itemOne.Data.Ident == itemMatrixTask.SelectedItem.Data.Ident )
@@ -121,9 +120,9 @@ namespace Module.Tasks.TaskOptotips
 				{
 					infoItemMistakes.Value += 1;
 				}
-				TaskAction( TaskConstants.EnumTaskAction.DoTaskOnNext );
+				TaskAction( TaskConstants.EnumTaskAction.IntNext );
 			}
-			return EnumActionNext.Pass;
+			return EnumActionNext.Continue;
 		}
 
 		protected override TaskConstants.EnumTaskOnReturn TaskOnNew( TaskConstants.EnumTaskAction action )
@@ -141,11 +140,11 @@ namespace Module.Tasks.TaskOptotips
 			int itemSize = (int)( ( TaskGridGlobal.RowDefinitions[ 0 ].ActualHeight - 2 * itemMatrixUser.Okraj ) / sizeMatrix );
 			int sizeX = (int)( ( TaskGridGlobal.ColumnDefinitions[ 0 ].ActualWidth - 2 * itemMatrixUser.Okraj ) / itemSize );
 			itemMatrixUser.CreateMatrixWith( sizeX, sizeMatrix, null );
-			itemMatrixUser.ToGrig( taskGUIItems[ EnumNumber.Number1 ].grid, (int)TaskGridGlobal.ColumnDefinitions[ 0 ].ActualWidth, (int)TaskGridGlobal.RowDefinitions[ 0 ].ActualHeight );
+			itemMatrixUser.ToGrig( taskGUIItems[ EnumNumber.First ].grid, (int)TaskGridGlobal.ColumnDefinitions[ 0 ].ActualWidth, (int)TaskGridGlobal.RowDefinitions[ 0 ].ActualHeight );
 
 			// Idents are column + 1 so that 0 can stay free to mean an empty cell.
 			itemMatrixTask.CreateMatrixWith( bitmaps.Count, 1, ( item, x, y ) => { item.Data.Ident = ( x + 1); } );
-			itemMatrixTask.ToGrig( taskGUIItems[ EnumNumber.Number2 ].grid, (int)TaskGridGlobal.ColumnDefinitions[ 0 ].ActualWidth, (int)TaskGridGlobal.RowDefinitions[ 2 ].ActualHeight );
+			itemMatrixTask.ToGrig( taskGUIItems[ EnumNumber.Second ].grid, (int)TaskGridGlobal.ColumnDefinitions[ 0 ].ActualWidth, (int)TaskGridGlobal.RowDefinitions[ 2 ].ActualHeight );
 
 			itemMatrixTask.All( (item, x, y ) => { item.Data.Bitmap = bitmaps[ x ].WriteableBitmap; } );
 
@@ -184,12 +183,13 @@ namespace Module.Tasks.TaskOptotips
 
 				itemOnes.Remove( itemOne );
 			}
-			return TaskConstants.EnumTaskOnReturn.Stay_ShowStars;
+			return TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		protected override TaskConstants.EnumTaskOnReturn TaskOnStart( TaskConstants.EnumTaskAction action )
 		{
-			return TaskConstants.EnumTaskOnReturn.NextLevelImmediatelly;
+			// Next picks the first target, so the target row shows it before the first click.
+			return TaskConstants.EnumTaskOnReturn.OK | TaskConstants.EnumTaskOnReturn.ToNext;
 		}
 
 		protected override TaskConstants.EnumTaskOnReturn TaskOnNext( TaskConstants.EnumTaskAction action )
@@ -218,11 +218,11 @@ namespace Module.Tasks.TaskOptotips
 
 			// No cells are left, so the grid is solved.
 			if( idents.Count == 0 )
-				return TaskConstants.EnumTaskOnReturn.Error_Stay;
+				return TaskConstants.EnumTaskOnReturn.None;
 			
 			// Idents are column + 1, so subtracting 1 gives the column.
 			itemMatrixTask.SetActiveItem( identMaxIdent - 1, 0 );
-			return TaskConstants.EnumTaskOnReturn.Next_Stay;
+			return TaskConstants.EnumTaskOnReturn.OK;
 		}
 
 		private void ReadImages()

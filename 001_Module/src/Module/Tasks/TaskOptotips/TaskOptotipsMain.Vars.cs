@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FrameworkClasses.Utils;
 using FrameworkClasses.TaskBase;
-using XUtils.Common;
 using XUtils.Graphics;
 using System.Windows.Media;
 
@@ -56,8 +55,8 @@ namespace Module.Tasks.TaskOptotips
 		/// The user grid reacts to hover and clicks, while the task row only shows the selected
 		/// target.
 		/// </summary>
-		private ItemMatrix<ItemOne> itemMatrixUser = new ItemMatrix<ItemOne>( EnumPieceType.Circle, EnuItemStatePossible.Hover );
-		private ItemMatrix<ItemOne> itemMatrixTask = new ItemMatrix<ItemOne>( EnumPieceType.Circle, EnuItemStatePossible.None );
+		private ItemMatrix<ItemOne> itemMatrixUser = new ItemMatrix<ItemOne>( EnumPieceType.Image, EnuItemStatePossible.Action );
+		private ItemMatrix<ItemOne> itemMatrixTask = new ItemMatrix<ItemOne>( EnumPieceType.Image, EnuItemStatePossible.None );
 
 		private List<WorkingBitmap> bitmaps = new List<WorkingBitmap>();
 		/// <summary>

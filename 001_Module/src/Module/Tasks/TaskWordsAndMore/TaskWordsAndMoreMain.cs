@@ -4,10 +4,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Media;
 using FrameworkClasses.Common;
-using FrameworkClasses.Localize;
 using FrameworkClasses.ModuleBase;
 using FrameworkClasses.TaskBase;
-using FrameworkClasses.TaskBase.TaskConstants;
+using static FrameworkClasses.TaskBase.TaskConstants;
 using FrameworkClasses.Utils;
 using UniversalDataV4.Values;
 using UniversalDataV4.ValuesItems;
@@ -75,15 +74,15 @@ namespace Module.Tasks.TaskWordsAndMore
 
         protected override void TaskOnCreate()
         {
-            TaskDescItemAdd(EnumTaskDescItem.InternalName, TaskInternalName);
-            TaskDescItemAdd(EnumTaskDescItem.DateOfCreation, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
-            TaskDescItemAdd(EnumTaskDescItem.VersionOfCreation, new Version(1, 0, 0, 0));
+            TaskDescItemAdd(EnumTaskDescItem.Name, TaskInternalName);
+            TaskDescItemAdd(EnumTaskDescItem.Created, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
+            TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 0, 0, 0));
 
-            InfoItemsDefault = TaskConstants.EnumInfoItemDefault.TextLibraryAndTimeTaskCiti;
+            InfoItemsDefault = TaskConstants.EnumInfoItemDefault.TaskName | TaskConstants.EnumInfoItemDefault.Level | TaskConstants.EnumInfoItemDefault.Time;
             InfoItemsAdd(2, infoItemMistakes);
 
-            ControlButtonsSet(EnumNumber.No1, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
-            ControlButtonsSet(EnumNumber.No2, new string[]
+            ControlButtonsSet(EnumNumber.First, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);
+            ControlButtonsSet(EnumNumber.Second, new string[]
             {
                 buttonWords,
                 buttonPhrases,
@@ -96,22 +95,22 @@ namespace Module.Tasks.TaskWordsAndMore
                 buttonRotated
             });
 
-            taskGUIItems[EnumNumber.No1] = new TaskGUIItem() { number = EnumNumber.No1, guiItem = EnumGUIItem.Grid, param = EnumGUIItemsParams.PercentWidth };
-            taskGUIItems[EnumNumber.No2] = new TaskGUIItem() { number = EnumNumber.No2, guiItem = EnumGUIItem.Grid, height = 150 };
+            taskGUIItems[EnumNumber.First] = new TaskGUIItem() { number = EnumNumber.First, guiItem = EnumGUIItem.Grid, param = EnumGUIItemsParams.None };
+            taskGUIItems[EnumNumber.Second] = new TaskGUIItem() { number = EnumNumber.Second, guiItem = EnumGUIItem.Grid, height = 150 };
 
             TabConfigItemsAdd(new TabControlItemInfo[]
             {
                 new TabControlItemInfo()
                 {
                     tabName = Text("APDlgCfgTit"),
-                    tabContent = "/Tasks/WordsAndMore/WordsAndMoreConfig.xaml",
+                    tabContent = "/src/Module/Tasks/WordsAndMore/WordsAndMoreConfig.xaml",
                     mainControlName = "WordsAndMoreTabConfigBase"
                 }
             });
 
             MeasureData.AddListNames(new string[] { "Task" , "Stimul" , "User" });
 
-            itemMatrixTask.SetColorForBrush(FrameworkClasses.Utils.EnumColors.Active, XUtils.Graphics.Brushes.GetSolidColorBrush(System.Windows.Media.Colors.Red));
+            itemMatrixTask.SetColorForBrush(FrameworkClasses.Utils.EnumColors.BackgroundNormalSelect, XUtils.Graphics.Brushes.GetSolidColorBrush(System.Windows.Media.Colors.Red));
 
             itemMatrixTask.onAction += OnActionTask;
             itemMatrixUser.onAction += OnActionUser;
@@ -126,9 +125,9 @@ namespace Module.Tasks.TaskWordsAndMore
 
         protected override void TaskOnSizeChange()
         {
-            itemMatrixUser.SizeChanged(taskGUIItems[EnumNumber.No1].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
-            itemMatrixTask.SizeChanged(taskGUIItems[EnumNumber.No2].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
-            taskGUIItems[EnumNumber.No1].grid.Background = taskGUIItems[EnumNumber.No2].grid.Background = XUtils.Graphics.Brushes.GetSolidColorBrush(System.Windows.Media.Colors.White);
+            itemMatrixUser.SizeChanged(taskGUIItems[EnumNumber.First].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
+            itemMatrixTask.SizeChanged(taskGUIItems[EnumNumber.Second].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
+            taskGUIItems[EnumNumber.First].grid.Background = taskGUIItems[EnumNumber.Second].grid.Background = XUtils.Graphics.Brushes.GetSolidColorBrush(System.Windows.Media.Colors.White);
         }
 
         protected override void TaskOnUserButton(string buttonIdent)
@@ -143,11 +142,11 @@ namespace Module.Tasks.TaskWordsAndMore
                     {
                     // Subtraction is only reached when the flag is set, so it acts like clearing
                     // the bit.
-                    taskType = taskType - EnumTaskType.Colored;
+                    taskType = (EnumTaskType)(taskType - EnumTaskType.Colored);
                     }
 
-                iFramework.ControlButtonsState(EnumControlButtonState.SetActive, (taskType & EnumTaskType.Colored) == 0 ? string.Empty : buttonIdent, buttonColored);
-                TaskAction(EnumTaskAction.Next);
+                iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, (taskType & EnumTaskType.Colored) == 0 ? string.Empty : buttonIdent, buttonColored);
+                TaskAction(EnumTaskAction.IntNew);
                 return;
                 }
             if (buttonIdent == buttonRotated)
@@ -158,29 +157,29 @@ namespace Module.Tasks.TaskWordsAndMore
                     }
                 else
                     {
-                    taskType = taskType - EnumTaskType.Rotated;
+                    taskType = (EnumTaskType)(taskType - EnumTaskType.Rotated);
                     }
 
-                iFramework.ControlButtonsState(EnumControlButtonState.SetActive, (taskType & EnumTaskType.Rotated) == 0 ? string.Empty : buttonRotated, buttonRotated);
-                TaskAction(EnumTaskAction.Next);
+                iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, (taskType & EnumTaskType.Rotated) == 0 ? string.Empty : buttonRotated, buttonRotated);
+                TaskAction(EnumTaskAction.IntNew);
                 return;
                 }
             if (buttonIdent == buttonSizeMinus)
                 {
                 // Larger padding makes the letters smaller, so "minus" increases it.
                 itemMatrixUser.GraphicsGlobal.padding = itemMatrixUser.GraphicsGlobal.padding + 1;
-                TaskAction(EnumTaskAction.Next);
+                TaskAction(EnumTaskAction.IntNew);
                 return;
                 }
             if (buttonIdent == buttonSizePlus)
                 {
                 // Padding is kept at zero or above.
                 if (itemMatrixUser.GraphicsGlobal.padding > 0) itemMatrixUser.GraphicsGlobal.padding = itemMatrixUser.GraphicsGlobal.padding - 1;
-                TaskAction(EnumTaskAction.Next);
+                TaskAction(EnumTaskAction.IntNew);
                 return;
                 }
 
-            if (buttonIdent == "Help")
+            if (buttonIdent == "Help" && itemMatrixTask.SelectedItem != null)
                 {
                 // Highlights, or on a second press un-highlights, every still-unfound grid letter
                 // equal to the current stimulus letter.
@@ -189,10 +188,10 @@ namespace Module.Tasks.TaskWordsAndMore
                     {
                     if (item.Data.Text == hledano && item.Data.Ok != true)
                         {
-                        if ((item.Data.ItemVzhledLocal & EnumPieceVzhled.IsActive) == 0)
+                        if ((item.Data.ItemVzhledLocal & EnumPieceVzhled.Background) == 0)
                             {
                             item.Data.BackgroundBrushFront = XUtils.Graphics.Brushes.GetSolidColorBrush(System.Windows.Media.Color.FromArgb(255, 150, 255, 150));
-                            item.Data.ItemVzhledLocal = EnumPieceVzhled.IsActive;
+                            item.Data.ItemVzhledLocal = EnumPieceVzhled.Background;
                             }
                         else
                             {
@@ -216,34 +215,33 @@ namespace Module.Tasks.TaskWordsAndMore
                     {
                     // Keeps Colored/Rotated and replaces only the text-set bits.
                     taskType = (taskType & EnumTaskType.MaskTaskParams) | actualButton;
-                    iFramework.ControlButtonsState(EnumControlButtonState.SetActive, buttonIdent, buttonWords, buttonPhrases, buttonSentences);
-                    // Not awaited: the file load finishes later and starts the task itself.
+                    iFramework.ControlButtonsState(EnumControlButtonState.SelectFirst, buttonIdent, buttonWords, buttonPhrases, buttonSentences);
                     ReadTextFile();
                     }
-                TaskAction(EnumTaskAction.Next);
+                TaskAction(EnumTaskAction.IntNew);
                 }
             }
 
         protected override void TaskOnLevelChange(EnumLevelChange action)
         {
-            TaskAction(EnumTaskAction.Next);
+            TaskAction(EnumTaskAction.IntNew);
         }
 
         private EnumActionNext OnActionTask(ItemOne itemOne)
         {
             // The first click on either matrix starts the task, so timing begins with the user's
             // first action.
-            if (TaskStateActual == EnumTaskState.TaskStartWait) TaskAction(EnumTaskAction.Start);
-            if (!(TaskStateActual == EnumTaskState.TaskIsActive)) return EnumActionNext.Restart;
+            if (TaskStateActual == EnumTaskState.Ready) TaskAction(EnumTaskAction.IntStart);
+            if (!(TaskStateActual == EnumTaskState.Run)) return EnumActionNext.Abort;
 
             MeasureData.AddItemTimeSpanValue("Stimul", 0, new ItemTimeSpanPoint2DInt32(itemMatrixTask.SelectedX, itemMatrixTask.SelectedY, timeOfTask.TimeLeft));
-            return EnumActionNext.Forward;
+            return EnumActionNext.Continue;
         }
 
         private EnumActionNext OnActionUser(ItemOne itemOne)
         {
-            if (TaskStateActual == EnumTaskState.TaskStartWait) TaskAction(EnumTaskAction.Start);
-            if (!(TaskStateActual == EnumTaskState.TaskIsActive)) return EnumActionNext.Restart;
+            if (TaskStateActual == EnumTaskState.Ready) TaskAction(EnumTaskAction.IntStart);
+            if (!(TaskStateActual == EnumTaskState.Run)) return EnumActionNext.Abort;
 
             // Each click is logged with its cell and the remaining task time, whether it is right
             // or wrong.
@@ -252,20 +250,20 @@ namespace Module.Tasks.TaskWordsAndMore
             // A correct click matches text only, so any grid cell carrying the same letter counts.
             if (itemOne.Data.Text == itemMatrixTask.SelectedItem.Data.Text)
                 {
-                itemMatrixTask.Orientation(itemOne, EnumOrientation.GoRight, delegate
+                itemMatrixTask.Orientation(itemOne, EnumOrientation.Back, delegate
                     {
                         itemOne.Data.Ok = true;
                         itemOne.Data.ItemVzhledLocal = EnumPieceVzhled.None;
                         // Advancing happens in the animation callback, after the found letter has
                         // been marked.
-                        TaskAction(EnumTaskAction.DoIt);
+                        TaskAction(EnumTaskAction.IntNext);
                     });
                 }
             else
                 {
                 infoItemMistakes.Value++;
                 }
-            return EnumActionNext.Forward;
+            return EnumActionNext.Continue;
         }
 
         protected override EnumTaskOnReturn TaskOnNew(EnumTaskAction action)
@@ -298,10 +296,10 @@ namespace Module.Tasks.TaskWordsAndMore
             int pocetSloupcu = (int)(TaskGridGlobal.ColumnDefinitions[0].ActualWidth / entrySize);
 
             itemMatrixUser.CreateMatrixWith(pocetSloupcu, pocetRadku, null);
-            itemMatrixUser.ToGrig(taskGUIItems[EnumNumber.No1].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
+            itemMatrixUser.ToGrig(taskGUIItems[EnumNumber.First].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[0].ActualHeight);
 
             itemMatrixTask.CreateMatrixWith(slovoActual.Length, 1, null);
-            itemMatrixTask.ToGrig(taskGUIItems[EnumNumber.No2].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
+            itemMatrixTask.ToGrig(taskGUIItems[EnumNumber.Second].grid, (int)TaskGridGlobal.ColumnDefinitions[0].ActualWidth, (int)TaskGridGlobal.RowDefinitions[2].ActualHeight);
 
             itemMatrixUser.AllItemsReset();
 
@@ -316,6 +314,8 @@ namespace Module.Tasks.TaskWordsAndMore
                 {
                 // The upper bound is exclusive, so the first and last cells never receive a target
                 // letter; each used cell is removed so no two letters share one.
+                // Too few cells left: the check below reports the text as not placed.
+                if (itemsUser.Count < 2) return false;
                 ItemOne item = itemsUser[random.Next(1, itemsUser.Count - 1)];
                 item.Data.Text = znak.ToString();
                 if ((taskType & EnumTaskType.Colored) != 0) item.Data.ForegroundBrush = XUtils.Graphics.Brushes.GetSolidColorBrush(randomColorValues[random.Next(randomColorValues.Length)]);
@@ -361,13 +361,13 @@ namespace Module.Tasks.TaskWordsAndMore
 
             // -1 marks that no stimulus letter is active until the task starts.
             slovoActualPosition = -1;
-            return EnumTaskOnReturn.InitOk;
+            return EnumTaskOnReturn.OK;
         }
 
         protected override EnumTaskOnReturn TaskOnStart(EnumTaskAction action)
         {
             // Repeated start requests while active leave the recorded data untouched.
-            if (TaskStateActual == EnumTaskState.TaskIsActive) return EnumTaskOnReturn.StartOk;
+            if (TaskStateActual == EnumTaskState.Run) return EnumTaskOnReturn.OK;
 
             MeasureData.Count = 1;
             MeasureData.Start();
@@ -388,7 +388,7 @@ namespace Module.Tasks.TaskWordsAndMore
 
             slovoActualPosition = 0;
             itemMatrixTask.SetActiveItem(slovoActualPosition, 0);
-            return EnumTaskOnReturn.StartOk;
+            return EnumTaskOnReturn.OK;
         }
 
         protected override EnumTaskOnReturn TaskOnNext(EnumTaskAction action)
@@ -397,21 +397,22 @@ namespace Module.Tasks.TaskWordsAndMore
                 {
                 // Skips spaces; reaching the end of the text clears the selection and ends the
                 // round.
-                if (++slovoActualPosition == slovoActual.Length) { itemMatrixTask.SetActiveItem(null); return EnumTaskOnReturn.NormalEnd; }
+                if (++slovoActualPosition == slovoActual.Length) { itemMatrixTask.SetActiveItem(null); return EnumTaskOnReturn.None; }
                 itemMatrixTask.SetActiveItem(slovoActualPosition, 0);
-                if (slovoActual[slovoActualPosition] != ' ') return EnumTaskOnReturn.StartOk;
+                if (slovoActual[slovoActualPosition] != ' ') return EnumTaskOnReturn.OK;
                 }
         }
 
-        private async void ReadTextFile()
+        private void ReadTextFile()
         {
             // The file name is the text-set enum name, e.g. "Words.txt", matching the config
             // buttons' tags.
-            string theWords = await iFramework.ServerAppDataFiles.LoadFileAsText(GetDataPathFile(FrameworkConstants.EnumDataPathType.DataPathTask, string.Empty), ((taskType & EnumTaskType.MaskTaskType)+".txt"));
+            // Read to the end before the round is built (off the UI thread, which waits).
+            string theWords = Task.Run(() => iFramework.ServerAppDataFiles.LoadFileAsText(GetDataPathFile(FrameworkConstants.EnumDataPathType.ProgDataTask, string.Empty), ((taskType & EnumTaskType.MaskTaskType)+".txt"))).Result;
             items.Source = new List<string>(theWords.Split('\n'));
             // Starting after the load makes the new text set take effect once its items are
             // available.
-            TaskAction(EnumTaskAction.Start);
+            TaskAction(EnumTaskAction.IntStart);
         }
 
         public TaskWordsAndMoreMain() : base()
@@ -432,8 +433,8 @@ namespace Module.Tasks.TaskWordsAndMore
             items = new RandomCollection<string>(true);
             slovoActual = "neni text";
             infoItemMistakes = new InfoItemGener<int>() { Name = FrameworkCommon.GetText("Mistakes", TaskInternalName) };
-            itemMatrixUser = new ItemMatrix<ItemOne>(EnumPieceType.Counting, EnuItemStatePossible.IsActiveOrNorm) { itemVzhledGlobal = EnumPieceVzhled.IsSelected };
-            itemMatrixTask = new ItemMatrix<ItemOne>(EnumPieceType.Counting, EnuItemStatePossible.JustIsActive) { itemVzhledGlobal = EnumPieceVzhled.IsSelected };
+            itemMatrixUser = new ItemMatrix<ItemOne>(EnumPieceType.Text, EnuItemStatePossible.Action) { itemVzhledGlobal = EnumPieceVzhled.Border };
+            itemMatrixTask = new ItemMatrix<ItemOne>(EnumPieceType.Text, EnuItemStatePossible.Action) { itemVzhledGlobal = EnumPieceVzhled.Border };
 
             randomColorValues = new Color[]
             {

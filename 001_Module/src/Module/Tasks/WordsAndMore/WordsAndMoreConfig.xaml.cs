@@ -41,7 +41,7 @@ namespace Module.Tasks.WordsAndMore
             string textTag = (string)((Button)sender).Tag;
             // Opens the data file with the shell's default handler so the list can be edited
             // outside the program.
-            Process.Start(Path.GetFullPath(iFrameworkTask.ServerAppDataFiles.GetTotalStringPathAndFileName(iFrameworkTask.GetDataPathFile(FrameworkConstants.EnumDataPathType.DataPathTask, string.Empty, "WordsAndMore"), textTag + ".txt")));
+            Process.Start(new ProcessStartInfo(Path.GetFullPath(iFrameworkTask.ServerAppDataFiles.GetTotalStringPathAndFileName(iFrameworkTask.GetDataPathFile(FrameworkConstants.EnumDataPathType.ProgDataTask, string.Empty, "WordsAndMore"), textTag + ".txt"))) { UseShellExecute = true });
         }
     }
 }
