@@ -23,6 +23,7 @@ namespace FrameworkClasses.Utils
         Dictionary<EnumColors, Brush> colors;
         GraphicsData graphicsGlobal;
         UniformGrid uniformGrid;
+        bool shown;     // tiles are on a grid (ToGrig); before that only data change
 
         public T[,] items = new T[0, 0];
         public EnumPieceVzhled itemVzhledGlobal { get; set; } = EnumPieceVzhled.Default;
@@ -87,6 +88,7 @@ namespace FrameworkClasses.Utils
             }
         }
 
+        // Apart (not inlined), so the matrix rules run where no WPF type can load.
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static OneItemData NewData()
         {
@@ -164,6 +166,7 @@ namespace FrameworkClasses.Utils
         public void ToGrig(Grid grid, int width, int height)
         {
             grid.Children.Clear();
+            shown = true;
             uniformGrid = new UniformGrid() { Columns = ItemsX, Rows = ItemsY, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
             for (int y = 0; y < ItemsY; y++)
             {
@@ -192,6 +195,13 @@ namespace FrameworkClasses.Utils
         }
 
         public override void ShowOrUpdate(OneItemData data, EnumToChange toChange)
+        {
+            if (shown) { Show(data); }
+        }
+
+        // Apart (not inlined), so the matrix rules run where no WPF type can load.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        void Show(OneItemData data)
         {
             Border border = data.element as Border;
             if (border == null) { return; }
