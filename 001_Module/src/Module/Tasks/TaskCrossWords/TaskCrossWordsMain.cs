@@ -300,8 +300,8 @@ namespace Module.Tasks.TaskCrossWords
     
     private EnumActionNext OnActionUser(ItemOne itemOne)
     {
-      // A click on a new grid starts it before being checked.
-      if (TaskStateActual == TC.EnumTaskState.Ready)
+      // A click on a paused task resumes it before being checked.
+      if (TaskStateActual == TC.EnumTaskState.Stop)
       {
         TaskAction(TC.EnumTaskAction.IntStart);
       }
