@@ -4,7 +4,6 @@ using System.Windows.Media;
 using System.Xml.Serialization;
 using UniversalDataV4.Values;
 using UniversalDataV4.ValuesInfos;
-using UniversalStorageV4Xml;
 using XUtils.Graph.VersionV2;
 using XUtils.Setup;
 

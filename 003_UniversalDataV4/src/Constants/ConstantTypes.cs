@@ -37,12 +37,4 @@ namespace UniversalDataV4.Constants
         public const ConstantTypes.EnumDataValueType InfoItemPatient = ConstantTypes.EnumDataValueType.InfoPatient;
         public const ConstantTypes.EnumDataValueType InfoItemTask = ConstantTypes.EnumDataValueType.Programs;
     }
-
-    /// <summary>
-    /// Info value codes
-    /// </summary>
-    public static class DataValueType
-    {
-        public const ConstantTypes.EnumDataValueType ValueInfoVisit = ConstantTypes.EnumDataValueType.Visit;
-    }
 }

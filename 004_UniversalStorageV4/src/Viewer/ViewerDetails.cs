@@ -1,7 +1,6 @@
 using System;
 using UniversalDataV4;
 using UniversalDataV4.Node;
-using UniversalStorageV4Xml;
 using XUtils.Setup;
 
 namespace UniversalStorageV4.Viewer {

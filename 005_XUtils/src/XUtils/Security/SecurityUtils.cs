@@ -65,10 +65,10 @@ namespace XUtils.Security
             if (serverString.StartsWith("DoneERR"))
             {
                 // The error text is what lies between the first '(' and the next ')', e.g.
-                // "DoneERR(InPsw)" gives "InPsw".
+                // "DoneERR(InPsw)" gives "InPsw"; without the brackets it is empty.
                 int indexStart = serverString.IndexOf("(") + 1;
                 int indexEnd = serverString.IndexOf(")", indexStart);
-                string errirString = serverString.Substring(indexStart, indexEnd - indexStart);
+                string errirString = indexStart > 0 && indexEnd > 0 ? serverString.Substring(indexStart, indexEnd - indexStart) : "";
                 throw new ServSecErrException() { ErrStr = errirString };
             }
             else if (serverString.EndsWith("DoneOK"))
