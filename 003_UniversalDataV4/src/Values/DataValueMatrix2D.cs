@@ -9,8 +9,6 @@ namespace UniversalDataV4.Values
     /// </summary>
     public abstract class DataValueMatrix2DBase<T> : DataValueExtBase
     {
-        public DataValueMatrix2DBase() { }
-
         public DataValueMatrix2DBase(EnumDataValueType valueType, string name, ushort sizeX, ushort sizeY) : base(EnumDataValueType.Mtx2D | valueType, name)
         {
             Values = new T[sizeX, sizeY];
