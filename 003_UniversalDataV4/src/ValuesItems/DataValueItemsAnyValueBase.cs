@@ -95,10 +95,6 @@ namespace UniversalDataV4.ValuesItems
         [XmlIgnore]
         public TimeSpan value;
 
-        public ItemNumberExtTimeSpan() { }
-
-        public ItemNumberExtTimeSpan(TimeSpan value) { this.value = value; }
-
         [XmlAttribute("V")]
         public long ValueXml { get => value.Ticks; set => this.value = new TimeSpan(value); }
     }
@@ -111,10 +107,6 @@ namespace UniversalDataV4.ValuesItems
         [XmlAttribute("Vx")] public double valueX;
         [XmlAttribute("Vy")] public double valueY;
         [XmlAttribute("Vz")] public double valueZ;
-
-        public ItemNumberPoint3DDouble() { }
-
-        public ItemNumberPoint3DDouble(double x, double y, double z) { valueX = x; valueY = y; valueZ = z; }
     }
 
     /// <summary>
@@ -141,17 +133,9 @@ namespace UniversalDataV4.ValuesItems
         public override string ToString() => value?.ToString();
     }
 
-    public class ItemTimeSpanPrimitiveBool : ItemTimeSpanPrimitiveBase<bool>
-    {
-        public ItemTimeSpanPrimitiveBool() { }
-        public ItemTimeSpanPrimitiveBool(bool value, TimeSpan time) { this.value = value; this.time = time; }
-    }
+    public class ItemTimeSpanPrimitiveBool : ItemTimeSpanPrimitiveBase<bool> { }
 
-    public class ItemTimeSpanPrimitiveByte : ItemTimeSpanPrimitiveBase<byte>
-    {
-        public ItemTimeSpanPrimitiveByte() { }
-        public ItemTimeSpanPrimitiveByte(byte value, TimeSpan time) { this.value = value; this.time = time; }
-    }
+    public class ItemTimeSpanPrimitiveByte : ItemTimeSpanPrimitiveBase<byte> { }
 
     public class ItemTimeSpanPrimitiveInt32 : ItemTimeSpanPrimitiveBase<int>
     {
@@ -159,23 +143,11 @@ namespace UniversalDataV4.ValuesItems
         public ItemTimeSpanPrimitiveInt32(int value, TimeSpan time) { this.value = value; this.time = time; }
     }
 
-    public class ItemTimeSpanPrimitiveInt64 : ItemTimeSpanPrimitiveBase<long>
-    {
-        public ItemTimeSpanPrimitiveInt64() { }
-        public ItemTimeSpanPrimitiveInt64(long value, TimeSpan time) { this.value = value; this.time = time; }
-    }
+    public class ItemTimeSpanPrimitiveInt64 : ItemTimeSpanPrimitiveBase<long> { }
 
-    public class ItemTimeSpanPrimitiveDouble : ItemTimeSpanPrimitiveBase<double>
-    {
-        public ItemTimeSpanPrimitiveDouble() { }
-        public ItemTimeSpanPrimitiveDouble(double value, TimeSpan time) { this.value = value; this.time = time; }
-    }
+    public class ItemTimeSpanPrimitiveDouble : ItemTimeSpanPrimitiveBase<double> { }
 
-    public class ItemTimeSpanPrimitiveString : ItemTimeSpanPrimitiveBase<string>
-    {
-        public ItemTimeSpanPrimitiveString() { }
-        public ItemTimeSpanPrimitiveString(string value, TimeSpan time) { this.value = value; this.time = time; }
-    }
+    public class ItemTimeSpanPrimitiveString : ItemTimeSpanPrimitiveBase<string> { }
 
     public abstract class ItemTimeSpanPoint2DBase : ItemTimeSpanValueBase { }
 
@@ -187,17 +159,9 @@ namespace UniversalDataV4.ValuesItems
         public override string ToString() => valueX + "; " + valueY;
     }
 
-    public class ItemTimeSpanPoint2DBool : ItemTimeSpanPoint2DBase<bool>
-    {
-        public ItemTimeSpanPoint2DBool() { }
-        public ItemTimeSpanPoint2DBool(bool x, bool y, TimeSpan time) { valueX = x; valueY = y; this.time = time; }
-    }
+    public class ItemTimeSpanPoint2DBool : ItemTimeSpanPoint2DBase<bool> { }
 
-    public class ItemTimeSpanPoint2DByte : ItemTimeSpanPoint2DBase<byte>
-    {
-        public ItemTimeSpanPoint2DByte() { }
-        public ItemTimeSpanPoint2DByte(byte x, byte y, TimeSpan time) { valueX = x; valueY = y; this.time = time; }
-    }
+    public class ItemTimeSpanPoint2DByte : ItemTimeSpanPoint2DBase<byte> { }
 
     public class ItemTimeSpanPoint2DInt32 : ItemTimeSpanPoint2DBase<int>
     {
@@ -205,23 +169,11 @@ namespace UniversalDataV4.ValuesItems
         public ItemTimeSpanPoint2DInt32(int x, int y, TimeSpan time) { valueX = x; valueY = y; this.time = time; }
     }
 
-    public class ItemTimeSpanPoint2DInt64 : ItemTimeSpanPoint2DBase<long>
-    {
-        public ItemTimeSpanPoint2DInt64() { }
-        public ItemTimeSpanPoint2DInt64(long x, long y, TimeSpan time) { valueX = x; valueY = y; this.time = time; }
-    }
+    public class ItemTimeSpanPoint2DInt64 : ItemTimeSpanPoint2DBase<long> { }
 
-    public class ItemTimeSpanPoint2DDouble : ItemTimeSpanPoint2DBase<double>
-    {
-        public ItemTimeSpanPoint2DDouble() { }
-        public ItemTimeSpanPoint2DDouble(double x, double y, TimeSpan time) { valueX = x; valueY = y; this.time = time; }
-    }
+    public class ItemTimeSpanPoint2DDouble : ItemTimeSpanPoint2DBase<double> { }
 
-    public class ItemTimeSpanPoint2DString : ItemTimeSpanPoint2DBase<string>
-    {
-        public ItemTimeSpanPoint2DString() { }
-        public ItemTimeSpanPoint2DString(string x, string y, TimeSpan time) { valueX = x; valueY = y; this.time = time; }
-    }
+    public class ItemTimeSpanPoint2DString : ItemTimeSpanPoint2DBase<string> { }
 
     public abstract class ItemTimeSpanPoint3DBase : ItemTimeSpanValueBase { }
 
@@ -234,34 +186,14 @@ namespace UniversalDataV4.ValuesItems
         public override string ToString() => valueX + "; " + valueY + "; " + valueZ;
     }
 
-    public class ItemTimeSpanPoint3DBool : ItemTimeSpanPoint3DBase<bool>
-    {
-        public ItemTimeSpanPoint3DBool() { }
-        public ItemTimeSpanPoint3DBool(bool x, bool y, bool z, TimeSpan time) { valueX = x; valueY = y; valueZ = z; this.time = time; }
-    }
+    public class ItemTimeSpanPoint3DBool : ItemTimeSpanPoint3DBase<bool> { }
 
-    public class ItemTimeSpanPoint3DByte : ItemTimeSpanPoint3DBase<byte>
-    {
-        public ItemTimeSpanPoint3DByte() { }
-        public ItemTimeSpanPoint3DByte(byte x, byte y, byte z, TimeSpan time) { valueX = x; valueY = y; valueZ = z; this.time = time; }
-    }
+    public class ItemTimeSpanPoint3DByte : ItemTimeSpanPoint3DBase<byte> { }
 
-    public class ItemTimeSpanPoint3DInt32 : ItemTimeSpanPoint3DBase<int>
-    {
-        public ItemTimeSpanPoint3DInt32() { }
-        public ItemTimeSpanPoint3DInt32(int x, int y, int z, TimeSpan time) { valueX = x; valueY = y; valueZ = z; this.time = time; }
-    }
+    public class ItemTimeSpanPoint3DInt32 : ItemTimeSpanPoint3DBase<int> { }
 
-    public class ItemTimeSpanPoint3DInt64 : ItemTimeSpanPoint3DBase<long>
-    {
-        public ItemTimeSpanPoint3DInt64() { }
-        public ItemTimeSpanPoint3DInt64(long x, long y, long z, TimeSpan time) { valueX = x; valueY = y; valueZ = z; this.time = time; }
-    }
+    public class ItemTimeSpanPoint3DInt64 : ItemTimeSpanPoint3DBase<long> { }
 
-    public class ItemTimeSpanPoint3DDouble : ItemTimeSpanPoint3DBase<double>
-    {
-        public ItemTimeSpanPoint3DDouble() { }
-        public ItemTimeSpanPoint3DDouble(double x, double y, double z, TimeSpan time) { valueX = x; valueY = y; valueZ = z; this.time = time; }
-    }
+    public class ItemTimeSpanPoint3DDouble : ItemTimeSpanPoint3DBase<double> { }
     #endregion
 }
