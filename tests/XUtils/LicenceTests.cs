@@ -1,6 +1,7 @@
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using LicenceServer;
 using XUtils.Infos;
@@ -70,14 +71,19 @@ namespace Tests.Licence
             Assert.Equal(AppActivationUtils.EnumActivationError.ErrFileSig, AppActivationUtils.ActivationError);
         }
 
-        [Fact]
-        public async Task Licence_server_stand_in_refuses_activation_and_validation()
+        private static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            return port;
+        }
 
+        [Fact]
+        public async Task Licence_server_stand_in_refuses_activation_and_validation()
+        {
+            int port = FreePort();
             using (HttpListener server = LicenceServerStub.Start(port))
             {
                 string url = "http://127.0.0.1:" + port + "/";
@@ -90,6 +96,27 @@ namespace Tests.Licence
                 await AppValidationUtils.Validate(true);
                 Assert.Equal(EnumValidationState.ErrValOther, AppValidationUtils.ValidationState);
                 Assert.Null(AppValidationUtils.ValidationInfo);
+            }
+        }
+
+        [Fact]
+        public async Task Refusal_without_reason_is_other_error()
+        {
+            int port = FreePort();
+            using (var server = new HttpListener())
+            {
+                server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                server.Start();
+                Task answer = server.GetContextAsync().ContinueWith(t =>
+                {
+                    byte[] body = Encoding.UTF8.GetBytes("DoneERR");
+                    t.Result.Response.OutputStream.Write(body, 0, body.Length);
+                    t.Result.Response.Close();
+                });
+                InfoAppStatic.Info.AppValidation.ServerAddress = "http://127.0.0.1:" + port + "/";
+                await AppValidationUtils.Validate(true);
+                await answer;
+                Assert.Equal(EnumValidationState.ErrValOther, AppValidationUtils.ValidationState);
             }
         }
     }
