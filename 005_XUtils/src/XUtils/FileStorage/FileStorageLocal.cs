@@ -1,9 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
+using XUtils.Xml;
 
 namespace XUtils.FileStorage
 {
@@ -69,7 +69,7 @@ namespace XUtils.FileStorage
 
         public Task StoreFileAsXmlClass<T>(string dir, string file, T data)
         {
-            return StoreFileAsText(dir, file, ToXml(data));
+            return StoreFileAsText(dir, file, XmlSerialization.ClassToXmlString(data));
         }
 
         public Task<string[]> GetDirNames(string dir, string mask)
@@ -95,27 +95,12 @@ namespace XUtils.FileStorage
             return string.IsNullOrWhiteSpace(mask) ? "*" : mask;
         }
 
-        internal static string ToXml<T>(T data)
-        {
-            using (var writer = new Utf8StringWriter())
-            {
-                new XmlSerializer(typeof(T)).Serialize(writer, data);
-                return writer.ToString();
-            }
-        }
-
         internal static T FromXml<T>(string text)
         {
             if (string.IsNullOrWhiteSpace(text))
                 return default(T);
             using (var reader = new StringReader(text))
                 return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
-        }
-
-        // Hlavicka XML uvadi utf-8, jak se soubor zapisuje.
-        private class Utf8StringWriter : StringWriter
-        {
-            public override Encoding Encoding { get { return Encoding.UTF8; } }
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
+using XUtils.Xml;
 
 namespace XUtils.FileStorage
 {
@@ -90,7 +91,7 @@ namespace XUtils.FileStorage
 
         public Task StoreFileAsXmlClass<T>(string dir, string file, T data)
         {
-            return StoreFileAsText(dir, file, FileStorageLocal.ToXml(data));
+            return StoreFileAsText(dir, file, XmlSerialization.ClassToXmlString(data));
         }
 
         public Task<string[]> GetDirNames(string dir, string mask)
