@@ -1,6 +1,5 @@
 using System.IO;
 using System.Windows.Media.Imaging;
-using System.Xml.Serialization;
 using UniversalDataV4.Values;
 using static UniversalDataV4.Constants.ConstantTypes;
 
@@ -11,14 +10,10 @@ namespace UniversalDataV4.ValuesGraphics
     /// </summary>
     public class DataValueImageBytes : DataValueExtBase
     {
-        public DataValueImageBytes() : this(string.Empty, new byte[0]) { }
-
         public DataValueImageBytes(string name, byte[] value) : base(EnumDataValueType.Img | EnumDataValueType.Byt, name) { Value = value; }
 
-        [XmlElement("V")]
         public byte[] Value { get; set; }
 
-        [XmlIgnore]
         public BitmapImage ValueAsBitmapImage
         {
             get
@@ -33,13 +28,6 @@ namespace UniversalDataV4.ValuesGraphics
             }
         }
 
-        [XmlIgnore]
         public WriteableBitmap ValueAsWriteableBitmap => new WriteableBitmap(ValueAsBitmapImage);
-
-        public override void CopyTo(DataValueExtBase target)
-        {
-            base.CopyTo(target);
-            ((DataValueImageBytes)target).Value = (byte[])Value.Clone();
-        }
     }
 }
