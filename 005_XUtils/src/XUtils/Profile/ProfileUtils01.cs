@@ -294,7 +294,7 @@ namespace XUtils.Profile
 
       // Vsechna setupData v adresarich
       OneProfileSetup osp = null;
-      // Throws if the base folder does not exist; Init must have set it.
+      // The base folder exists: Init's setup.LoadOrCreate writes the settings file into it when missing.
       foreach (var dir in System.IO.Directory.GetDirectories(dirBase))
       {
         osp = null;
