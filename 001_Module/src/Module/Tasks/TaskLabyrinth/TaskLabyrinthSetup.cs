@@ -7,8 +7,6 @@ using XUtils.Controls;
 using XUtils.DialogsSimple;
 using XUtils.Collections;
 
-using UniversalStorageV4.Structures;
-using UniversalStorageV4.Data;
 
 using FrameworkClasses.TaskBase;
 using FrameworkClasses.Common;
