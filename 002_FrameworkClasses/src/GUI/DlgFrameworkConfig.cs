@@ -10,7 +10,6 @@ using XUtils.Controls;
 using static XUtils.Delegates.DelegatesUniversal;
 using XUtils.Infos;
 using XUtils.Security;
-using static XUtils.Infos.InfoCommon;
 using Screen = System.Windows.Forms.Screen;
 
 namespace FrameworkClasses.GUI

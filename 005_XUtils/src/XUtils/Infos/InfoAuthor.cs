@@ -19,8 +19,4 @@ namespace XUtils.Infos
     {
         public static List<InfoAuthor> Infos { get; } = new List<InfoAuthor>();
     }
-
-    public static class InfoCommon
-    {
-    }
 }
