@@ -13,7 +13,7 @@ namespace FrameworkClasses.Utils
     /// Matrix of tiles [x, y] shown in a UniformGrid. A click on a tile sets SelectedX/Y and calls
     /// onAction; with Select possible and Continue returned the tile becomes the selected one.
     /// SetActiveItem selects from code. The look comes from the tile state (Activated, Selected),
-    /// the colours of SetColorForBrush and the Border/Background/Bold bits of the global and local
+    /// the colours of SetColorForBrush and the Border/Background bits of the global and local
     /// vzhled (Background shows the tile's own BackgroundBrushFront).
     /// </summary>
     public class ItemMatrix<T> : ItemMatrixBase where T : ItemOneBase, new()
@@ -219,8 +219,6 @@ namespace FrameworkClasses.Utils
             border.BorderBrush = GraphicsGlobal.BorderBrush ?? Brushes.Gray;
             border.BorderThickness = !hasBorder ? new Thickness(0) : GraphicsGlobal.BorderThickness == new Thickness(0) ? new Thickness(1) : GraphicsGlobal.BorderThickness;
             border.Padding = new Thickness(GraphicsGlobal.padding);
-            border.Visibility = (data.StateActual & EnuItemStateActual.Hide) != 0 ? Visibility.Hidden : Visibility.Visible;
-            border.ToolTip = data.TtoolTipText;
             if (border.Child != null) { border.Child.RenderTransformOrigin = new Point(0.5, 0.5); border.Child.RenderTransform = new RotateTransform(data.rotation); }
             Image image = border.Child as Image;
             if (image != null) { image.Source = data.Bitmap; }
@@ -229,7 +227,6 @@ namespace FrameworkClasses.Utils
             {
                 textBlock.Text = data.Text;
                 textBlock.Foreground = data.GraphicsLocal.ForegroundBrush ?? GraphicsGlobal.ForegroundBrush ?? Brushes.Black;
-                textBlock.FontWeight = (vzhled & EnumPieceVzhled.Bold) != 0 ? FontWeights.Bold : FontWeights.Normal;
             }
         }
 
