@@ -292,7 +292,7 @@ namespace Module.Tasks.TaskLittlePictures
             if (kostickaSize < 10)
             {
                 kostickaSize = 10;
-                System.Windows.MessageBox.Show("Menší to již bohužel nejde.", "!!!");
+                Xceed.Wpf.Toolkit.MessageBox.Show("Menší to již bohužel nejde.", "!!!");
                 infoItemLevel.Value--;
             }
             // Columns follow from whatever width is left at the square cell size, so a wider
