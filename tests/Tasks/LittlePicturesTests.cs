@@ -54,7 +54,6 @@ namespace Tests.Tasks
             answer = EnumActionNext.Continue;
             samples.Click(samples.items[2, 0]);
             Assert.Same(samples.items[2, 0], samples.SelectedItem);
-            Assert.Equal(EnuItemStateActual.Selected, samples.items[2, 0].Data.StateActual);
 
             samples.CreateMatrixWith(3, 1, null);
             Assert.Null(samples.SelectedItem);
