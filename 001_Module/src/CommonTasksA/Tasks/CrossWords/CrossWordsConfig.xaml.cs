@@ -52,7 +52,7 @@ namespace CommonTasksA.Tasks.CrossWords
 
 		private void ButtonDirOpenOnClick(object sender, RoutedEventArgs e)
 		{
-			// Opens Texts.txt in the CrossWords write-files folder through the shell, so the
+			// Opens Texts.txt in the CrossWords data folder (the file the task reads) through the shell, so the
 			// program registered for .txt files shows it.
 			Process.Start(new ProcessStartInfo(System.IO.Path.GetFullPath(iFrameworkTask.ServerAppDataFiles.GetTotalStringPathAndFileName(iFrameworkTask.GetDataPathFile(FrameworkConstants.EnumDataPathType.ProgDataTask, String.Empty, "CrossWords"), "Texts.txt"))) { UseShellExecute = true });
 		}
