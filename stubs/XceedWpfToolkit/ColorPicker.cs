@@ -1,7 +1,7 @@
-// STAND-IN: a small replacement for the part of Extended.Wpf.Toolkit (Xceed) that the program calls,
-// because that package is not served here. Only ColorPicker with SelectedColor (a drop-down of the named
-// WPF colours, each shown as a swatch; a colour not in the list is added to it).
-// XAML: xmlns "http://schemas.xceed.com/wpf/xaml/toolkit".
+// STAND-IN: a small replacement for the parts of Extended.Wpf.Toolkit (Xceed) that the program calls,
+// because that package is not served here. Only these members: ColorPicker with SelectedColor (a drop-down
+// of the named WPF colours, each shown as a swatch; a colour not in the list is added to it) and
+// MessageBox.Show(text, caption) (WPF's own message box). XAML: xmlns "http://schemas.xceed.com/wpf/xaml/toolkit".
 using System.Linq;
 using System.Reflection;
 using System.Windows;
@@ -73,6 +73,17 @@ namespace Xceed.Wpf.Toolkit
       public Color Color { get; }
       public string Name { get; }
       public Brush Brush { get; }
+    }
+  }
+
+  /// <summary>
+  /// Message box in the toolkit's call form; shown by WPF.
+  /// </summary>
+  public static class MessageBox
+  {
+    public static MessageBoxResult Show(string messageText, string caption)
+    {
+      return System.Windows.MessageBox.Show(messageText, caption);
     }
   }
 }
