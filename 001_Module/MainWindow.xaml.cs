@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Windows;
+using System.Windows.Interop;
 using FrameworkClasses.Common;
+using FrameworkUtils.ColorGlasses;
+using XUtils.DialogsSimple;
 
 namespace Module
 {
@@ -22,9 +25,9 @@ namespace Module
     {
       InitializeComponent();
       Application.Current.MainWindow = this;
-
-      // ProfileUtils01.Init lists the setup folder, so it has to exist on the first run.
-      Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, SetupDir));
+      // Init can open the profile dialog (ProfilesSetup.ShowAlways) with this window as its owner,
+      // which WPF allows only once the window has its handle.
+      new WindowInteropHelper(this).EnsureHandle();
 
       Framework = new FrameworkCommon()
       {
@@ -33,12 +36,18 @@ namespace Module
         AppConfigMain = new AppConfigMain() { appFilesDataPath = Path.Combine(AppContext.BaseDirectory, DataDir), appFilesSetupPath = SetupDir, appConfigName = AppConfigName }
       };
       Framework.Init(MainGrid);
-      ConfigNextTabsAdd(Framework);
-    }
 
-    /// <summary>
-    /// Stranky tlacitka "Dalsi nastaveni" (FrameworkCommon.ConfigNextTabs), viz MainWindowConfigNext.cs.
-    /// </summary>
-    partial void ConfigNextTabsAdd(FrameworkCommon framework);
+      // "Dalsi nastaveni": stranka barevnych bryli; upravuje GlassesMain.setup, ze ktereho Fuse a Trainer
+      // berou barvy (GlassesColors). Setup se nacte po Init (profil je znam) a ulozi po zavreni dialogu.
+      GlassesMain.Init(Framework);
+      Framework.ConfigNextTabs.Add(new TabControlItemInfo()
+      {
+        tabName = "Barevné brýle",
+        tabContent = "/src/FrameworkUtils/ColorGlasses/ColorGlassesConfigUC.xaml",
+        mainControlName = "ColorGlassesTabConfigBase",
+        dataToFromPage = new object[] { GlassesMain.setup }
+      });
+      Framework.OnConfigNextChanged = () => GlassesMain.setup.Save();
+    }
   }
 }
