@@ -1,20 +1,13 @@
 using System;
 using System.IO;
-using System.Net.Http;
 using System.Threading.Tasks;
 using FileServer;
+using FrameworkClasses.Common;
 using XUtils.FileStorage;
 using Xunit;
 
 namespace Tests.FileServer
 {
-    // The technical message the framework sends (FrameworkCommon.DataToServerInt): an XML class stored
-    // under the program name as "<AppNameShort> <ProgVer> TechMsgUser.xml".
-    public class TechMsg
-    {
-        public string Text { get; set; }
-    }
-
     public class FileStorageServerTests
     {
         [Fact]
@@ -26,17 +19,19 @@ namespace Tests.FileServer
             server.Start();
             try
             {
+                // As FrameworkCommon.DataToServerInt sends a technical message: SrvTechMsg under the program name.
                 string url = "http://127.0.0.1:" + port;
                 var storage = new FileStorageServer(url, "Projekty/00TechMsgs", "ServerFilesUtilsV5.php") { Pswd = "pswd" };
-                await storage.StoreFileAsXmlClass("Prog", "App 1.0 TechMsgUser.xml", new TechMsg() { Text = "Zprava" });
+                await storage.StoreFileAsXmlClass("Zrak", "Zrak 1.0.0 TechMsgUser.xml", new SrvTechMsg() { ProgName = "Zrak", Text = "Zpráva <1>" });
 
-                string stored = Path.Combine(folder, "Projekty", "00TechMsgs", "Prog", "App 1.0 TechMsgUser.xml");
-                Assert.Contains("<Text>Zprava</Text>", File.ReadAllText(stored));
-                Assert.Equal("Zprava", (await storage.LoadFileAsXmlClass<TechMsg>("Prog", "App 1.0 TechMsgUser.xml")).Text);
+                Assert.True(File.Exists(Path.Combine(folder, "Projekty", "00TechMsgs", "Zrak", "Zrak 1.0.0 TechMsgUser.xml")));
+                SrvTechMsg back = await storage.LoadFileAsXmlClass<SrvTechMsg>("Zrak", "Zrak 1.0.0 TechMsgUser.xml");
+                Assert.Equal(("Zrak", "Zpráva <1>"), (back.ProgName, back.Text));
 
+                // A refused store leaves nothing on the server and does not throw (the sender is async void).
                 var wrong = new FileStorageServer(url, "Projekty/00TechMsgs", "ServerFilesUtilsV5.php") { Pswd = "other" };
-                await Assert.ThrowsAsync<HttpRequestException>(() => wrong.StoreFileAsText("Prog", "x.xml", "x"));
-                Assert.False(File.Exists(Path.Combine(folder, "Projekty", "00TechMsgs", "Prog", "x.xml")));
+                await wrong.StoreFileAsText("Zrak", "x.xml", "x");
+                Assert.False(File.Exists(Path.Combine(folder, "Projekty", "00TechMsgs", "Zrak", "x.xml")));
             }
             finally
             {

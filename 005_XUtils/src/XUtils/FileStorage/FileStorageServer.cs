@@ -84,9 +84,13 @@ namespace XUtils.FileStorage
             return FileStorageLocal.FromXml<T>(await LoadFileAsText(dir, file));
         }
 
+        // Volajici (FrameworkCommon.DataToServerInt, async void) vysledek necekaji: odmitnuti nebo
+        // nedostupny server se jen neulozi, aby vyjimka neukoncila program.
         public async Task StoreFileAsText(string dir, string file, string text)
         {
-            await Send("Store", dir, file, data: text ?? string.Empty);
+            try { await Send("Store", dir, file, data: text ?? string.Empty); }
+            catch (HttpRequestException) { }
+            catch (TaskCanceledException) { }
         }
 
         public Task StoreFileAsXmlClass<T>(string dir, string file, T data)
