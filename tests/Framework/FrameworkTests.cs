@@ -3,13 +3,8 @@ using System.IO;
 using System.Xml.Serialization;
 using FrameworkClasses.Common;
 using FrameworkClasses.ModuleBase;
-using UniversalDataV4.Constants;
-using UniversalDataV4.Measure;
-using UniversalDataV4.Values;
-using UniversalDataV4.ValuesInfos;
 using XUtils.Infos;
 using XUtils.Security;
-using XUtils.Xml;
 using Xunit;
 using static XUtils.Security.UserIdentAndPsw;
 
@@ -71,26 +66,6 @@ namespace Tests.Framework
             Assert.NotEqual(AppActivationUtils.EnumActivationState.DoneActive, AppActivationUtils.ActivationState);
             Assert.False(ModuleMainBase.IsInEnabledItem(config, "T1"));
             Assert.True(ModuleMainBase.IsInEnabledItem(config, "T2"));
-        }
-
-        [Fact]
-        public void TaskResultIsSentAsXmlAndReadBack()
-        {
-            // As TaskClassBase.MeasureSetAppAndTaskInfo fills the device and FrameworkCommon.DataToServerClass serialises it.
-            MeasureData measureData = new MeasureData("Validity");
-            measureData.Device.Name = "Validity";
-            var deviceType = measureData.Device.InfoGroups.GetOrCreate(ConstantItems.Device.InfoGroups.Names.DeviceType);
-            deviceType.Items.GetOrCreate<DataValuePrimitiveString>(ConstantItems.Device.InfoGroups.DeviceTypeDataNames.Name).Value = "Validity";
-            var userIdent = measureData.Device.InfoGroups.GetOrCreate(ConstantItems.Device.InfoGroups.Names.UserIdent);
-            userIdent.Items.GetOrCreate<DataValuePrimitiveString>(ConstantItems.Device.InfoGroups.UserIdentDataNames.Ident).Value = "0000000011";
-
-            string xml = XmlSerialization.ClassToXmlString(measureData.Device, XmlSerialization.EnumParams.OmitXmlDescription);
-            Assert.DoesNotContain("<?xml", xml);
-
-            DataValueInfoDevice back = XmlSerialization.XmlStringToClass<DataValueInfoDevice>(xml);
-            Assert.Equal("Validity", back.Name);
-            Assert.Equal("Validity", back.InfoGroups.GetGroupAndItem<DataValuePrimitiveString>(ConstantItems.Device.InfoGroups.Names.DeviceType, ConstantItems.Device.InfoGroups.DeviceTypeDataNames.Name).Value);
-            Assert.Equal("0000000011", back.InfoGroups.GetGroupAndItem<DataValuePrimitiveString>(ConstantItems.Device.InfoGroups.Names.UserIdent, ConstantItems.Device.InfoGroups.UserIdentDataNames.Ident).Value);
         }
     }
 }

@@ -6,6 +6,8 @@ using System.Reflection.Metadata;
 using System.Reflection.PortableExecutable;
 using System.Xml.Linq;
 using FrameworkClasses.Common;
+using FrameworkClasses.ModuleBase;
+using XUtils.Infos;
 using XUtils.Resources;
 using Xunit;
 
@@ -16,6 +18,7 @@ namespace Tests.Program
     /// The task tree class holds a WPF colour, so its XML is read by the element names of its serializer attributes,
     /// and the task classes are looked up in the assemblies' metadata (their types need the WPF runtime).
     /// </summary>
+    [Collection("Licence")]     // sets the static user
     public class ProgramConfigTests
     {
         [Fact]
@@ -30,6 +33,10 @@ namespace Tests.Program
                 .Elements("Blocks").Elements("Block").Elements("Items").Elements("Task").ToList();
             Assert.Equal(15, taskItems.Count);
             Assert.All(taskItems, t => Assert.Null(t.Attribute("SubTask")));
+
+            // Unactivated install (user None): every task but Validity is disabled by its Ident, Validity stays reachable.
+            InfoUserStatic.Info.Reset();
+            Assert.All(taskItems, t => Assert.Equal(((string)t.Attribute("Class")).EndsWith("TaskValidityMain"), ModuleMainBase.IsInEnabledItem(config, (string)t.Attribute("Ident"))));
 
             foreach (XElement task in taskItems)
             {
