@@ -17,7 +17,7 @@ namespace Module
   {
     public const string AppConfigName = "Zrak";   // AppConfigs/ConfigModule/ConfigModuleZrakCZ.xml, AppConfigs/ConfigTasks/ConfigTasksZrak.xml
     public const string DataDir = "Data";         // <program dir>/Data
-    public const string SetupDir = "ZrakSetup";   // <program dir>/ZrakSetup (profily)
+    public const string SetupDir = "ZrakSetup";   // <program dir>/ZrakSetup (profily a jejich nastaveni)
 
     public static FrameworkCommon Framework { get; private set; }
 
@@ -33,8 +33,10 @@ namespace Module
       {
         WinMain = this,
         ProgAppAssembly = Assembly.GetExecutingAssembly(),
-        AppConfigMain = new AppConfigMain() { appFilesDataPath = Path.Combine(AppContext.BaseDirectory, DataDir), appFilesSetupPath = SetupDir, appConfigName = AppConfigName }
+        AppConfigMain = new AppConfigMain() { appFilesDataPath = Path.Combine(AppContext.BaseDirectory, DataDir), appFilesSetupPath = Path.Combine(AppContext.BaseDirectory, SetupDir), appConfigName = AppConfigName }
       };
+      // The setup path is absolute, so the profiles (read under the program dir) and GetSetupPathFile (user setups,
+      // licence file, task setups) use one folder, whatever the working folder is.
       Framework.Init(MainGrid);
 
       // "Dalsi nastaveni": stranka barevnych bryli; upravuje GlassesMain.setup, ze ktereho Fuse a Trainer
