@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Windows;
+using System.Windows.Interop;
 using FrameworkClasses.Common;
+using FrameworkUtils.ColorGlasses;
+using XUtils.DialogsSimple;
 
 namespace Module
 {
@@ -14,7 +17,7 @@ namespace Module
   {
     public const string AppConfigName = "Zrak";   // AppConfigs/ConfigModule/ConfigModuleZrakCZ.xml, AppConfigs/ConfigTasks/ConfigTasksZrak.xml
     public const string DataDir = "Data";         // <program dir>/Data
-    public const string SetupDir = "ZrakSetup";   // <program dir>/ZrakSetup (profily)
+    public const string SetupDir = "ZrakSetup";   // <program dir>/ZrakSetup (profily a jejich nastaveni)
 
     public static FrameworkCommon Framework { get; private set; }
 
@@ -22,23 +25,31 @@ namespace Module
     {
       InitializeComponent();
       Application.Current.MainWindow = this;
-
-      // ProfileUtils01.Init lists the setup folder, so it has to exist on the first run.
-      Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, SetupDir));
+      // Init can open the profile dialog (ProfilesSetup.ShowAlways) with this window as its owner,
+      // which WPF allows only once the window has its handle.
+      new WindowInteropHelper(this).EnsureHandle();
 
       Framework = new FrameworkCommon()
       {
         WinMain = this,
         ProgAppAssembly = Assembly.GetExecutingAssembly(),
-        AppConfigMain = new AppConfigMain() { appFilesDataPath = Path.Combine(AppContext.BaseDirectory, DataDir), appFilesSetupPath = SetupDir, appConfigName = AppConfigName }
+        AppConfigMain = new AppConfigMain() { appFilesDataPath = Path.Combine(AppContext.BaseDirectory, DataDir), appFilesSetupPath = Path.Combine(AppContext.BaseDirectory, SetupDir), appConfigName = AppConfigName }
       };
+      // The setup path is absolute, so the profiles (read under the program dir) and GetSetupPathFile (user setups,
+      // licence file, task setups) use one folder, whatever the working folder is.
       Framework.Init(MainGrid);
-      ConfigNextTabsAdd(Framework);
-    }
 
-    /// <summary>
-    /// Stranky tlacitka "Dalsi nastaveni" (FrameworkCommon.ConfigNextTabs), viz MainWindowConfigNext.cs.
-    /// </summary>
-    partial void ConfigNextTabsAdd(FrameworkCommon framework);
+      // "Dalsi nastaveni": stranka barevnych bryli; upravuje GlassesMain.setup, ze ktereho Fuse a Trainer
+      // berou barvy (GlassesColors). Setup se nacte po Init (profil je znam) a ulozi po zavreni dialogu.
+      GlassesMain.Init(Framework);
+      Framework.ConfigNextTabs.Add(new TabControlItemInfo()
+      {
+        tabName = "Barevné brýle",
+        tabContent = "/src/FrameworkUtils/ColorGlasses/ColorGlassesConfigUC.xaml",
+        mainControlName = "ColorGlassesTabConfigBase",
+        dataToFromPage = new object[] { GlassesMain.setup }
+      });
+      Framework.OnConfigNextChanged = () => GlassesMain.setup.Save();
+    }
   }
 }
