@@ -1,26 +1,21 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using UniversalDataV4.Constants;
 using UniversalDataV4.Measure;
 using UniversalDataV4.Values;
 using UniversalDataV4.ValuesInfos;
 using UniversalDataV4.ValuesItems;
+using XUtils.Xml;
 using Xunit;
 
 namespace Tests.Data
 {
     public class DataModelTests
     {
-        static string ToXml<T>(T value)
-        {
-            var writer = new StringWriter();
-            new XmlSerializer(typeof(T)).Serialize(writer, value);
-            return writer.ToString();
-        }
+        // As FrameworkCommon.DataToServerClass writes a task result for the server (no XML declaration)
+        static string ToXml<T>(T value) => XmlSerialization.ClassToXmlString<T>(value, XmlSerialization.EnumParams.OmitXmlDescription);
 
-        static T FromXml<T>(string xml) => (T)new XmlSerializer(typeof(T)).Deserialize(new StringReader(xml));
+        static T FromXml<T>(string xml) where T : class => XmlSerialization.XmlStringToClass<T>(xml);
 
         [Fact]
         public void TaskResult_SurvivesXmlRoundTrip()
