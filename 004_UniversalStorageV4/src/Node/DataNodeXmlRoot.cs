@@ -45,9 +45,10 @@ namespace UniversalXmlV4.Node
         protected override DataNodeBase NewChild(EnumAddChildType addChildType)
         {
             long ticks = DateTime.Now.Ticks;
-            while (Directory.Exists(Path.Combine(DirPath, ticks.ToString())) || children.Exists(c => ((DataNodeXml)c).DirPath == Path.Combine(DirPath, ticks.ToString())))
+            string dir;
+            while (Directory.Exists(dir = Path.Combine(DirPath, ticks.ToString())) || children.Exists(c => ((DataNodeXml)c).DirPath == dir))
             { ticks++; }
-            return new DataNodeXml(this, Path.Combine(DirPath, ticks.ToString()));
+            return new DataNodeXml(this, dir);
         }
 
         protected override void Delete(DataNodeBase node)
