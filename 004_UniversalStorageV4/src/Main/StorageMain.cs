@@ -100,8 +100,9 @@ namespace UniversalStorageV4.Main
         public StorageMain() { }
         public void Open()
         {
-            // Both setup files share one folder under PathSetup (relative when PathSetup is unset).
-            setupGlobal.FilePath = setupExportImport.FilePath = Path.Combine(PathSetup ?? string.Empty, "UniversalStorage");
+            // Both setup files share one folder under PathSetup. Open must run after PathSetup is
+            // set, because Path.Combine throws on null.
+            setupGlobal.FilePath = setupExportImport.FilePath = Path.Combine(PathSetup, "UniversalStorage");
             setupGlobal.LoadOrCreate();
             setupExportImport.LoadOrCreate();
 
