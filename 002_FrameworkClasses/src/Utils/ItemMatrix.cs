@@ -60,29 +60,23 @@ namespace FrameworkClasses.Utils
             items = new T[Math.Max(cols, 0), Math.Max(rows, 0)];
             SelectedItem = null;
             SelectedX = SelectedY = -1;
-            All((item, x, y) => { }, true);
+            All((empty, x, y) =>
+            {
+                T item = items[x, y] = new T();
+                if (item.Data == null) { item.Data = NewData(); }
+                item.Data.parent = this;
+                item.Data.iOneItem = item;
+                item.Data.PieceType = pieceType;
+            });
             if (init != null) { All(init); }
         }
 
         public void All(Action<T, int, int> action)
         {
-            All(action, false);
-        }
-
-        void All(Action<T, int, int> action, bool create)
-        {
             for (int y = 0; y < ItemsY; y++)
             {
                 for (int x = 0; x < ItemsX; x++)
                 {
-                    if (create)
-                    {
-                        items[x, y] = new T();
-                        if (items[x, y].Data == null) { items[x, y].Data = NewData(); }
-                        items[x, y].Data.parent = this;
-                        items[x, y].Data.iOneItem = items[x, y];
-                        items[x, y].Data.PieceType = pieceType;
-                    }
                     action(items[x, y], x, y);
                 }
             }
@@ -168,20 +162,16 @@ namespace FrameworkClasses.Utils
             grid.Children.Clear();
             shown = true;
             uniformGrid = new UniformGrid() { Columns = ItemsX, Rows = ItemsY, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
-            for (int y = 0; y < ItemsY; y++)
+            All((item, x, y) =>
             {
-                for (int x = 0; x < ItemsX; x++)
-                {
-                    T item = items[x, y];
-                    Border border = new Border() { RenderTransformOrigin = new Point(0.5, 0.5), RenderTransform = new ScaleTransform(), Background = Brushes.Transparent };
-                    if (item.Data.PieceType == EnumPieceType.Image) { border.Child = new Image() { Stretch = Stretch.Uniform }; }
-                    else if (item.Data.PieceType == EnumPieceType.Text) { border.Child = new Viewbox() { Child = new TextBlock() }; }
-                    border.MouseLeftButtonDown += (sender, e) => Click(item);
-                    item.Data.element = border;
-                    uniformGrid.Children.Add(border);
-                    ShowOrUpdate(item.Data, EnumToChange.All);
-                }
-            }
+                Border border = new Border() { RenderTransformOrigin = new Point(0.5, 0.5), RenderTransform = new ScaleTransform(), Background = Brushes.Transparent };
+                if (item.Data.PieceType == EnumPieceType.Image) { border.Child = new Image() { Stretch = Stretch.Uniform }; }
+                else if (item.Data.PieceType == EnumPieceType.Text) { border.Child = new Viewbox() { Child = new TextBlock() }; }
+                border.MouseLeftButtonDown += (sender, e) => Click(item);
+                item.Data.element = border;
+                uniformGrid.Children.Add(border);
+                ShowOrUpdate(item.Data, EnumToChange.All);
+            });
             grid.Children.Add(uniformGrid);
             SizeChanged(grid, width, height);
         }
