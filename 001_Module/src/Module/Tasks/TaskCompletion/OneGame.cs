@@ -78,34 +78,32 @@ namespace Module.Tasks.TaskCompletion
                     }
                     PartToTop(part);
 
-                    var oneObjectPart = oneObject;
-                    var onePart = part;
                     // The part's own mouse events are marked handled, so the canvas (the task's
                     // mouse-down) sees only clicks beside the parts.
                     part.rect.MouseLeftButtonDown += (s, e) =>
                     {
                         e.Handled = true;
-                        if (onePart.locked) return;
-                        onePart.moving = true;
-                        onePart.moveStart = e.GetPosition(canvas);
-                        onePart.rect.CaptureMouse();
-                        PartToTop(onePart);
+                        if (part.locked) return;
+                        part.moving = true;
+                        part.moveStart = e.GetPosition(canvas);
+                        part.rect.CaptureMouse();
+                        PartToTop(part);
                     };
                     part.rect.MouseMove += (s, e) =>
                     {
-                        if (!onePart.moving) return;
+                        if (!part.moving) return;
                         var position = e.GetPosition(canvas);
-                        MovePart(onePart, Canvas.GetLeft(onePart.rect) + position.X - onePart.moveStart.X,
-                            Canvas.GetTop(onePart.rect) + position.Y - onePart.moveStart.Y);
-                        onePart.moveStart = position;
+                        MovePart(part, Canvas.GetLeft(part.rect) + position.X - part.moveStart.X,
+                            Canvas.GetTop(part.rect) + position.Y - part.moveStart.Y);
+                        part.moveStart = position;
                     };
                     part.rect.MouseLeftButtonUp += async (s, e) =>
                     {
                         e.Handled = true;
-                        if (!onePart.moving) return;
-                        onePart.moving = false;
-                        onePart.rect.ReleaseMouseCapture();
-                        await PartDropped(oneObjectPart);
+                        if (!part.moving) return;
+                        part.moving = false;
+                        part.rect.ReleaseMouseCapture();
+                        await PartDropped(oneObject);
                     };
                 }
             }
