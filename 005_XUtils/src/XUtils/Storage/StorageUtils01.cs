@@ -1,4 +1,5 @@
 using System.IO;
+using XUtils.Store;
 
 namespace XUtils.Storage
 {
@@ -6,8 +7,7 @@ namespace XUtils.Storage
     {
         public static void DirectoryCreateIfNotExists(string dir)
         {
-            if (!Directory.Exists(dir))
-                Directory.CreateDirectory(dir);
+            DirUtils02.CreateIfNotExists(dir);
         }
 
         public static void FileDeleteIfExist(string fileName)
