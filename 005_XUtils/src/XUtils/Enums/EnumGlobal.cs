@@ -77,7 +77,7 @@ namespace XUtils.Enums
     {
       // Members without a description are left out, so the building-block flags never reach a
       // combo box.
-      return System.Enum.GetValues(typeof(T)).Cast<T>()
+      return Enum.GetValues(typeof(T)).Cast<T>()
 
         // Where pro vyhledat pokud je popisek - je enum vice druhu a nektere nemaji popisek takze nemusi byt ve vysledku
         .Where(value => AttributesUtils.GetDescriptionAttribute(value) != null)

@@ -29,7 +29,7 @@ namespace XUtils.Enums
     {
       // Throws if value is not a defined member, because GetName returns null; combined flag
       // values fail for the same reason.
-      DescriptionAttribute d = (DescriptionAttribute)Attribute.GetCustomAttribute(enumType.GetField(System.Enum.GetName(enumType, value)), typeof(DescriptionAttribute));
+      DescriptionAttribute d = (DescriptionAttribute)Attribute.GetCustomAttribute(enumType.GetField(Enum.GetName(enumType, value)), typeof(DescriptionAttribute));
       if (d != null)
       {
         return d.Description;
@@ -54,12 +54,12 @@ namespace XUtils.Enums
         // which throws if nothing matches.
         if ((d != null) && ((string)value == d.Description))
         {
-          return System.Enum.Parse(enumType, fi.Name);
+          return Enum.Parse(enumType, fi.Name);
         }
       }
 
       // Enum.Parse also accepts comma-separated names and numbers, so for example "1" is accepted.
-      return System.Enum.Parse(enumType, (string)value);
+      return Enum.Parse(enumType, (string)value);
     }
 
   }

@@ -248,7 +248,7 @@ namespace XUtils.Security
                     {
                         // Server error text "InPsw" becomes ErrSrvInPsw; text with no matching
                         // member makes Enum.Parse throw and falls back to ErrSrvOther.
-                        ActivationError = (EnumActivationError)System.Enum.Parse(typeof(EnumActivationError), "ErrSrv" + te.ErrStr);
+                        ActivationError = (EnumActivationError)Enum.Parse(typeof(EnumActivationError), "ErrSrv" + te.ErrStr);
                         return;
                     }
                     catch

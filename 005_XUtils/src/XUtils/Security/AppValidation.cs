@@ -71,7 +71,7 @@ namespace XUtils.Security
                 {
                     // Server error text is mapped by name as "ErrSrv" plus that text; unknown text
                     // gives ErrValOther.
-                    ValidationState = (EnumValidationState)System.Enum.Parse(typeof(EnumValidationState), "ErrSrv" + te.ErrStr);
+                    ValidationState = (EnumValidationState)Enum.Parse(typeof(EnumValidationState), "ErrSrv" + te.ErrStr);
                     return;
                 }
                 catch
