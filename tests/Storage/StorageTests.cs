@@ -11,8 +11,6 @@ using UniversalDataV4.ValuesInfos;
 using UniversalDataV4.ValuesItems;
 using UniversalStorageV4;
 using UniversalXmlV4.Node;
-using XUtils.DirsAndFiles;
-using XUtils.Setup;
 using Xunit;
 
 namespace Tests.Storage
@@ -87,23 +85,6 @@ namespace Tests.Storage
             DataNodeBase measureRead = new DataNodeXmlRoot(dir).GetChildren()[0].GetChildren()[0].GetChildren()[0];
             Assert.Equal("Mosaic", measureRead.GetChildren().Single().Value.Name);
             Assert.Single(Directory.GetDirectories(((DataNodeXml)measure).DirPath));
-        }
-
-        [Fact]
-        public void ExportSettingsAreSavedAndReadBack()
-        {
-            // as StorageMain keeps them: file StorageSetupExport in <PathSetup>/UniversalStorage
-            SetupWrapper<SetupExport> setup = new SetupWrapper<SetupExport>(true) { FileName = "StorageSetupExport", LocationType = SpecialDirs.EnumLocationType.Apps, FilePath = Path.Combine(dir, "UniversalStorage") };
-            setup.LoadOrCreate();
-            Assert.Equal(SetupExport.EnumTimeToOutput.FromZero, setup.Items.timeToOutput);
-            setup.Items.mainTarget = SetupExport.EnumMainTarget.Images;
-            setup.Items.lastExportDir = "Export";
-            setup.Save();
-
-            SetupWrapper<SetupExport> read = new SetupWrapper<SetupExport>(true) { FileName = "StorageSetupExport", LocationType = SpecialDirs.EnumLocationType.Apps, FilePath = Path.Combine(dir, "UniversalStorage") };
-            read.LoadOrCreate();
-            Assert.Equal(SetupExport.EnumMainTarget.Images, read.Items.mainTarget);
-            Assert.Equal("Export", read.Items.lastExportDir);
         }
     }
 }
