@@ -163,7 +163,7 @@ namespace Module.Tasks.TaskCrossWords
       TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 0, 0, 0));
 
       InfoItemsDefault = TC.EnumInfoItemDefault.TaskName |
-        TC.EnumInfoItemDefault.Level | TC.EnumInfoItemDefault.Errors;
+        TC.EnumInfoItemDefault.Level;
 
       InfoItemsAdd((int)ControlPanelShared.IGItemDefaultIndex.IMistakes, infoItemMistakes);
 

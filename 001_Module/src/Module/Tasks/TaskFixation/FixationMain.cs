@@ -98,9 +98,8 @@ namespace Module.Tasks.TaskFixation
                     if (TaskStateActual == TaskConstants.EnumTaskState.Run)
                     {
                         // Only the latest position is kept. TaskOnNext turns it into an offset
-                        // from the cross centre.
+                        // from the cross centre when the user presses space (Keys).
                         userPosition = position;
-                        TaskAction(TaskConstants.EnumTaskAction.IntNext); //grafically draw user answer 
                     }
                     break;
                 case FrameworkConstants.EnumMouseAction.LeftDown:
@@ -113,6 +112,19 @@ namespace Module.Tasks.TaskFixation
                     }
                     break;
             }
+        }
+        #endregion
+
+        #region Keys - space takes the point
+        ///<summary>see TaskClassBase</summary>
+        protected override bool Keys(FrameworkConstants.EnumKeyAction action, System.Windows.Input.Key key)
+        {
+            if (action == FrameworkConstants.EnumKeyAction.Down && key == System.Windows.Input.Key.Space
+                && TaskStateActual == TaskConstants.EnumTaskState.Run)
+            {
+                TaskAction(TaskConstants.EnumTaskAction.IntNext); //grafically draw user answer 
+            }
+            return false;
         }
         #endregion
 

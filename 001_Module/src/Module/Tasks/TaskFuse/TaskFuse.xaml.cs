@@ -360,6 +360,9 @@ namespace Module.Tasks.TaskFuse
 				}
 				return false;
 			}
+			// Keys is called on key down and on key up; the auto and test modes act on the press only.
+			if (action != FrameworkConstants.EnumKeyAction.Down)
+				return false;
 			if (taskType == EnumTaskType.AutoFromZero || taskType == EnumTaskType.AutoFromUser)
 			{
 				// Down recentres without moving to the next stage.

@@ -81,9 +81,7 @@ namespace Module.Tasks.TaskLittlePictures
             TaskDescItemAdd(EnumTaskDescItem.Created, DateTime.ParseExact("2011y10m03d", "yyyy'y'MM'm'dd'd'", null));
             TaskDescItemAdd(EnumTaskDescItem.Version, new Version(1, 0, 0, 0));
             InfoItemsDefault = TaskConstants.EnumInfoItemDefault.Level
-                | TaskConstants.EnumInfoItemDefault.Time
-                | TaskConstants.EnumInfoItemDefault.ScoreCount
-                | TaskConstants.EnumInfoItemDefault.Round;
+                | TaskConstants.EnumInfoItemDefault.Time;
             // The mistakes counter appears next to the default info items and is reset on every
             // new round.
             InfoItemsAdd(2, new InfoItemBase[] { infoItemMistakes });

@@ -65,8 +65,7 @@ namespace Module.Tasks.TaskMosaic
 
             // Поля и свойства задания
             InfoItemsDefault = TaskConstants.EnumInfoItemDefault.State | TaskConstants.EnumInfoItemDefault.TaskName | TaskConstants.EnumInfoItemDefault.Pacient
-                | TaskConstants.EnumInfoItemDefault.Level | TaskConstants.EnumInfoItemDefault.Round | TaskConstants.EnumInfoItemDefault.Errors
-                | TaskConstants.EnumInfoItemDefault.ScoreCount | TaskConstants.EnumInfoItemDefault.ScorePercent | TaskConstants.EnumInfoItemDefault.Time;
+                | TaskConstants.EnumInfoItemDefault.Level | TaskConstants.EnumInfoItemDefault.Time;
             InfoItemsAdd(1, mistakes); // добавка поля
 
             ControlButtonsSet(EnumNumber.First, FrameworkConstants.ControlButtonsDefaultWithHelpNoStop);

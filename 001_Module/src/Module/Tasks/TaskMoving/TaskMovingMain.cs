@@ -67,7 +67,7 @@ namespace Module.Tasks.TaskMoving
 			TaskDescItemAdd( EnumTaskDescItem.Created, DateTime.ParseExact( "2011y10m03d", "yyyy'y'MM'm'dd'd'", null ) );
 			TaskDescItemAdd( EnumTaskDescItem.Version, new Version( 1, 0, 0, 0 ) );
 
-			InfoItemsDefault = TaskConstants.EnumInfoItemDefault.Errors | TaskConstants.EnumInfoItemDefault.ScoreCount | TaskConstants.EnumInfoItemDefault.Time | TaskConstants.EnumInfoItemDefault.Level;
+			InfoItemsDefault = TaskConstants.EnumInfoItemDefault.ScoreCount | TaskConstants.EnumInfoItemDefault.Time | TaskConstants.EnumInfoItemDefault.Level;
 			InfoItemsAdd( 2, infoItemMistakes );
 
 			ControlButtonsSet( EnumNumber.First, new[] { "Start", "XXXXX", buttonTypePoint, buttonTypeCircle, "XXXXX",

@@ -392,7 +392,7 @@ namespace Module.Tasks.TaskNumbers
 
                            // Only the current smallest remaining tile is accepted. Removing it
                            // makes the next one the target, and once the list is empty TaskOnNext
-                           // reports OK.
+                           // reports None (finished).
                            if (borderActual == this.bordersSort[0])
                            {
                               borderActual.Background = Brushes.LightGreen;
@@ -448,18 +448,18 @@ namespace Module.Tasks.TaskNumbers
       protected override TaskConstants.EnumTaskOnReturn TaskOnNext(TaskConstants.EnumTaskAction action)
       {
          // A round counts as finished only after its selection list has been emptied by a correct
-         // answer. Until then Next returns OK too (keep running).
+         // answer. Until then Next returns OK (keep running); an empty list returns None (finished).
          if (this.typeActual == EnumType.Answer || this.typeActual == EnumType.Compare)
          {
             if (this.bordersToSelect.Count > 0)
                return TaskConstants.EnumTaskOnReturn.OK;
-            return TaskConstants.EnumTaskOnReturn.OK;
+            return TaskConstants.EnumTaskOnReturn.None;
          }
          if (this.typeActual == EnumType.Sort)
          {
             if (this.bordersSort.Count > 0)
                return TaskConstants.EnumTaskOnReturn.OK;
-            return TaskConstants.EnumTaskOnReturn.OK;
+            return TaskConstants.EnumTaskOnReturn.None;
          }
 
          return TaskConstants.EnumTaskOnReturn.OK;

@@ -24,7 +24,7 @@ namespace Module.Tasks.TaskOptotips
 			TaskDescItemAdd( EnumTaskDescItem.Version, new Version( 1, 0, 0, 0 ) );
 
 			InfoItemsDefault = TaskConstants.EnumInfoItemDefault.State | TaskConstants.EnumInfoItemDefault.TaskName | TaskConstants.EnumInfoItemDefault.Pacient
-				| TaskConstants.EnumInfoItemDefault.Level | TaskConstants.EnumInfoItemDefault.Round | TaskConstants.EnumInfoItemDefault.Errors;
+				| TaskConstants.EnumInfoItemDefault.Level;
 			InfoItemsAdd( 2, infoItemMistakes );
 			
 			ControlButtonsSet( EnumNumber.First, FrameworkConstants.ControlButtonsDefaultNoStop );
@@ -105,7 +105,7 @@ namespace Module.Tasks.TaskOptotips
 			// Any click while the result is shown moves on to the next level, and that click is
 			// never scored.
 			if( TaskStateActual == TaskConstants.EnumTaskState.Finish )
-				TaskAction( TaskConstants.EnumTaskAction.IntNew );
+				LevelSetUpDown( true );
 
 			if( TaskStateActual == TaskConstants.EnumTaskState.Run )
 			{

@@ -78,6 +78,7 @@ namespace Module.Tasks.TaskPuzzle
 
 			// Manual mode lets this code decide when the media plays and stops.
 			mediaElement.LoadedBehavior = System.Windows.Controls.MediaState.Manual;
+			mediaElement.UnloadedBehavior = System.Windows.Controls.MediaState.Manual;
 			mediaElement.MediaOpened += (object sender2, RoutedEventArgs e2) =>
 			{
 				// The puzzle is built only once the video size is known. The brush travels in Tag

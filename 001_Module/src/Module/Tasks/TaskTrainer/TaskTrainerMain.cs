@@ -484,7 +484,7 @@ namespace Module.Tasks.TaskTrainer
                 // time passes it.
                 if (timeOfTask.TimeLeft > timeTotal)
                 {
-                    TaskAction(TaskConstants.EnumTaskAction.IntFinish);
+                    TaskAction(TaskConstants.EnumTaskAction.IntStop);
                 }
             }
         }
