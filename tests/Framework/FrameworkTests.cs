@@ -3,6 +3,8 @@ using System.IO;
 using System.Xml.Serialization;
 using FrameworkClasses.Common;
 using FrameworkClasses.ModuleBase;
+using XUtils.Collections;
+using XUtils.Enums;
 using XUtils.Infos;
 using XUtils.Security;
 using Xunit;
@@ -66,6 +68,16 @@ namespace Tests.Framework
             Assert.NotEqual(AppActivationUtils.EnumActivationState.DoneActive, AppActivationUtils.ActivationState);
             Assert.False(ModuleMainBase.IsInEnabledItem(config, "T1"));
             Assert.True(ModuleMainBase.IsInEnabledItem(config, "T2"));
+        }
+
+        // Validity's user-type row asks for its text without an ident; the FW text holds it
+        [Fact]
+        public void UserTypeTextIsFoundWithoutIdent()
+        {
+            LanguagesTexts texts = new LanguagesTexts();
+            texts.Add("FW", "FWUserTypeRegUser=Uživatel-Reg");
+            Assert.Equal("Uživatel-Reg", Enum01.EnumToString(EnumUserType.RegUser, textkey => texts.GetText("FWUserType" + textkey.ToString())));
+            Assert.Null(texts.GetText("FWUserTypeRegUser", "AP"));
         }
     }
 }

@@ -86,5 +86,25 @@ namespace Tests.Storage
             Assert.Equal("Mosaic", measureRead.GetChildren().Single().Value.Name);
             Assert.Single(Directory.GetDirectories(((DataNodeXml)measure).DirPath));
         }
+
+        // The viewer opens a record: its sets, a set's lists, a list's values; removing a part stores the record
+        [Fact]
+        public void RecordPartsAreItsChildNodes()
+        {
+            SaveRecord(out _);
+            Func<DataNodeBase> readRecord = () => new DataNodeXmlRoot(dir).GetChildren()[0].GetChildren()[0].GetChildren()[0].GetChildren().Single();
+
+            DataNodeBase set = readRecord().GetChildren().Single();
+            Assert.Equal(ConstantTypes.EnumDataValueType.Set, set.Value.DataType);
+            Assert.Equal("Set1", set.Value.Name);
+            DataNodeBase list = set.GetChildren().Single();
+            Assert.Equal("Task", list.Value.Name);
+            DataNodeBase value = list.GetChildren().Single();
+            Assert.Equal(new[] { 20, 40 }, ((DataValueItemsTimeSpanPoint2DInt32)value.Value).Values.Select(v => v.valueY));
+            Assert.Empty(value.GetChildren());
+
+            list.RemoveChild(value);
+            Assert.Empty(readRecord().GetChildren().Single().GetChildren().Single().GetChildren());
+        }
     }
 }

@@ -1827,13 +1827,15 @@ namespace FrameworkClasses.Common
     public static string GetText(string textKey, string textIdent = null, string textSubTask = null, string defaultStr = null)
     {
       string retStr = null;
-      try
-      {
-        retStr = LanguagesTexts.texts.GetText(textKey, textIdent, textSubTask);
-      }
-      catch
-      { }
-      if (retStr == null)
+      // Without an ident the AP texts are searched before the FW ones below.
+      if (textIdent != null)
+        try
+        {
+          retStr = LanguagesTexts.texts.GetText(textKey, textIdent, textSubTask);
+        }
+        catch
+        { }
+      if (retStr == null && textIdent != null)
         try
         {
           retStr = LanguagesTexts.texts.GetText(textKey, textIdent);

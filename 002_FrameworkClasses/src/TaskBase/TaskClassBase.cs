@@ -1618,10 +1618,10 @@ namespace FrameworkClasses.TaskBase
 		{
 			get
 			{
-				// This is created lazily and named after the task. Members that use the field
-				// directly need this getter to have run first.
+				// This is created lazily and named after the task, with the framework's supervisor
+				// info. Members that use the field directly need this getter to have run first.
 				if(measureData == null) 
-					measureData = new MeasureData(TaskDescItemGet(EnumTaskDescItem.Name).ToString());
+					measureData = new MeasureData(TaskDescItemGet(EnumTaskDescItem.Name).ToString()) { supVision = iFramework.SupVisionInfo };
 				return measureData;
 			}
 		}

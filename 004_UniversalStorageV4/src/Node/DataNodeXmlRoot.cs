@@ -4,6 +4,7 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using UniversalDataV4.Node;
+using UniversalDataV4.NodeMemory;
 using UniversalDataV4.Values;
 using UniversalDataV4.ValuesInfos;
 using static UniversalDataV4.Constants.ConstantTypes;
@@ -12,7 +13,8 @@ namespace UniversalXmlV4.Node
 {
     /// <summary>
     /// The store as XML files: one folder per node (named by its creation ticks) holding the
-    /// node's value in Value.xml; child nodes are its subfolders. The root folder is the store.
+    /// node's value in Value.xml; child nodes are its subfolders, except below a record, whose
+    /// parts are in-memory nodes. The root folder is the store.
     /// </summary>
     public class DataNodeXml : DataNodeBase
     {
@@ -25,6 +27,8 @@ namespace UniversalXmlV4.Node
 
         protected override List<DataNodeBase> ReadChildren()
         {
+            // A record keeps its sets, lists and values in its own Value.xml; they are its children.
+            if (Value is DataValueInfoDevice) { return DataNodeMemory.PartsOf(this); }
             List<DataNodeBase> list = new List<DataNodeBase>();
             if (!Directory.Exists(DirPath)) { return list; }
 
@@ -53,6 +57,7 @@ namespace UniversalXmlV4.Node
 
         protected override void Delete(DataNodeBase node)
         {
+            if (node is DataNodeMemory) { DataNodeMemory.RemovePart(this, node); return; }
             if (Directory.Exists(((DataNodeXml)node).DirPath)) { Directory.Delete(((DataNodeXml)node).DirPath, true); }
         }
 

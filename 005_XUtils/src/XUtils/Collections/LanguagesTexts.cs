@@ -43,17 +43,20 @@ namespace XUtils.Collections
     }
 
     /// <summary>
-    /// Text klice z textu identu (a podulohy, je-li zadana); null kdyz neni
+    /// Text klice z textu identu (a podulohy, je-li zadana); bez identu z prvniho identu (v poradi
+    /// pridani), ktery klic ma; null kdyz neni
     /// </summary>
     public string GetText(string key, string ident = null, string subTask = null)
     {
-      if (key == null || ident == null) { return null; }
+      if (key == null) { return null; }
       lock (items)
       {
-        Dictionary<string, Dictionary<string, string>> sections;
         Dictionary<string, string> keys;
         string text;
-        if (items.TryGetValue(ident, out sections) && sections.TryGetValue(subTask ?? string.Empty, out keys) && keys.TryGetValue(key, out text)) { return text; }
+        foreach (KeyValuePair<string, Dictionary<string, Dictionary<string, string>>> item in items)
+        {
+          if ((ident == null || item.Key == ident) && item.Value.TryGetValue(subTask ?? string.Empty, out keys) && keys.TryGetValue(key, out text)) { return text; }
+        }
       }
       return null;
     }

@@ -110,7 +110,7 @@ namespace XUtils.Profile
 
     /// <summary>
     /// Returns false on cancel, with nothing saved; on OK it stores the chosen profile as
-    /// ProfileLast and saves the global settings.
+    /// ProfileLast, saves the global settings and, with useNewProfileNow, makes it the actual one.
     /// </summary>
     public bool Select(Window owner, bool useNewProfileNow = true)
     {
@@ -137,6 +137,9 @@ namespace XUtils.Profile
       setup.Items.ProfileLast = selected.Name;
 
       SaveSettings(false);
+      // The chosen profile is used from now on, unless the caller restarts instead.
+      if (useNewProfileNow)
+        UpdateListOfProfiles(false);
       dlgProfile = null;
 
       return true;
