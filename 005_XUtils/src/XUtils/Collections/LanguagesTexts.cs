@@ -51,14 +51,22 @@ namespace XUtils.Collections
       if (key == null) { return null; }
       lock (items)
       {
-        Dictionary<string, string> keys;
-        string text;
-        foreach (KeyValuePair<string, Dictionary<string, Dictionary<string, string>>> item in items)
+        Dictionary<string, Dictionary<string, string>> sections;
+        if (ident != null) { return items.TryGetValue(ident, out sections) ? Find(sections, key, subTask) : null; }
+        foreach (Dictionary<string, Dictionary<string, string>> item in items.Values)
         {
-          if ((ident == null || item.Key == ident) && item.Value.TryGetValue(subTask ?? string.Empty, out keys) && keys.TryGetValue(key, out text)) { return text; }
+          string text = Find(item, key, subTask);
+          if (text != null) { return text; }
         }
       }
       return null;
+    }
+
+    static string Find(Dictionary<string, Dictionary<string, string>> sections, string key, string subTask)
+    {
+      Dictionary<string, string> keys;
+      string text;
+      return sections.TryGetValue(subTask ?? string.Empty, out keys) && keys.TryGetValue(key, out text) ? text : null;
     }
 
     /// <summary>
