@@ -96,7 +96,7 @@ namespace Module.Tasks.TaskCompletion
                 foreach (var file in files)
                 {
                     var data =await iFramework.ServerAppDataFiles.LoadFileAsXmlClass<XMLObjectCollection<PointCollection>>(
-                        GetDataPathFile(EnumDataPathType.ProgDataTask,game),file);
+                        GetDataPathFile(EnumDataPathType.ProgDataTask,name),file);
                     if (data != null)
                     {
                         var oneObject = new OneObject();
