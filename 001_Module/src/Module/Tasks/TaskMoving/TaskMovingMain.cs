@@ -206,7 +206,7 @@ namespace Module.Tasks.TaskMoving
 					taskGUIItems[EnumNumber.First].canvas.Children.Add(image);
 					// Random offset inside the cell. It is clamped at 0 because random.Next(0)
 					// returns 0, while a negative bound would throw.
-					var findablesPositon = deltaXY - picturesUser[pic].Width;
+					var findablesPositon = (int)(deltaXY - image.Width);
 					if (findablesPositon < 0)
 						findablesPositon = 0;
 					var posTempX = random.Next(findablesPositon);
