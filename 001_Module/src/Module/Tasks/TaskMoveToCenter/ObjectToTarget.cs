@@ -266,10 +266,11 @@ namespace Module.Tasks.TaskMoveToCenter
                         // Counted under the shared lock because the collection is also the lock
                         // object.
                         objects.onTargetCount++;
+                        onTarget = true;
                     }
 
-                    // When this storyboard completes, action moves from Eat to Kill, so the
-                    // shrink-and-return runs even without a click.
+                    // No storyboard runs now: the object sits on the target, costing points on
+                    // every check, until a click sends it to Kill.
                     break;
 
                 case EnumAction.Kill: //被点击了，要销毁.
@@ -347,7 +348,7 @@ namespace Module.Tasks.TaskMoveToCenter
                             //移除.然后补数.
                             objects.objects.Remove(this);
 
-                            if (objects.onTargetCount > 0)
+                            if (onTarget && objects.onTargetCount > 0)
                             {
                                 objects.onTargetCount--;
                             }
@@ -383,6 +384,11 @@ namespace Module.Tasks.TaskMoveToCenter
         /// 动作.
         /// </summary>
         public EnumAction action = EnumAction.None;
+
+        /// <summary>
+        /// 已到达目标，计入 onTargetCount.
+        /// </summary>
+        private bool onTarget;
 
         /// <summary>
         /// 画布的大小.

@@ -442,7 +442,7 @@ namespace Module.Tasks.TaskMoveToCenter
 
 			// Keeps a 10-pixel margin; a canvas narrower than the picture plus 20 (or not yet laid
 			// out) gives the left margin.
-			double x = random.Next(10, Math.Max(10, (int)(taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualWidth - fallingObject.image.Width - 10)));
+			double x = fallingObject.image.Width / 2 + random.Next(10, Math.Max(10, (int)(taskGUIItems[FrameworkClasses.Common.EnumNumber.First].canvas.ActualWidth - fallingObject.image.Width - 10)));
 			Canvas.SetLeft(fallingObject.image, x - fallingObject.image.Width / 2);
 
 			fallingObject.animation.From = -fallingObject.image.Height;
