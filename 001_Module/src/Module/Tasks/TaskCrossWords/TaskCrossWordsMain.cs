@@ -446,8 +446,8 @@ namespace Module.Tasks.TaskCrossWords
       // The loop exits with pos below posMax only through the break.
       if (pos < posMax)
       {
-        // The count is one less than the free cells, so the last cell keeps its reset content.
-        AnyChars(itemsFilled, ref pos, posMax - pos - 1);
+        // The remaining cells get filler letters up to the last one.
+        AnyChars(itemsFilled, ref pos, posMax - pos);
       }
 
       return
@@ -516,7 +516,7 @@ namespace Module.Tasks.TaskCrossWords
         if ((taskType & EnumTaskType.Rotated) != 0)
         {
           items[pos].Data.Rotation =
-            90 * random.Next(3);
+            90 * random.Next(4);
         }
 
         pos++;
@@ -544,7 +544,7 @@ namespace Module.Tasks.TaskCrossWords
         if ((taskType & EnumTaskType.Rotated) != 0)
         {
           items[pos].Data.Rotation =
-            90 * random.Next(3);
+            90 * random.Next(4);
         }
 
         // Tags each cell with its word, used for click checking and Help.
@@ -560,8 +560,8 @@ namespace Module.Tasks.TaskCrossWords
       string texts = Task.Run(() => iFramework.ServerAppDataFiles.LoadFileAsText(
         GetDataPathFile(FrameworkConstants.EnumDataPathType.ProgDataTask), "Texts.txt")).Result;
       // Split on '\n' only; a trailing '\r' from Windows line ends is trimmed when the word is
-      // used.
-      wordsTotal.Source = new List<string>(texts.Split(new char[] { '\n' }));
+      // used. A file ending with a line end gives no empty word, which no cell could match.
+      wordsTotal.Source = new List<string>(texts.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries));
     }
   }
 }
