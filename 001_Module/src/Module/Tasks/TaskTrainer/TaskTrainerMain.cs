@@ -319,7 +319,7 @@ namespace Module.Tasks.TaskTrainer
                         TaskSetup.changed = true;
                     }
 
-                    ChangeSpeed();
+                    ChangeSpeed(direction);
                     break;
                 case TaskConstants.EnumLevelChange.Down:
                     if (taskType == EnumTaskType.Line && TaskSetup.stimulLineSpeed > 1)
@@ -336,7 +336,7 @@ namespace Module.Tasks.TaskTrainer
                         TaskSetup.changed = true;
                     }
 
-                    ChangeSpeed(false);
+                    ChangeSpeed(direction);
                     break;
             }
         }
@@ -810,8 +810,8 @@ namespace Module.Tasks.TaskTrainer
             var x = w - w * c / l;
             var y = h - h * c / l;
 
-            // When the line is shorter than one step, or has zero length, n is 0 and i*x/n below
-            // is not a finite number, so the single mark lands at an undefined place.
+            // When the line is shorter than one step, or has zero length, n is 0 and the single
+            // mark (i = 0) sits on the start point.
             var n = (int)(d / distance1cm);
 
             for (var i = 0; i <= n; i++)
@@ -840,8 +840,8 @@ namespace Module.Tasks.TaskTrainer
                 }
 
                 marks.Add(m);
-                m.pos.X = taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 + startX + i * x / n - m.ell.Width / 2;
-                m.pos.Y = taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 + startY + i * y / n - m.ell.Height / 2;
+                m.pos.X = taskGUIItems[EnumNumber.First].canvas.ActualWidth / 2 + startX + (i == 0 ? 0 : i * x / n) - m.ell.Width / 2;
+                m.pos.Y = taskGUIItems[EnumNumber.First].canvas.ActualHeight / 2 + startY + (i == 0 ? 0 : i * y / n) - m.ell.Height / 2;
             }
         }
 
@@ -1005,6 +1005,9 @@ namespace Module.Tasks.TaskTrainer
             {
                 if (stimulPictures.Source == null)
                 {
+                    // Set before the awaits, so a call made while the files load does not load
+                    // them again.
+                    stimulPictures.Source = new List<BitmapImage>();
                     var filenames = await iFramework.ServerAppDataFiles.GetFileNames(GetDataPathFile(FrameworkConstants.EnumDataPathType.ProgDataTask), "*.*", false);
                     foreach (var file in filenames)
                     {
@@ -1035,10 +1038,9 @@ namespace Module.Tasks.TaskTrainer
                 {
                     stimulSeparaceB = new XUtils.Graphics.WorkingBitmap(ResourceHelper.GetLocalFileAsBytes("Tasks/Trainer/ImagesB/PicPointCircle01.png"));
                     var c = (int)ScreenMath.CmsToPixelsX(TaskSetup.stimulSizePicture);
-                    // The target size is rounded up by c % 4, which only gives a multiple of 4
-                    // when c is even. The image is then resized once and cached, so a later size
-                    // change needs this cache cleared first.
-                    var r = (double)(c + c % 4) / stimulSeparaceB.Width;
+                    // The target size is rounded up to a multiple of 4. The image is then resized
+                    // once and cached, so a later size change needs this cache cleared first.
+                    var r = (double)((c + 3) / 4 * 4) / stimulSeparaceB.Width;
                     stimulSeparaceB = new XUtils.Graphics.WorkingBitmap(stimulSeparaceB.Transform(WorkingBitmap.EnumTransform.Resize, r, r, 0));
 
                     stimulSeparaceB.ChangeColorAandB(WorkingBitmap.ColorBlack, WorkingBitmap.ColorFromColor(GlassesColors.GetColor(GlassesColors.EnumTargetType.Left)), WorkingBitmap.ColorFromColor(GlassesColors.GetColor(GlassesColors.EnumTargetType.Right)));
