@@ -260,14 +260,13 @@ namespace Module.Tasks.TaskNumbers
 			int colOrder = 0;
 			for (int ui = 0; ui < numbersPocet; ui++)
 			{
-				// Random.Next(n) returns 0..n-1, so the last remaining entry of gridPositions and
-				// gridNumbers is never picked while others remain; on the final tile the count is
-				// 1 and Next(0) returns 0.
-				next = gridPositions[random.Next(gridPositions.Count - 1)];
+				// Random.Next(n) returns 0..n-1, so every remaining entry of gridPositions and
+				// gridNumbers can be picked.
+				next = gridPositions[random.Next(gridPositions.Count)];
 				// Position and number are drawn independently, so which number lands on which cell
 				// is random; in Pexeso each value sits in the list twice, giving exactly two tiles
 				// per value.
-				nextNumber = gridNumbers[random.Next(gridNumbers.Count - 1)];
+				nextNumber = gridNumbers[random.Next(gridNumbers.Count)];
 
 				rowOrder = next / numTilesWidth;
 				colOrder = next % numTilesWidth;
@@ -312,8 +311,8 @@ namespace Module.Tasks.TaskNumbers
 					if (typeActual == EnumType.Pexeso)
 					{
 						// LightGray marks an unselected tile; LightBlue marks the first tile of a
-						// Pexeso pair; clicking a non-gray tile deselects it without counting an
-						// error.
+						// Pexeso pair; clicking a non-gray tile turns it gray without counting an
+						// error, and clears the selection only when it is the selected tile.
 						if (borderActual.Background == Brushes.LightGray)
 						{
 							if (borderPexesoActual == null)
@@ -341,7 +340,8 @@ namespace Module.Tasks.TaskNumbers
 						else
 						{
 							borderActual.Background = Brushes.LightGray;
-							borderPexesoActual = null;
+							if (borderActual == borderPexesoActual)
+								borderPexesoActual = null;
 							ok = true;
 						}
 					}
@@ -500,10 +500,13 @@ namespace Module.Tasks.TaskNumbers
 						obrazkyPouzitelne.Source.Add(strPathFile);
 					}
 				}
-				// With no pictures found the message is shown, and Next is still called on the
-				// empty collection.
+				// With no pictures found the message is shown and the board stays without a
+				// background picture.
 				if (obrazkyPouzitelne.Source.Count == 0)
+				{
 					MessageBox.Show("V této kategorii nejsou obsaženy žádné obrázky!", "!!!Chybí obrázky!!!");
+					return;
+				}
 			}
 
 			string fileName = obrazkyPouzitelne.Next();
@@ -514,9 +517,14 @@ namespace Module.Tasks.TaskNumbers
 		private void Picture(string fileName)
 		{
 			var imageSource = new BitmapImage();
-			imageSource.BeginInit();
-			imageSource.StreamSource = File.OpenRead(fileName);
-			imageSource.EndInit();
+			// OnLoad reads the whole file in EndInit, so the stream can be closed right after.
+			using (FileStream stream = File.OpenRead(fileName))
+			{
+				imageSource.BeginInit();
+				imageSource.CacheOption = BitmapCacheOption.OnLoad;
+				imageSource.StreamSource = stream;
+				imageSource.EndInit();
+			}
 
 			ImageBrush imageBrush = new ImageBrush
 			{
