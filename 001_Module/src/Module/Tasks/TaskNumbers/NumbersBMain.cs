@@ -402,7 +402,9 @@ namespace Module.Tasks.TaskNumbers
                               return;
                            }
 
-                           TileBlick(borderActual, Brushes.White);
+                           // A wrong tile flashes red and goes back to white, or to green once
+                           // it has been sorted.
+                           TileBlick(borderActual, null, this.bordersSort.Contains(borderActual) ? Brushes.White : Brushes.LightGreen);
                         };
                      }
 
