@@ -243,9 +243,8 @@ namespace Module.Tasks.TaskFuse
 						{
 							var widthCanvas = taskGUIItems[EnumNumber.First].canvas.ActualWidth;
 							// The canvas is split into thirds: a press in the left third diverges,
-							// in the right third converges, and in the middle resets the
-							// separation. The middle-third call then adds one step, so the
-							// separation becomes 1, not 0.
+							// in the right third converges, and in the middle recentres, as the
+							// Down key does.
 							if (position.X < widthCanvas / 3)
 							{
 								moveDir = EnumMoveDir.Diver;
@@ -258,7 +257,7 @@ namespace Module.Tasks.TaskFuse
 							{
 								moveDir = EnumMoveDir.None;
 								distance = 0;
-								PictureMoveAction(EnumMoveAction.DivergenceManual);
+								PictureMoveAction(EnumMoveAction.Center);
 							}
 						}
 						break;
@@ -278,7 +277,12 @@ namespace Module.Tasks.TaskFuse
 				{
 					case FrameworkConstants.EnumMouseAction.LeftDown:
 						if (drawing == EnumDrawing.None)
+						{
 							drawing = EnumDrawing.Progress;
+							// The stroke starts where the button goes down, so a click without a
+							// move still marks a point.
+							penLine.Points.Add(position);
+						}
 						break;
 					case FrameworkConstants.EnumMouseAction.LeftUp:
 						if (drawing == EnumDrawing.Progress)
