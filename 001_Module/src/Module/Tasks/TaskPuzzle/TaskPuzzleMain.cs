@@ -241,7 +241,7 @@ namespace Module.Tasks.TaskPuzzle
 		{
 			mediaElement.Stop();
 
-			if (droppedFile.Extension.ToLower() == ".wmv")
+			if (droppedFile.Extension.ToLower() == ".wmv" || droppedFile.Extension.ToLower() == ".mp4")
 			{
 				mediaElement.BeginInit();
 				mediaElement.Source = new Uri(droppedFile.FullName);
@@ -268,9 +268,14 @@ namespace Module.Tasks.TaskPuzzle
 
 			if (droppedFile != null)
 			{
-				bitmap.BeginInit();
-				bitmap.StreamSource = droppedFile.OpenRead();
-				bitmap.EndInit();
+				// OnLoad reads the whole file in EndInit, so the stream can be closed right after.
+				using (FileStream stream = droppedFile.OpenRead())
+				{
+					bitmap.BeginInit();
+					bitmap.CacheOption = BitmapCacheOption.OnLoad;
+					bitmap.StreamSource = stream;
+					bitmap.EndInit();
+				}
 
 				GenerujPuzzle(imageBrush, bitmap.PixelWidth, bitmap.PixelHeight, false);
 				infoItemImageActual.Value = droppedFile.Name.Substring(0, droppedFile.Name.IndexOf('.'));
