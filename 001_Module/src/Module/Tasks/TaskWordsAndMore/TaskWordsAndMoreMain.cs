@@ -247,12 +247,14 @@ namespace Module.Tasks.TaskWordsAndMore
             // or wrong.
             MeasureData.AddItemTimeSpanValue("User", 0, new ItemTimeSpanPoint2DInt32(itemMatrixUser.SelectedX, itemMatrixUser.SelectedY, timeOfTask.TimeLeft));
 
-            // A correct click matches text only, so any grid cell carrying the same letter counts.
-            if (itemOne.Data.Text == itemMatrixTask.SelectedItem.Data.Text)
+            // A correct click matches text only, so any grid cell carrying the same letter counts
+            // while not yet found; it is marked found before the flip, so clicking it again is a
+            // mistake.
+            if (itemOne.Data.Text == itemMatrixTask.SelectedItem.Data.Text && itemOne.Data.Ok != true)
                 {
+                itemOne.Data.Ok = true;
                 itemMatrixTask.Orientation(itemOne, EnumOrientation.Back, delegate
                     {
-                        itemOne.Data.Ok = true;
                         itemOne.Data.ItemVzhledLocal = EnumPieceVzhled.None;
                         // Advancing happens in the animation callback, after the found letter has
                         // been marked.
@@ -409,7 +411,8 @@ namespace Module.Tasks.TaskWordsAndMore
             // buttons' tags.
             // Read to the end before the round is built (off the UI thread, which waits).
             string theWords = Task.Run(() => iFramework.ServerAppDataFiles.LoadFileAsText(GetDataPathFile(FrameworkConstants.EnumDataPathType.ProgDataTask, string.Empty), ((taskType & EnumTaskType.MaskTaskType)+".txt"))).Result;
-            items.Source = new List<string>(theWords.Split('\n'));
+            // Empty entries are dropped, so a newline at the end of the file gives no empty text.
+            items.Source = new List<string>(theWords.Split('\n', StringSplitOptions.RemoveEmptyEntries));
             // Starting after the load makes the new text set take effect once its items are
             // available.
             TaskAction(EnumTaskAction.IntStart);
