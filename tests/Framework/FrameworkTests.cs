@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 using FrameworkClasses.Common;
@@ -78,6 +79,35 @@ namespace Tests.Framework
             texts.Add("FW", "FWUserTypeRegUser=Uživatel-Reg");
             Assert.Equal("Uživatel-Reg", Enum01.EnumToString(EnumUserType.RegUser, textkey => texts.GetText("FWUserType" + textkey.ToString())));
             Assert.Null(texts.GetText("FWUserTypeRegUser", "AP"));
+        }
+
+        // A hidden block ends at its End: an item enabled after it still shows the group
+        [Fact]
+        public void ItemAfterHiddenBlockEnablesItsGroup()
+        {
+            InfoUserStatic.Info.UserType = EnumUserType.GstUser;
+            ModuleGroup group = new ModuleGroup();
+            group.items.Add(new ModuleItemBlock() { block = ModuleItemBlock.EnumBlock.BeginVer, requestUserType = EnumUserType.RegSpecial });
+            group.items.Add(new ModuleItem());
+            group.items.Add(new ModuleItemBlock() { block = ModuleItemBlock.EnumBlock.End });
+            group.items.Add(new ModuleItem());
+            UserAndPerms.SetTaskEnabled(new List<ModuleGroup> { group });
+            Assert.Equal(FrameworkConstsBase.EnumTaskEnabled.Hide, group.items[0].enabled);
+            Assert.Equal(FrameworkConstsBase.EnumTaskEnabled.Yes, group.enabled);
+        }
+
+        // An unknown key falls back to the first entry, or to "---" where there is none
+        [Fact]
+        public void AreaAndLocationTextsFallBack()
+        {
+            TargetAreasAndLocations areas = new TargetAreasAndLocations();
+            Assert.Equal("---", areas.GetTextArea("CZ"));
+            areas.targetAreasAndLocations = new Dictionary<string, TargetAreaAndLocations>();
+            Assert.Equal("---", areas.GetTextArea("CZ"));
+            areas.targetAreasAndLocations.Add("CZ", new TargetAreaAndLocations() { area = "Czechia", locations = new Dictionary<string, string> { { "PR", "Prague" } } });
+            Assert.Equal("Czechia", areas.GetTextArea("SK"));
+            Assert.Equal("Prague", areas.GetTextLocation("CZ", "BR"));
+            Assert.Equal("---", areas.GetTextLocation("SK", "BR"));
         }
     }
 }

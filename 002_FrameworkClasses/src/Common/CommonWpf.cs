@@ -172,6 +172,7 @@ namespace FrameworkClasses.Common
                             }
                             blockActual = null;
                             blockBeginEnableAll = false;
+                            blockBeginHide = false;
                         }
                     }
                     else

@@ -42,8 +42,8 @@ namespace FrameworkClasses.Common {
         }
 
         /// <summary>
-        /// If the key is missing and first is true, this returns the first area's text. If the
-        /// dictionary is empty, that call throws from inside the catch.
+        /// If the key is missing and first is true, this returns the first area's text, or "---"
+        /// when there is no area.
         /// </summary>
         public string GetTextArea(string area, bool first = true) {
             try {
@@ -52,7 +52,7 @@ namespace FrameworkClasses.Common {
             }
             catch {
                 if (first) {
-                    return targetAreasAndLocations.Values.First().area;
+                    return targetAreasAndLocations?.Values.FirstOrDefault()?.area ?? "---";
                 }
                 return "---";
             }
@@ -85,8 +85,8 @@ namespace FrameworkClasses.Common {
         }
         
         /// <summary>
-        /// This is the same fallback as GetTextArea. With first true and an unknown area, the catch
-        /// throws again.
+        /// This is the same fallback as GetTextArea: the area's first location, or "---" for an
+        /// unknown area.
         /// </summary>
         public string GetTextLocation(string area, string location, bool first = true) {
             try {
@@ -95,7 +95,7 @@ namespace FrameworkClasses.Common {
             }
             catch {
                 if (first) {
-                    return targetAreasAndLocations[area].locations.Values.First();
+                    return targetAreasAndLocations?.FirstOrDefault(item => item.Key == area).Value?.locations?.Values.FirstOrDefault() ?? "---";
                 }
                 return "---";
             }
