@@ -73,16 +73,6 @@ namespace FrameworkClasses.Common
         [XmlArrayItem("ColorStop", typeof(BrushColorStop))]
         public List<BrushColorStop> stops = new List<BrushColorStop>();
 
-        /// <summary>
-        /// Two default stops are added before deserialization; the serializer appends loaded stops
-        /// to this list, so a loaded brush has these two extra stops at offset 0, colour black.
-        /// </summary>
-        public BrushSolidColor()
-        {
-            stops.Add(new BrushColorStop() { });
-            stops.Add(new BrushColorStop() { });
-        }
-
         [XmlIgnore]
         public LinearGradientBrush Brush
         {
