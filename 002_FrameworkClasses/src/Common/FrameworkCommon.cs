@@ -790,9 +790,10 @@ namespace FrameworkClasses.Common
       Assembly assemblyFramework = Assembly.GetExecutingAssembly();
       Style buttonTaskStyle = (Style)mainGUI.panelMain.Resources["ButStlTask"];
 
-      foreach (Button button in stackPanelButtons.Children.OfType<Button>())
+      // The group buttons sit in each section's group box; a button's Tag holds its group.
+      foreach (Button button in stackPanelButtons.Children.OfType<GroupBox>().SelectMany(groupBox => ((StackPanel)groupBox.Content).Children.OfType<Button>()))
       {
-        if ((string)button.Content == frmGroupIn.Name)
+        if (button.Tag == frmGroupIn)
           button.Foreground = Brushes.GetSolidColorBrush(Colors.Red);
         else
           button.Foreground = Brushes.GetSolidColorBrush(Colors.Black);

@@ -284,12 +284,14 @@ namespace FrameworkClasses.GUI
 		private async void MonitorParamsATypeOnDropDownOpened(object sender, EventArgs e)
 		{
 			// The type list is loaded once per dialog and cached in monitorTypeFiles. Later
-			// openings keep the list and the current selection.
-			if (monitorTypeFiles != null)
+			// openings keep the list and the current selection, unless a switch of the set type
+			// has put back the single stored item.
+			if (monitorTypeFiles != null && cbMonitorType.ItemsSource == monitorTypeFiles.monitorsFiles)
 				return;
 			// This relies on the Framework property having been set before the dropdown opens. The
 			// same holds for MonitorParamsATypeOnDropDownClosed and btSendMessageClick.
-			monitorTypeFiles = await framework.ServerAppDataFiles.LoadFileAsXmlClass<MonitorsTypesAndFiles>("10MonitorConfig", "MonitorsTypes.xml");
+			if (monitorTypeFiles == null)
+				monitorTypeFiles = await framework.ServerAppDataFiles.LoadFileAsXmlClass<MonitorsTypesAndFiles>("10MonitorConfig", "MonitorsTypes.xml");
 			cbMonitorType.ItemsSource = null;
 			cbMonitorType.ItemsSource = monitorTypeFiles.monitorsFiles;
 			cbMonitorType.SelectedIndex = 0;

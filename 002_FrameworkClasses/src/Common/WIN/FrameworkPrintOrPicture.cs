@@ -94,8 +94,8 @@ namespace FrameworkClasses.Common.WIN
 
                 var orgTransform = element.LayoutTransform;
                 // Scaling through LayoutTransform with top-left alignment makes the rendered
-                // content fill the bitmap from its origin. These properties are restored after
-                // saving, but an exception during save skips the restore.
+                // content fill the bitmap from its origin. These properties are restored once the
+                // bitmap is rendered, before the file is written.
                 element.LayoutTransform = new ScaleTransform(fact, fact);
                 var org_HorizontalAlignment = element.HorizontalAlignment;
                 var org_VerticalAlignment = element.VerticalAlignment;
@@ -109,16 +109,16 @@ namespace FrameworkClasses.Common.WIN
                 RenderTargetBitmap renderBitmap = new RenderTargetBitmap((int)(w * fact), (int)(h * fact), 96d, 96d, System.Windows.Media.PixelFormats.Default);
                 renderBitmap.Render(element);
 
+                element.LayoutTransform = orgTransform;
+                element.HorizontalAlignment = org_HorizontalAlignment;
+                element.VerticalAlignment = org_VerticalAlignment;
+                element.UpdateLayout();
+
                 encoder.Frames.Add(BitmapFrame.Create(renderBitmap));
                 using (var stream = System.IO.File.Open(dlg.FileName, System.IO.FileMode.Create))
                 {
                     encoder.Save(stream);
                 }
-
-                element.LayoutTransform = orgTransform;
-                element.HorizontalAlignment = org_HorizontalAlignment;
-                element.VerticalAlignment = org_VerticalAlignment;
-                element.UpdateLayout();
             }
             #endregion
 
