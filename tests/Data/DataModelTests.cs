@@ -73,6 +73,16 @@ namespace Tests.Data
         }
 
         [Fact]
+        public void Enum_CopyKeepsValue_AndNoValueWritesNoAttribute()
+        {
+            var copy = new DataValueEnum(new DataValueEnum("Day", DayOfWeek.Friday));
+            Assert.Equal(DayOfWeek.Friday, copy.Value);
+            Assert.Contains("V=\"Friday\"", ToXml<DataValueExtBase>(copy));
+
+            Assert.DoesNotContain("V=", ToXml<DataValueExtBase>(new DataValueEnum("Day", null)));
+        }
+
+        [Fact]
         public void ValueAsDouble_OfPoint3D_ByIndex()
         {
             var point = new DataValuePoint3DInt32("P", 1, -2, 3);

@@ -60,9 +60,9 @@ namespace UniversalDataV4.Values
         /// <param name="target">Экземпляр типа <see cref="DataValueEnumBase"/>, в который выполняется копирование полей текущего типа</param>
         public override void CopyTo(DataValueExtBase target)
         {
-            // The enum value and the TypeFull and AsmName fields are not copied here, so a copy
-            // gets only the shared base fields.
             base.CopyTo(target);
+            DataValueEnumBase dst = (DataValueEnumBase)target;
+            dst.value = value; dst.TypeFull = TypeFull; dst.AsmName = AsmName;
         }
 
         /// <summary>
@@ -70,13 +70,13 @@ namespace UniversalDataV4.Values
         /// </summary>
         protected override void InitExt()
         {
-            // On read the value is always turned into a string; if value is null, the getter
-            // throws NullReferenceException. On write the incoming object is stored as it is,
+            // On read the value is turned into a string, or null (no attribute) when there is no
+            // value. On write the incoming object is stored as it is,
             // usually the name string from XML, and it is resolved to an enum member later by
             // Validate.
             converInfos = new Convernfo[] {
                 new Convernfo() {dataType = Convernfo.EnumValueType.Value, nameValue = "V", type = typeof(String),
-                    delegateGetValue = delegate() { return value.ToString(); },
+                    delegateGetValue = delegate() { return value?.ToString(); },
                     delegateSetValue = delegate(object valueObj) { value = valueObj; } }
             };
         }

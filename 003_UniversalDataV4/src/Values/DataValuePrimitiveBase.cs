@@ -391,7 +391,7 @@ namespace UniversalDataV4.Values
         /// </summary>
         /// <param name="name">Наименование параметра/value</param>
         /// <param name="value">Значение</param>
-        public DataValuePrimitivePercents(string name, Single value) : base(EnumDataValueType.Prc, name, value) { }
+        public DataValuePrimitivePercents(string name, Double value) : base(EnumDataValueType.Prc, name, value) { }
 
         /// <summary>
         /// Создание экземпляра типа <see cref="DataValuePrimitivePercents"/> копированием полей данных и общих полей экземпляра типа <see cref="DataValuePrimitivePercents"/>
