@@ -156,7 +156,7 @@ namespace UniversalStorageV4.Viewer {
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs("Name"));
             if (PropertyChanged != null)
-                PropertyChanged(this, new PropertyChangedEventArgs("SubType"));
+                PropertyChanged(this, new PropertyChangedEventArgs("SubTaskName"));
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs("Ident"));
             if (PropertyChanged != null)

@@ -27,6 +27,10 @@ namespace UniversalStorageV4.Viewer
     private DataGridTextColumn columnNote = new DataGridTextColumn { Header = " Poznámka ", Width = new DataGridLength(1, DataGridLengthUnitType.Star), Binding = new System.Windows.Data.Binding("Note"), };
     private DataGridTextColumn columnValue = new DataGridTextColumn { Header = " Hodnota ", Width = new DataGridLength(1, DataGridLengthUnitType.Star), Binding = new System.Windows.Data.Binding("Value"), };
     private DataGridTextColumn columnSubTaskName = new DataGridTextColumn { Header = " Typ ", Binding = new System.Windows.Data.Binding("SubTaskName") };
+    /// <summary>
+    /// Shows a row's item itself as text: the values a double-click lists straight into the grid.
+    /// </summary>
+    private DataGridTextColumn columnItem = new DataGridTextColumn { Header = " Hodnota ", Width = new DataGridLength(1, DataGridLengthUnitType.Star), Binding = new System.Windows.Data.Binding() };
 
     /// <summary>
     /// Values along the current path, root-most first, rebuilt on each ShowNode.

@@ -170,6 +170,7 @@ namespace UniversalStorageV4.Viewer
       itemsCount = 0;
       actualNode = dataNode;
       dgViewDetails.ItemsSource = null;
+      dgViewDetails.Items.Clear(); // values listed straight into Items by a double-click
       dataToShow.Clear();
 
       // detekce uzlu pro vystup
@@ -589,11 +590,14 @@ namespace UniversalStorageV4.Viewer
           // returns false.
           if (ViewerDataBase.View(value, false)) return; // pokus o univerzalni viewer
 
+          // The listed values go straight into Items, so each case first unbinds the grid from
+          // dataToShow (Items cannot be added to while ItemsSource is set).
           EnumDataValueType type = value.DataType;
           switch (type)
           {
             case EnumDataValueType.StringList:
               {
+                CreateNewColumns(columnItem); dgViewDetails.ItemsSource = null;
                 string str = null;
                 var list = ((DataValueListBase)value);
                 for (int i = 0; i < list.ValueCount; i++)
@@ -609,6 +613,7 @@ namespace UniversalStorageV4.Viewer
             case EnumDataValueType.Oximetry:
             case EnumDataValueType.Holter:
               {
+                CreateNewColumns(columnItem); dgViewDetails.ItemsSource = null;
                 var dataitem = (DataValueItemsAnyValueBase)value;
                 ItemAnyValueBase item = null;
                 for (int i = 0; i < dataitem.ValueCount; i++)
@@ -618,6 +623,7 @@ namespace UniversalStorageV4.Viewer
               break;
             case EnumDataValueType.GsAcc:
               {
+                CreateNewColumns(columnItem); dgViewDetails.ItemsSource = null;
                 var dataitem = (DataValueItemsAnyValueBase)value;
                 ItemAnyValueBase item = null;
                 for (int i = 0; i < dataitem.ValueCount; i++)
