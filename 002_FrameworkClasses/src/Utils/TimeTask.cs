@@ -121,8 +121,17 @@ namespace FrameworkClasses.Utils
           if (timeWaitIn > timeToWait)
           {
             timeState -= EnumTimeState.Wait;
-            // Completes the task returned by Wait; continuations may run inside this lock.
-            taskToWait?.SetResult(1);
+            // Completes the task returned by Wait; continuations may run inside this lock. The task
+            // is taken and nulled, so a later TimeToWait does not complete it a second time.
+            var taskWaitOut = taskToWait;
+            taskToWait = null;
+            taskWaitOut?.SetResult(1);
+            if (delegateTimeOut != null)
+            {
+              var delActionOut = delegateTimeOut;
+              delegateTimeOut = null;
+              delActionOut(delegateTimeOutTag);
+            }
           }
           else
           {
@@ -169,16 +178,20 @@ namespace FrameworkClasses.Utils
     private TaskCompletionSource<int> taskToWait = null;
 
     /// <summary>
-    /// Replaces any running state including Measure and ToZero, and is not locked unlike Time; the
+    /// Replaces any running state including Measure and ToZero, and a pending timeout delegate; the
     /// task completes only through TimeTick.
     /// </summary>
     public Task Wait(TimeSpan timeToWait)
     {
-      timeState = EnumTimeState.Wait;
-      this.timeToWait = timeToWait;
-      dateTimeStartWait = DateTime.Now;
-      taskToWait = new TaskCompletionSource<int>();
-      return taskToWait.Task;
+      lock (this)
+      {
+        timeState = EnumTimeState.Wait;
+        this.timeToWait = timeToWait;
+        delegateTimeOut = null;
+        dateTimeStartWait = DateTime.Now;
+        taskToWait = new TaskCompletionSource<int>();
+        return taskToWait.Task;
+      }
     }
 
     #endregion
