@@ -574,12 +574,12 @@ namespace FrameworkClasses.TaskBase
 
 
 
-			// Start is allowed only from Ready. Any other state first goes through newTask, which
-			// sets Ready only when TaskOnNew reports OK.
+			// Start is allowed only from Ready. Any other state first runs a new round, which sets
+			// Ready only when TaskOnNew reports OK, and then starts from it here.
 			startTask:
 			if(TaskStateActual != TaskConstants.EnumTaskState.Ready)
 			{
-				goto newTask;
+				TaskAction(TaskConstants.EnumTaskAction.IntNew);
 			}
 			if (TaskStateActual != TaskConstants.EnumTaskState.Ready) return;
 			taskState = TaskToStart(action);
@@ -1279,8 +1279,8 @@ namespace FrameworkClasses.TaskBase
 			};
 
 			dlgTaskConfig.Header = FrameworkCommon.GetText("APDlgCfgTit") + " - " + GetTextLanguage("Title");
-			// On close the setup is saved and the task is told. Any exception from either step is
-			// swallowed.
+			// On close the setup is saved and the task is told. An exception from either step is
+			// shown to the user.
 			dlgTaskConfig.OnDlgClosed += delegate (bool value)
 			{
 				try
@@ -1288,8 +1288,9 @@ namespace FrameworkClasses.TaskBase
 					TaskSetupSave();
 					TaskOnSettingChange();
 				}
-				catch
+				catch (Exception ee)
 				{
+					MessageBox.Show(ee.Message, GetTextLanguage("Title"));
 				}
 			};
 			dlgTaskConfig.Owner = iFramework.WinMain;
@@ -1365,11 +1366,12 @@ namespace FrameworkClasses.TaskBase
 				sb.Append(FrameworkCommon.GetText("APLevelToThis"));
 			sb.Append(" = ").Append(infoItemLevel.Value);
 			// Only an actual change offers Cancel. Cancel restores the old level through
-			// TaskLevelSet, which skips the level-change hook.
+			// TaskLevelSet and tells the task of the step back.
 			if (MessageBox.Show(sb.ToString(), GetTextLanguage("Title")
 							, urovenChange == EnumUrovenChange.None ? MessageBoxButton.OK : MessageBoxButton.OKCancel) == MessageBoxResult.Cancel)
 			{
 				TaskLevelSet(scoreLevelOld);
+				TaskOnLevelChange(urovenChange == EnumUrovenChange.Up ? TaskConstants.EnumLevelChange.Down : TaskConstants.EnumLevelChange.Up);
 				urovenChange = EnumUrovenChange.None;
 			}
 			return urovenChange;
