@@ -223,7 +223,7 @@ namespace FrameworkClasses.TaskBase
     /// Adds 0.005 before scaling and truncates, so fractions round half up: 0.1249 becomes 12% and
     /// 0.125 becomes 13%. Negative values truncate toward zero.
     /// </summary>
-    public override string ValueAsStringInt { get { return ((int)((Value + 0.005f) * 100.0)).ToString() + "%"; } }
+    public override string ValueAsStringInt { get { return ((int)((Value + 0.005) * 100.0)).ToString() + "%"; } }
   }
 
   public class InfoItemOneToX : InfoItemGener<TimeSpan>

@@ -75,12 +75,14 @@ namespace FrameworkClasses.Utils
         }
         else {
           System.Media.SystemSounds.Beep.Play();
-          delAfterZero?.Invoke();
-          // Cleared after the call so the beep and callback happen only once per Start.
+          var delAfterZeroOut = delAfterZero;
+          // Cleared and the box removed before the call so the beep and callback happen only once
+          // per Start, and a callback that calls Start again keeps its new round.
           delAfterZero = null;
           if (Panel != null)
             if (Panel.Children.Contains(viewBox))
               Panel.Children.Remove(viewBox);
+          delAfterZeroOut();
         }
       }
     }

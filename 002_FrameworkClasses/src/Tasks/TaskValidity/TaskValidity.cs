@@ -50,8 +50,8 @@ namespace FrameworkClasses.Tasks.TaskValidity
       infoItemTextGlobal.Value = GetTextLanguage("HeaderInfo1");
       infoItemLevel.Value = 5;
       WControl.DataGrid dgControl = (WControl.DataGrid)taskGUIItems[EnumNumber.First].control;
-      // Font size scales with the level, 15 points per level, so level 5 gives 75.
-      dgControl.FontSize = (double)infoItemLevel.Value * 15.0;
+      // Font size scales with the level, 5 points per level, so level 5 gives 25.
+      dgControl.FontSize = (double)infoItemLevel.Value * 5.0;
       dgControl.AutoGenerateColumns = false;
       dgControl.IsReadOnly = true;
       dgControl.HeadersVisibility = WControls.DataGridHeadersVisibility.Column;
@@ -63,8 +63,7 @@ namespace FrameworkClasses.Tasks.TaskValidity
     protected override void TaskOnLevelChange(TaskConstants.EnumLevelChange action)
     {
       WControl.DataGrid dgControl = (WControl.DataGrid)taskGUIItems[EnumNumber.First].control;
-      // Level changes use 5 per level instead of the 15 used at init, so the first change shrinks
-      // the font sharply.
+      // The same 5 per level as at init; this also runs right after TaskOnInit.
       dgControl.FontSize = (double)infoItemLevel.Value * 5.0;
       dgControl.ItemsSource = null;
       // Resetting ItemsSource to null first forces the grid to regenerate rows with the new font.
