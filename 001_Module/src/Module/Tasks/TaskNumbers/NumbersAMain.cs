@@ -516,15 +516,8 @@ namespace Module.Tasks.TaskNumbers
 		/// <summary>Pozadí mřížky obrázek </summary>
 		private void Picture(string fileName)
 		{
-			var imageSource = new BitmapImage();
-			// OnLoad reads the whole file in EndInit, so the stream can be closed right after.
-			using (FileStream stream = File.OpenRead(fileName))
-			{
-				imageSource.BeginInit();
-				imageSource.CacheOption = BitmapCacheOption.OnLoad;
-				imageSource.StreamSource = stream;
-				imageSource.EndInit();
-			}
+			// Read whole, so the file is not held open.
+			var imageSource = XUtils.Graphics.ImageCommon.BitmapImageFromBytes(File.ReadAllBytes(fileName));
 
 			ImageBrush imageBrush = new ImageBrush
 			{

@@ -268,14 +268,8 @@ namespace Module.Tasks.TaskPuzzle
 
 			if (droppedFile != null)
 			{
-				// OnLoad reads the whole file in EndInit, so the stream can be closed right after.
-				using (FileStream stream = droppedFile.OpenRead())
-				{
-					bitmap.BeginInit();
-					bitmap.CacheOption = BitmapCacheOption.OnLoad;
-					bitmap.StreamSource = stream;
-					bitmap.EndInit();
-				}
+				// Read whole, so the dropped file is not held open.
+				imageBrush.ImageSource = bitmap = ImageCommon.BitmapImageFromBytes(File.ReadAllBytes(droppedFile.FullName));
 
 				GenerujPuzzle(imageBrush, bitmap.PixelWidth, bitmap.PixelHeight, false);
 				infoItemImageActual.Value = droppedFile.Name.Substring(0, droppedFile.Name.IndexOf('.'));
